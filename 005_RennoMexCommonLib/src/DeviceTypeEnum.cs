@@ -1,0 +1,45 @@
+namespace RennoMex.CommonLib
+{
+    public enum TimeZoneType
+    {
+        LocalTime, Utc,
+    }
+
+    /// <summary>
+    /// CAM_61850 is 259, which is 0x103: the low byte 3 matches CAM with 0x100 set above it, and it
+    /// is the only value here with bits above the low byte.
+    /// </summary>
+    public enum DeviceTypeEnum
+    {
+        NONE = 0,
+        VR660 = 1,
+        A200R = 2,
+        CAM = 3,
+        CAM_61850 = 259,
+        APLUS = 4,
+        V604S = 5,
+
+    }
+
+    public enum TimeSpanType
+    {
+        None,
+        Second,
+        Minute,
+        Hour,
+        Day,
+        Week,
+        Month,
+        Year
+    }
+
+    /// <summary>
+    /// IEC61850 here is an option flag, while CAM_61850 in DeviceTypeEnum is a separate device
+    /// value.
+    /// </summary>
+    public enum DeviceOptionEnum
+    {
+        None,
+        IEC61850
+    }
+}

@@ -1,0 +1,25 @@
+using System.Runtime.Serialization;
+
+namespace RennoMex.CommonLib
+{
+    /// <summary>
+    /// With DataContract, only members marked EnumMember can be serialized, so a new value without
+    /// that attribute fails when sent.
+    /// </summary>
+    [DataContract]
+    public enum ErrorAction
+    {
+        [EnumMember]
+        None = 0,
+        [EnumMember]
+        Init = 1,
+        [EnumMember]
+        ReadLogger = 2,
+        [EnumMember]
+        Communication = 3,
+        [EnumMember]
+        Database = 4,
+        [EnumMember]
+        ImportFile = 5
+    }
+}

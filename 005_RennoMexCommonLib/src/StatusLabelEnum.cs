@@ -1,0 +1,13 @@
+namespace RennoMex.CommonLib
+{
+    /// <summary>
+    /// These explicit values are the numbers that get stored or compared, so they must not be
+    /// renumbered.
+    /// </summary>
+    public enum StatusLabelEnum
+    {
+        Running = 0,
+        Stopped = 1,
+        Error = 2
+    }
+}
