@@ -80,16 +80,16 @@ namespace RennoMex.TellaRia
 		/// </summary>
 		public AnalyzerSettings()
 		{
-            Interface = InterfaceType.TCP;
+            Interface = InterfaceType.TCPIP;
             LoadLanguageType = true;
-            ServerSettingMode = ServerReadMode.Permanent;
+            ServerSettingMode = ServerReadMode.ENDLESS;
             ServerSettingStopOnError = true;
             ServerRoundMeanIntervals = true;
             ServerIgnoreWrongData = true;
             ServerSettingCycle = 5;
             ServerSettingPort = 4711;
-            LanguageType = LanguageType.GERMAN;
-            TimeZone = TimeZoneType.GMTplus1;
+            LanguageType = LanguageType.German;
+            TimeZone = TimeZoneType.LocalTime;
 		}
 		#endregion
 

@@ -582,7 +582,7 @@ namespace RennoMex.TellaRia
             DebugInfo.AppendDebugInfo("TimeZoneClass.TimeZoneSetting = Zone...\r\n", DebugLevelType.DebugMax);
             // Any zone other than TZ_UNIVERSAL is treated as local time in the menu.
             TimeZoneClass.TimeZoneSetting = Zone;
-            if (Zone == TimeZoneType.TZ_UNIVERSAL)
+            if (Zone == TimeZoneType.Utc)
             {
                 this.cmSetLocalTime.Checked = false;
                 this.cmSetUTC.Checked = true;
@@ -1262,7 +1262,7 @@ namespace RennoMex.TellaRia
         private void cmSetLocalTime_Click(object sender, EventArgs e)
         {
             // Local Time
-            SetTimeZone(TimeZoneType.TZ_LOCAL);
+            SetTimeZone(TimeZoneType.LocalTime);
             // The setting is saved before the time zone callbacks run, so they read the stored
             // zone.
             MainUtils.SaveSettings();
@@ -1272,7 +1272,7 @@ namespace RennoMex.TellaRia
         private void cmSetUTC_Click(object sender, EventArgs e)
         {
             // UTC
-            SetTimeZone(TimeZoneType.TZ_UNIVERSAL);
+            SetTimeZone(TimeZoneType.Utc);
             MainUtils.SaveSettings();
             this.UpdateTimeZone();
         }
@@ -1291,16 +1291,16 @@ namespace RennoMex.TellaRia
             // back to the English help.
             switch (Sprache.LanguageType)
             {
-                case LanguageType.GERMAN:
+                case LanguageType.German:
                     Help.ShowHelp(this, @"Doku\Help_GERMAN.chm");
                     break;
-                case LanguageType.FRENCH:
+                case LanguageType.French:
                     Help.ShowHelp(this, @"Doku\Help_FRENCH.chm");
                     break;
-                case LanguageType.DUTCH:
+                case LanguageType.Dutch:
                     Help.ShowHelp(this, @"Doku\Help_DUTCH.chm");
                     break;
-                case LanguageType.ENGLISH:
+                case LanguageType.English:
                     Help.ShowHelp(this, @"Doku\Help_ENGLISH.chm");
                     break;
                 default:

@@ -6,7 +6,6 @@ using RennoMex.DebugLib;
 using RennoMex.Interface;
 using RennoMex.Device;
 using RennoMex.FenneVan;
-using RennoMex.DataBase;
 using RennoMex.Startup;
 using RennoMex.AlsaRa;
 

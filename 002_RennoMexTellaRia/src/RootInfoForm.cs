@@ -9,7 +9,6 @@ using RennoMex.Language;
 using RennoMex.CommonLib;
 using RennoMex.Data;
 using RennoMex.AlsaRa;
-using RennoMex.Data.RootInfo;
 
 namespace RennoMex.TellaRia
 {
@@ -45,7 +44,7 @@ namespace RennoMex.TellaRia
         #endregion
 
         #region properties
-        public SelectedTableInfo SelTblInfo
+        public SelectTableInfo SelTblInfo
         {
             get
             {
@@ -58,7 +57,7 @@ namespace RennoMex.TellaRia
         /// <summary>
         /// Stays null until the user selects a node, so SelTblInfo can return null.
         /// </summary>
-        SelectedTableInfo selectedtableinfo;
+        SelectTableInfo selectedtableinfo;
         RennoMex.Data.DataBase database;
         TableInfo originaltableinfo;
         DataTable roottable;
@@ -318,9 +317,9 @@ namespace RennoMex.TellaRia
         /// uses. Enum.Parse and uint.Parse throw if a Name no longer matches its enum or number. A
         /// node with no tag matches none of the branches and adds nothing.
         /// </summary>
-        private static SelectedTableInfo GetTableInfoFromTree(TreeView tree, TreeNode SelectedNode)
+        private static SelectTableInfo GetTableInfoFromTree(TreeView tree, TreeNode SelectedNode)
         {
-            SelectedTableInfo info = new SelectedTableInfo();
+            SelectTableInfo info = new SelectTableInfo();
             TreeNode Parent = SelectedNode;
 
             do
@@ -421,7 +420,7 @@ namespace RennoMex.TellaRia
             {
                 return;
             }
-            SelectedTableInfo tableInfo = GetTableInfoFromTree(tree, Node);               
+            SelectTableInfo tableInfo = GetTableInfoFromTree(tree, Node);               
             TableInfo action = tableInfo;
             // Every checked group first acts on the "LoggerData" table for that device, id and
             // group, whatever data kind the tree path held.

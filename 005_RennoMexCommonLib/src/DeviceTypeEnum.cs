@@ -40,6 +40,7 @@ namespace RennoMex.CommonLib
     public enum DeviceOptionEnum
     {
         None,
-        IEC61850
+        IEC61850,
+        Isolated
     }
 }
