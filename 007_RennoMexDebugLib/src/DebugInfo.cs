@@ -39,6 +39,16 @@ namespace RennoMex.DebugLib
         public static void Delete()
         { t.Delete(); }
 
+        public static void AppendDebugInfo(String Str)
+        {
+            AppendDebugInfo(Str, 0);
+        }
+
+        public static void AppendDebugInfo(String Str, DebugLevelType level)
+        {
+            AppendDebugInfo(Str, (int)level);
+        }
+
         public static void AppendDebugInfo(String Str,int level)
         {
             if (!Active  ) {return;}
