@@ -65,6 +65,15 @@ namespace RennoMex.TellaRia
         /// Start einer Zeiterfassung
         /// </summary>
         public DateTime StartTime { get; set; }
+        /// <summary>
+        /// FTP folder of the software update (ProgramInfo.txt and the installer)
+        /// </summary>
+        public string UpdateServer { get; set; }
+        /// <summary>
+        /// User and password on the update server
+        /// </summary>
+        public string UpdateUser { get; set; }
+        public string UpdatePassword { get; set; }
         #endregion
 
         #region Konstanten...
@@ -90,6 +99,9 @@ namespace RennoMex.TellaRia
             ServerSettingPort = 4711;
             LanguageType = LanguageType.German;
             TimeZone = TimeZoneType.LocalTime;
+            UpdateServer = "ftp://127.0.0.1/TellaRia/";
+            UpdateUser = "anonymous";
+            UpdatePassword = string.Empty;
 		}
 		#endregion
 
@@ -112,6 +124,9 @@ namespace RennoMex.TellaRia
             LanguageType = sourceSetting.LanguageType;
             TimeZone = sourceSetting.TimeZone;
             StartTime = sourceSetting.StartTime;
+            UpdateServer = sourceSetting.UpdateServer;
+            UpdateUser = sourceSetting.UpdateUser;
+            UpdatePassword = sourceSetting.UpdatePassword;
         }
 
 		private void SaveXmlFile(string FileName)

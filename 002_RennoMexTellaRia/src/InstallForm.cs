@@ -70,7 +70,7 @@ namespace RennoMex.TellaRia
 
         private void btncancel_Click(object sender, EventArgs e)
         {
-
+            Close();
         }
     }
 }

@@ -1153,7 +1153,7 @@ namespace RennoMex.TellaRia
         /// <param name="e"></param>
         private void cmEditMeterAnalysis_Click(object sender, EventArgs e)
         {
-            EditMetersForm EditBox = new EditMetersForm(this.database, this, Data.ParameterGroupEnum.Pointer);
+            EditMetersForm EditBox = new EditMetersForm(this.database, this, Data.ParameterGroupEnum.METERS);
             EditBox.Show();
         }
         #endregion Menu Database
@@ -1163,7 +1163,7 @@ namespace RennoMex.TellaRia
         {
             TableInfo tInfo = new TableInfo();
             tInfo.EveryThing = true;
-            tInfo.ParameterType = DatenTypeEnum.ParameterValue;
+            tInfo.ParameterType = DatenTypeEnum.LOG;
 
             RootInfoForm frmInfo = new RootInfoForm(tInfo, this.database, this);
             frmInfo.Show();

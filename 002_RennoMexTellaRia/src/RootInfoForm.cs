@@ -163,13 +163,13 @@ namespace RennoMex.TellaRia
             {
                 default:
                     return "Error";
-                case DatenTypeEnum.Nothing:
+                case DatenTypeEnum.NOD:
                     return "---";
-                case DatenTypeEnum.Startup:
+                case DatenTypeEnum.CFG:
                     return Sprache.GetWord(LanguageIds.Parameters); ;
-                case DatenTypeEnum.Saved:
+                case DatenTypeEnum.VIS:
                     return Sprache.GetWord(LanguageIds.Measurement);
-                case DatenTypeEnum.LoggerData:
+                case DatenTypeEnum.LOG:
                     return Sprache.GetWord(LanguageIds.DataLogger);
             }
         }
@@ -193,7 +193,7 @@ namespace RennoMex.TellaRia
             {
                 default:
                     return "Error";
-                case ParameterGroupEnum.Nothing:
+                case ParameterGroupEnum.NONE:
                     return "---";
                 case ParameterGroupEnum.Cooling1:
                     return Sprache.GetWord(LanguageIds.Freezer) + " t1";
@@ -262,7 +262,7 @@ namespace RennoMex.TellaRia
                 count++;
                 if (DeviceNode == null)
                 {
-                    if (Settings.DeviceType == DeviceTypeEnum.Nothing ||
+                    if (Settings.DeviceType == DeviceTypeEnum.NONE ||
                         Settings.DeviceType == child.DeviceType)
                     {
                         DeviceNode = CreateDeviceNode(selecttree, child.DeviceType);
@@ -284,7 +284,7 @@ namespace RennoMex.TellaRia
                         ParameterNode = GetParameterNode(DeviceIdNode, child.ParameterType);
                         if (ParameterNode == null)
                         {
-                            if (Settings.ParameterType == DatenTypeEnum.Nothing ||
+                            if (Settings.ParameterType == DatenTypeEnum.NOD ||
                                 Settings.ParameterType == child.ParameterType)
                             {
                                 ParameterNode = CreateParameterNode(DeviceIdNode, child.ParameterType);
@@ -295,7 +295,7 @@ namespace RennoMex.TellaRia
                             ParameterSubNode = GetParameterSubNode(ParameterNode, child.DeviceSpecific);
                             if (ParameterSubNode == null)
                             {
-                                if (Settings.DeviceSpecific == ParameterGroupEnum.Nothing ||
+                                if (Settings.DeviceSpecific == ParameterGroupEnum.NONE ||
                                     Settings.DeviceSpecific == child.DeviceSpecific)
                                 {
                                     ParameterSubNode = CreateParameterSubNode(ParameterNode, child.DeviceSpecific);
@@ -431,7 +431,7 @@ namespace RennoMex.TellaRia
             whereClause.StartTime = startDateTime.Value;
             whereClause.EndTime = stopDateTime.Value;
             whereClause.ProviderType = database.ProviderType;
-            action.ParameterType = RennoMex.Data.DatenTypeEnum.LoggerData;
+            action.ParameterType = RennoMex.Data.DatenTypeEnum.LOG;
             if (DropTable)
             {
                 database.DropTable(action);
@@ -443,7 +443,7 @@ namespace RennoMex.TellaRia
             // The same action is then repeated for the Startup parameter table, but only for the
             // device and group combinations listed below. For Incubator, a group not in this list
             // gets no second action.
-            action.ParameterType = RennoMex.Data.DatenTypeEnum.Startup;
+            action.ParameterType = RennoMex.Data.DatenTypeEnum.CFG;
             Boolean Succeeded = false;
             switch (action.DeviceType)
             {

@@ -97,10 +97,9 @@ namespace RennoMex.TellaRia
         /// </summary>
         public static bool IsVersionNewer()
         {
-            if (VersionHigh > CurrentVersionHigh) return true;
-            if (VersionLow > CurrentVersionLow) return true;
-            if (RevisionSvn > CurrentRevisionSvn) return true;
-            return false;
+            if (VersionHigh != CurrentVersionHigh) return VersionHigh > CurrentVersionHigh;
+            if (VersionLow != CurrentVersionLow) return VersionLow > CurrentVersionLow;
+            return RevisionSvn > CurrentRevisionSvn;
            
         }
         /// <summary>
@@ -168,14 +167,14 @@ namespace RennoMex.TellaRia
         /// </summary>
         private static void DownloadFile(string fileName)
         {
-            string ur1 = "ftp://203.0.113.4/Sytevel/TellaRia/" + fileName;
+            string ur1 = MainUtils.applicationSettings.UpdateServer + fileName;
 
             string downloadPath = AnalyzerPath.DownloadPath + "\\" + fileName;
             FtpWebRequest request = (FtpWebRequest)WebRequest.Create(new Uri(ur1));
 
             request.Method = WebRequestMethods.Ftp.DownloadFile;
             request.UseBinary = true;
-            request.Credentials = new NetworkCredential("<FTP_USER>", "<FTP_PASSWORD>");
+            request.Credentials = new NetworkCredential(MainUtils.applicationSettings.UpdateUser, MainUtils.applicationSettings.UpdatePassword);
 
             FileStream file = new FileStream(downloadPath, FileMode.Create);
             FtpWebResponse response = (FtpWebResponse)request.GetResponse();
