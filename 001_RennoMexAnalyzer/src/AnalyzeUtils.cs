@@ -336,9 +336,9 @@ namespace RennoMex.Analyzer
                         case ParameterGroupEnum.EnergyMeter:
                             return Sprache.GetWord(LanguageIds.energymeter);
                         case ParameterGroupEnum.Temp1:
-                            return Sprache.GetWord(LanguageIds.temperature) + " t1";
+                            return Sprache.GetWord(LanguageIds.TEMPERATURE) + " t1";
                         case ParameterGroupEnum.Temp2:
-                            return Sprache.GetWord(LanguageIds.temperature) + " t2";
+                            return Sprache.GetWord(LanguageIds.TEMPERATURE) + " t2";
                         case ParameterGroupEnum.Volume:
                             return Sprache.GetWord(LanguageIds.volumemeter);
                         case ParameterGroupEnum.ImpulseFrequency:
@@ -359,7 +359,7 @@ namespace RennoMex.Analyzer
                         case ParameterGroupEnum.Cooling:
                             return Sprache.GetWord(LanguageIds.cooling);
                         case ParameterGroupEnum.Temperature:
-                            return Sprache.GetWord(LanguageIds.temperature);
+                            return Sprache.GetWord(LanguageIds.TEMPERATURE);
                         case ParameterGroupEnum.Volume:
                             return Sprache.GetWord(LanguageIds.volumemeter);
                         case ParameterGroupEnum.ImpulseFrequency:
@@ -381,9 +381,9 @@ namespace RennoMex.Analyzer
                         case ParameterGroupEnum.EnergyMeter:
                             return Sprache.GetWord(LanguageIds.energymeter);
                         case ParameterGroupEnum.Temp1:
-                            return Sprache.GetWord(LanguageIds.temperature) + " t1";
+                            return Sprache.GetWord(LanguageIds.TEMPERATURE) + " t1";
                         case ParameterGroupEnum.Temp2:
-                            return Sprache.GetWord(LanguageIds.temperature) + " t2";
+                            return Sprache.GetWord(LanguageIds.TEMPERATURE) + " t2";
                         case ParameterGroupEnum.Volume:
                             return Sprache.GetWord(LanguageIds.volumemeter);
                         case ParameterGroupEnum.ImpulseFrequency:

@@ -87,8 +87,8 @@ namespace RennoMex.Analyzer
             cmReport.Text = Sprache.GetWord(LanguageIds.IDS_ANALYZE_REPORT_FORMAT);
             strMeasType.Text = Sprache.GetWord(LanguageIds.IDS_ANA_TEXT);
             strAnalyze.Text = Sprache.GetWord(LanguageIds.IDS_ANALYZE);
-            strStartTime.Text = Sprache.GetWord(LanguageIds.IDS_ANALYZE_START);
-            strStopTime.Text = Sprache.GetWord(LanguageIds.IDS_ANALYZE_STOP);
+            strStartTime.Text = Sprache.GetWord(LanguageIds.StartTime);
+            strStopTime.Text = Sprache.GetWord(LanguageIds.EndTime);
             cmGraph.Text = Sprache.GetWord(LanguageIds.IDS_SHOW_GRAPH);
             cmLoad.Text = Sprache.GetWord(LanguageIds.IDS_LOAD);
             cmSave.Text = Sprache.GetWord(LanguageIds.IDS_SAVE);

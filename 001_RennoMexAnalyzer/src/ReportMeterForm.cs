@@ -122,14 +122,14 @@ namespace RennoMex.Analyzer
             {
                 case ParameterGroupEnum.TotalizerNtd:
                 case ParameterGroupEnum.TotalizerNtdDelta:
-                    return (Sprache.GetWord(LanguageIds.LangMass) + " + " + Sprache.GetWord(LanguageIds.LangVolumen));
+                    return (Sprache.GetWord(LanguageIds.MASS) + " + " + Sprache.GetWord(LanguageIds.BA));
 
                 case ParameterGroupEnum.TemperatureValues:
                 case ParameterGroupEnum.DeltaTemperatureValues:
-                    return Sprache.GetWord(LanguageIds.LangTemperature);
+                    return Sprache.GetWord(LanguageIds.TEMPERATURE);
 
                 case ParameterGroupEnum.ptFrequency:
-                    return Sprache.GetWord(LanguageIds.LangFrequenz);
+                    return Sprache.GetWord(LanguageIds.AS);
             }
             return string.Empty;
         }
@@ -270,7 +270,7 @@ namespace RennoMex.Analyzer
             string str4 = "UTC";
             if (TimeZoneClass.TimeZoneSetting == TimeZoneType.Local)
             {
-                str4 = Sprache.GetWord(LanguageIds.LangLokal);
+                str4 = Sprache.GetWord(LanguageIds.WORD_LOCAL);
             }
             // The events layout lists the logger rows as they are. The column layouts show the
             // pivoted ValuesParallel rows, so the count comes from the table that is actually

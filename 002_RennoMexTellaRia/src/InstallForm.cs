@@ -22,7 +22,7 @@ namespace RennoMex.TellaRia
         {
             btnDownload.Text = Sprache.GetWord(LanguageIds.pushdownload);
             btnInstall.Text = Sprache.GetWord(LanguageIds.pushinstall);
-            btncancel.Text = Sprache.GetWord(LanguageIds.pushcancel);
+            btncancel.Text = Sprache.GetWord(LanguageIds.Cancel);
 
             strDownload.Text = Sprache.GetWord(LanguageIds.download);
             strInstall.Text = Sprache.GetWord(LanguageIds.install);

@@ -379,10 +379,10 @@ namespace RennoMex.TellaRia
             strTables.Text = Sprache.GetWord(LanguageIds.Tables);
             strTables2.Text = Sprache.GetWord(LanguageIds.Tables);
             strTimeSpan.Text = Sprache.GetWord(LanguageIds.TimeSpan);
-            ok.Text = Sprache.GetWord(LanguageIds.Ok);
+            ok.Text = Sprache.GetWord(LanguageIds.OK);
             ChoiceGroup.Text = Sprache.GetWord(LanguageIds.Choice);
-            cmDelete.Text = Sprache.GetWord(LanguageIds.delete);
-            cmDeleteTables.Text = Sprache.GetWord(LanguageIds.delete);
+            cmDelete.Text = Sprache.GetWord(LanguageIds.WORD_DELETE);
+            cmDeleteTables.Text = Sprache.GetWord(LanguageIds.WORD_DELETE);
             CreateTreeList(originaltableinfo);
         }
         #endregion

@@ -96,7 +96,7 @@ namespace RennoMex.FenneVan
 
         public override string DetermineWindowTitle()
         {
-            return Sprache.GetWord(LanguageIds.Dataserver);
+            return Sprache.GetWord(LanguageIds.WORD_DATASERVER);
         }
 
         public override void UpdateLanguage(LanguageType LangType)

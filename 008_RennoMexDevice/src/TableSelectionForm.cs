@@ -76,15 +76,15 @@ namespace RennoMex.Device
 
     public override string DetermineWindowTitle()
       {
-      return (Sprache.GetWord (LanguageIds.Auswahl));
+      return (Sprache.GetWord (LanguageIds.Selected));
       }
 
     public override void UpdateLanguage (LanguageType LangType)
       {
       base.UpdateLanguage (LangType);
-      strStartTime.Text = Sprache.GetWord (LanguageIds.Startzeit);
-      strStopTime.Text = Sprache.GetWord (LanguageIds.Endzzeit);
-      cmCancel.Text = Sprache.GetWord (LanguageIds.Abbruch);
+      strStartTime.Text = Sprache.GetWord (LanguageIds.StartTime);
+      strStopTime.Text = Sprache.GetWord (LanguageIds.EndTime);
+      cmCancel.Text = Sprache.GetWord (LanguageIds.Cancel);
       cmOk.Text = Sprache.GetWord (LanguageIds.OK);
       }
 

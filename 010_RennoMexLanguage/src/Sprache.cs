@@ -19,7 +19,7 @@ namespace RennoMex.Language
     {
         private static Hashtable LangHash = new Hashtable();
         
-        private static LanguageType languagetype = LanguageType.Language_English;
+        private static LanguageType languagetype = LanguageType.English;
 
         public static LanguageType LanguageType
         {
@@ -52,12 +52,12 @@ namespace RennoMex.Language
             {
                 switch (LanguageType)
                 {
-                    case LanguageType.Language_German: return ErrorLanguage.ErrorLanguage_German;
-                    case LanguageType.Language_French: return ErrorLanguage.ErrorLanguage_French;
-                    case LanguageType.Language_Dutch: return ErrorLanguage.ErrorLanguage_Hol;
+                    case LanguageType.German: return ErrorLanguage.German;
+                    case LanguageType.French: return ErrorLanguage.French;
+                    case LanguageType.Dutch: return ErrorLanguage.Dutch;
                     // Languages without their own error language, such as Italian, fall back to
                     // English.
-                    default: return ErrorLanguage.ErrorLanguage_English;
+                    default: return ErrorLanguage.English;
                 }                
             }
         }
@@ -72,13 +72,13 @@ namespace RennoMex.Language
 
             // Each Tag carries the LanguageType that SprachItemClicked reads, so it has to be set
             // after InitializeComponent creates the items.
-            English.Tag = LanguageType.Language_English;
-            German.Tag = LanguageType.Language_German;
-            Spanish.Tag = LanguageType.Language_Spanish;
-            French.Tag = LanguageType.Language_French;
-            Italian.Tag = LanguageType.Language_Italian;
-            Chinese.Tag = LanguageType.Language_Chinese;
-            Dutch.Tag = LanguageType.Language_Dutch;
+            English.Tag = LanguageType.English;
+            German.Tag = LanguageType.German;
+            Spanish.Tag = LanguageType.Spanish;
+            French.Tag = LanguageType.French;
+            Italian.Tag = LanguageType.Italian;
+            Chinese.Tag = LanguageType.Chinese;
+            Dutch.Tag = LanguageType.Dutch;
 
             French.Visible = true;
             Spanish.Visible = false;
