@@ -604,7 +604,7 @@ namespace RennoMex.TellaRia
             this.interfaceStatus.Image = ((System.Drawing.Image)(resources.GetObject("interfaceStatus.Image")));
             this.interfaceStatus.ImageTransparentColor = System.Drawing.Color.White;
             this.interfaceStatus.Name = "interfaceStatus";
-            this.interfaceStatus.OnStatus = RennoMex.CommonLib.StatusLabelEnum.Closed;
+            this.interfaceStatus.OnStatus = RennoMex.CommonLib.StatusLabelEnum.Stopped;
             this.interfaceStatus.Size = new System.Drawing.Size(68, 17);
             this.interfaceStatus.Text = "Interface";
             this.interfaceStatus.ToolTipText = "ABCDEF";

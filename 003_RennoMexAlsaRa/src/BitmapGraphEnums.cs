@@ -28,7 +28,8 @@ using System.Drawing;
 
   /// <summary>
   /// Returns one entry per curve for the cursor at the given screen position, with values formatted
-  /// by FormatString.
+  /// by FormatString. GraphEdit.Paint reads the last two entries of the returned list: the
+  /// second-to-last as a time in milliseconds and the last as a physical value.
   /// </summary>
   public delegate List<GraphCursorInformation> GetVerticalCursorInformation(double ScreenX, double ScreenY, string FormatString);
   public delegate void GetPanInformation();

@@ -4,9 +4,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Design;
 using System.Windows.Forms;
-using RennoMex.CbToolTip;
 using RennoMex.CommonLib;
-using RennoMex.CommonLib.ErrorRouting;
 
 namespace RennoMex.AlsaRa
 {

@@ -5,13 +5,7 @@ using System.Windows.Forms;
 
 namespace RennoMex.AlsaRa
 {
-  public enum CurveType
-  { 
-    LineBetweenPoints,
-    VerticalBar,
-    Steps,
-    DiscretePoints
-  }
+  // CurveType is declared in BitmapGraphEnums.cs.
   [Serializable]
   [System.ComponentModel.TypeConverter(typeof(CbCurveControl.CbColorControlTypeConverter))]
 	public class CbCurveControl : UserControl

@@ -371,12 +371,12 @@ namespace RennoMex.AlsaRa
                 GraphDateTimeFormat gdtf = (GraphDateTimeFormat)this.GraphFormat;
                 switch (gdtf.TruncateMode)
                 {
-                    case TimeSpanType.HOUR:
-                    case TimeSpanType.MINUTE:
-                    case TimeSpanType.SECOND:
-                    case TimeSpanType.DAYOFWEEK:
-                    case TimeSpanType.DAY:
-                    case TimeSpanType.MONTH:
+                    case TimeSpanType.Hour:
+                    case TimeSpanType.Minute:
+                    case TimeSpanType.Second:
+                    case TimeSpanType.DayOfWeek:
+                    case TimeSpanType.Day:
+                    case TimeSpanType.Month:
                         has = true;
                         break;
                     default:
@@ -455,22 +455,22 @@ namespace RennoMex.AlsaRa
                 
                 switch (gdtf.TruncateMode)
                 {
-                    case TimeSpanType.SECOND:
+                    case TimeSpanType.Second:
                         retstr = dt.Second.ToString();
                         break;
-                    case TimeSpanType.MINUTE:
+                    case TimeSpanType.Minute:
                         retstr = dt.Minute.ToString();
                         break;
-                    case TimeSpanType.HOUR:
+                    case TimeSpanType.Hour:
                         retstr = dt.Hour.ToString();
                         break;
-                    case TimeSpanType.DAYOFWEEK:
+                    case TimeSpanType.DayOfWeek:
                         retstr = EnhancedDateTime.DetermineDayOfWeek(dt, graph.Language);
                         break;
-                    case TimeSpanType.DAY:
+                    case TimeSpanType.Day:
                         retstr = dt.Day.ToString();
                         break;
-                    case TimeSpanType.MONTH:
+                    case TimeSpanType.Month:
                         retstr = EnhancedDateTime.MonthOfYearAbbreviated(dt.Month);
                         break;
 
@@ -627,14 +627,14 @@ namespace RennoMex.AlsaRa
                 GraphDateTimeFormat gdtf = (GraphDateTimeFormat)this.GraphFormat;
                 switch (gdtf.TruncateMode)
                 {
-                    case TimeSpanType.SECOND:
-                    case TimeSpanType.MINUTE:
-                    case TimeSpanType.HOUR:
-                    case TimeSpanType.DAYOFWEEK:
-                    case TimeSpanType.DAY:
+                    case TimeSpanType.Second:
+                    case TimeSpanType.Minute:
+                    case TimeSpanType.Hour:
+                    case TimeSpanType.DayOfWeek:
+                    case TimeSpanType.Day:
                         this.precision = 2;
                         break;
-                    case TimeSpanType.MONTH:
+                    case TimeSpanType.Month:
                         this.precision = 3;
                         break;
                     default:
@@ -898,7 +898,7 @@ namespace RennoMex.AlsaRa
                 DateTime testdt = graphformat.GetDateTimeFromMilliSeconds(PhysPoint);
                 switch (gdfmt.TruncateMode)
                 {
-                    case TimeSpanType.MONTH:
+                    case TimeSpanType.Month:
                         // Months differ in length, so a month step uses AddMonths on the calendar
                         // date and not fixed milliseconds. The integer division drops any part of
                         // a month.
@@ -1027,7 +1027,7 @@ namespace RennoMex.AlsaRa
                             DateTime dt = graphformat.GetDateTimeFromMilliSeconds(phys);
                             switch (dtfmt.TruncateMode)
                             {
-                                case TimeSpanType.SECOND:
+                                case TimeSpanType.Second:
                                     formattedForDisplay = this.graphformat.GetDateString(dt);
                                     // For seconds, the context row shows the date with the hour
                                     // and minute of the first drawn tick.
@@ -1036,31 +1036,31 @@ namespace RennoMex.AlsaRa
                                     pntstr.X = (float)middlepos - strSize.Width / 2;
                                     hastimebefore = true;
                                     break;
-                                case TimeSpanType.MINUTE:
+                                case TimeSpanType.Minute:
                                     formattedForDisplay = this.graphformat.GetDateString(dt);
                                     formattedForDisplay = formattedForDisplay + "  " + dt.Hour + ":00:00";
                                     strSize = g.MeasureString(formattedForDisplay, axisfont);
                                     pntstr.X = (float)middlepos - strSize.Width / 2;
                                     hastimebefore = true;
                                     break;
-                                case TimeSpanType.HOUR:
+                                case TimeSpanType.Hour:
                                     formattedForDisplay = this.graphformat.GetDateString(dt);
                                     strSize = g.MeasureString(formattedForDisplay, axisfont);
                                     pntstr.X = (float)middlepos - strSize.Width / 2;
                                     hastimebefore = true;
                                     break;
-                                case TimeSpanType.DAYOFWEEK:
+                                case TimeSpanType.DayOfWeek:
                                     formattedForDisplay = this.graphformat.GetDateString(dt);
                                     hastimebefore = true;
                                     break;
-                                case TimeSpanType.DAY:
+                                case TimeSpanType.Day:
                                     formattedForDisplay = EnhancedDateTime.DetermineMonthOfYear(dt.Month, this.graph.Language) + " " +
                                         dt.Year.ToString(); 
                                     strSize = g.MeasureString(formattedForDisplay, axisfont);
                                     pntstr.X = (float)middlepos - strSize.Width / 2;
                                     hastimebefore = true;
                                     break;
-                                case TimeSpanType.MONTH:
+                                case TimeSpanType.Month:
                                     formattedForDisplay = dt.Year.ToString();
                                     strSize = g.MeasureString(formattedForDisplay, axisfont);
                                     pntstr.X = (float)middlepos - strSize.Width / 2;

@@ -73,7 +73,7 @@ namespace RennoMex.AlsaRa
     public GraphDateTimeFormat(GraphAxis Axis)
     {
       this.axis = Axis;
-      this.Min = GraphFormat.ZeroDateTime;
+      this.Min = ZeroDateTime;
       this.Max = DateTime.Today;
     }
     public double GetMilliSecondsFromDateTime(DateTime Dt)
@@ -106,13 +106,13 @@ namespace RennoMex.AlsaRa
     public override double GetRoundedMinValue()
     {
       // Returns Min in milliseconds since ZeroDateTime without further rounding.
-      TimeSpan TimeSinceZero = Min.Subtract(GraphFormat.ZeroDateTime);
+      TimeSpan TimeSinceZero = Min.Subtract(ZeroDateTime);
       return TimeSinceZero.TotalMilliseconds;
     }
 
     public override double GetRoundedMaxValue()
     {
-      TimeSpan TimeSinceZero = Max.Subtract(GraphFormat.ZeroDateTime);
+      TimeSpan TimeSinceZero = Max.Subtract(ZeroDateTime);
       return TimeSinceZero.TotalMilliseconds;
 
     }

@@ -5,12 +5,6 @@ using System.Collections.Generic;
 
 namespace RennoMex.AlsaRa
 {
-	/// <summary>
-	/// Paint reads the last two entries of the returned list: the second-to-last as a time in
-	/// milliseconds and the last as a physical value.
-	/// </summary>
-	public delegate List<GraphCursorInformation> GetVerticalCursorInformation(float X, float Y, string FormatString);
-
 	public class GraphEdit
 	{
 		private PointF startposition;

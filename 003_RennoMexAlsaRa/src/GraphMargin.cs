@@ -80,7 +80,7 @@ namespace RennoMex.AlsaRa
             // Without a graph there is no surface to paint on, so nothing is drawn.
             if (graph == null) return;
 			Graphics g=graph.Graphics;
-			Rectangle spaces=graph.DrawSpace;
+			RectangleF spaces=graph.DrawSpace;
 		
 		    Brush b=GraphColor.CreateBrush();
 

@@ -435,7 +435,7 @@ namespace RennoMex.AlsaRa
             // In overview mode each group of four scaled points is drawn as one bar. Entries 1 and
             // 2 of a group give the bar's vertical extent, and its width is a quarter of the
             // distance to the next group.
-            if (overviewmode && curve.SourceType== PlotCurve.SourceValueType.ANALOGUE)
+            if (overviewmode && curve.SourceType== PlotCurve.SourceValueType.VALUE)
             {
                 width *= 2;
                 int pointscrunched = ScaledCurve.Length / 4;
@@ -511,7 +511,7 @@ namespace RennoMex.AlsaRa
                 // Overview drawing uses the same groups of four. Entries 1, 2, 6 and 5 form a
                 // shaded band from this group to the next, and a line joins entry 0 of the two
                 // groups. Stopping at pointscrunched - 1 keeps j + 6 inside the array.
-                if ((overviewmode) && (curve.SourceType == PlotCurve.SourceValueType.ANALOGUE))
+                if ((overviewmode) && (curve.SourceType == PlotCurve.SourceValueType.VALUE))
                 {
                     int pointscrunched = ScaledCurve.Length / 4;
                     PointF[] line = new PointF[4];
@@ -578,7 +578,7 @@ namespace RennoMex.AlsaRa
 
                 g.ResetTransform();
                 g.SetClip(graph.DrawSpace);
-                if ((overviewmode) && (curve.SourceType == PlotCurve.SourceValueType.ANALOGUE))
+                if ((overviewmode) && (curve.SourceType == PlotCurve.SourceValueType.VALUE))
                 {
                     int pointscrunched = ScaledCurve.Length / 4;
                     PointF[] line = new PointF[4];
@@ -637,7 +637,7 @@ namespace RennoMex.AlsaRa
 
                 g.ResetTransform();
                 g.SetClip(graph.DrawSpace);
-                if ((overviewmode) && (curve.SourceType == PlotCurve.SourceValueType.ANALOGUE))
+                if ((overviewmode) && (curve.SourceType == PlotCurve.SourceValueType.VALUE))
                 {
                     int pointscrunched = ScaledCurve.Length / 4;
                     PointF[] line = new PointF[4];
@@ -738,7 +738,7 @@ namespace RennoMex.AlsaRa
 
             for (int curveIndex = 0; curveIndex < curvepoints.Count; curveIndex++)
             {
-                if ((curves[curveIndex].Enabled) && (curves[curveIndex].CurveType == CurveType.FOLLOW))
+                if ((curves[curveIndex].Enabled) && (curves[curveIndex].CurveType == CurveType.XY_PLOT))
                 {
                     DrawXYplot(curveIndex, g);
 

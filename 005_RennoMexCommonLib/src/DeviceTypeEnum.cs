@@ -30,7 +30,8 @@ namespace RennoMex.CommonLib
         Day,
         Week,
         Month,
-        Year
+        Year,
+        DayOfWeek
     }
 
     /// <summary>

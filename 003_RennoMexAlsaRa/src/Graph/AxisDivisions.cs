@@ -171,36 +171,36 @@ namespace RennoMex.AlsaRa.Graph
 
 			switch (graphformat.TruncateMode)
 			{
-				case CommonLib.TimeSpanType.Months:
+				case CommonLib.TimeSpanType.Month:
 					// Months mode counts the delta in days, so the step is a RoundMonth number of
 					// days.
 					returnvalue = (long)DeltaValue / CommonLib.EnhancedDateTime.MilliSecPerDay;
 					returnvalue = GetNextValidDivision ((long)returnvalue, RoundMonth);
 					returnvalue *= CommonLib.EnhancedDateTime.MilliSecPerDay;
 					return returnvalue;
-				case CommonLib.TimeSpanType.Years:
+				case CommonLib.TimeSpanType.Year:
 					// Years mode counts the delta in months, so the step is a RoundYear number of
 					// months.
 					returnvalue = (long)DeltaValue / CommonLib.EnhancedDateTime.MilliSecPerMonth;
 					returnvalue = GetNextValidDivision ((long)returnvalue, RoundYear);
 					returnvalue *= CommonLib.EnhancedDateTime.MilliSecPerMonth;
 					return returnvalue;
-				case CommonLib.TimeSpanType.Seconds:
+				case CommonLib.TimeSpanType.Second:
 					returnvalue = (long)DeltaValue / 1000;
 					returnvalue = GetNextValidDivision ((long)returnvalue, RoundHour);
 					returnvalue *= 1000;
 					return returnvalue;
-				case CommonLib.TimeSpanType.Minutes:
+				case CommonLib.TimeSpanType.Minute:
 					returnvalue = (long)DeltaValue / CommonLib.EnhancedDateTime.MilliSecPerMin;
 					returnvalue = GetNextValidDivision ((long)returnvalue, RoundHour);
 					returnvalue *= CommonLib.EnhancedDateTime.MilliSecPerMin;
 					return returnvalue;
-				case CommonLib.TimeSpanType.Hours:
+				case CommonLib.TimeSpanType.Hour:
 					returnvalue = (long)DeltaValue / CommonLib.EnhancedDateTime.MilliSecPerHour;
 					returnvalue = GetNextValidDivision ((long)returnvalue, RoundDay);
 					returnvalue *= CommonLib.EnhancedDateTime.MilliSecPerHour;
 					return returnvalue;
-				case CommonLib.TimeSpanType.Days:
+				case CommonLib.TimeSpanType.Day:
 					returnvalue = (long)DeltaValue / CommonLib.EnhancedDateTime.MilliSecPerDay;
 					returnvalue *= CommonLib.EnhancedDateTime.MilliSecPerDay;
 					// Days mode falls through after truncating to whole days, so the day branch

@@ -47,7 +47,7 @@ namespace RennoMex.Interface
 			Clock.Tick += new EventHandler(Timer_Tick);
 			Clock.Start ();
 
-			OnStatus = StatusLabelEnum.OFF; 
+			OnStatus = StatusLabelEnum.Stopped; 
 		}
 
 		public StatusLabelEnum OnStatus
@@ -80,13 +80,13 @@ namespace RennoMex.Interface
 		{
 			switch (Status)
 			{
-				case StatusLabelEnum.ON:
+				case StatusLabelEnum.Running:
 					this.Image = (Image) Resources.OnStatus; 
 					break;		
-				case StatusLabelEnum.OFF:
+				case StatusLabelEnum.Stopped:
 					this.Image = (Image) Resources.OffStatus; 
 					break;		
-				case StatusLabelEnum.ERROR:
+				case StatusLabelEnum.Error:
 					this.Image = (Image) Resources.ErrStatus; 
 					break;		
 			}
