@@ -23,9 +23,9 @@ namespace RennoMex.FenneVan
 
             switch (DeviceType)
             {
-                case DeviceTypeEnum.DEVT_cam5:
+                case DeviceTypeEnum.CAM:
                     return new DeviceCam(Parent, DataBase, devInfo, BusSystem);
-                case DeviceTypeEnum.DEVT_aplus:
+                case DeviceTypeEnum.APLUS:
                     return new DeviceAplus(Parent, DataBase, devInfo, BusSystem);
                 // Unknown device types get a plain DeviceBase without a bus system.
                 default:
@@ -37,9 +37,9 @@ namespace RennoMex.FenneVan
         {
             switch (DeviceType)
             {
-                case DeviceTypeEnum.DEVT_aplus:
+                case DeviceTypeEnum.APLUS:
                     return new DeviceTableAplus();
-                case DeviceTypeEnum.DEVT_cam5:
+                case DeviceTypeEnum.CAM:
                     return new DeviceTableCam();
                 default:
                     return new DeviceTable();

@@ -586,7 +586,7 @@ namespace RennoMex.FenneVan
                 // Image index 0 is unused by devices, so each type maps to its enum value plus
                 // one.
                 DevNode.ImageIndex = (int)dev.DeviceInfo.DeviceId + 1;
-                if (dev.DeviceInfo.DeviceId == DeviceTypeEnum.NanoXC && dev.DeviceInfo.DeviceOption == DeviceOptionEnum.DCC)
+                if (dev.DeviceInfo.DeviceId == DeviceTypeEnum.FTC201 && dev.DeviceInfo.DeviceOption == DeviceOptionEnum.Dual)
                 {
                     DevNode.ImageIndex = 1; //nur fest verbaut, auf Bild ohne Display ändern
                 }
@@ -683,7 +683,7 @@ namespace RennoMex.FenneVan
                 if(bussystem.DeviceInfoList.Count == 0)
                 {
                     ExceptionInfo exinfo = new ExceptionInfo("---", ErrorAction.None, string.Empty);
-                    InterfaceExeption.ThrowInterfaceException(ErrorCode.NO_DEVICE_CONNECTED, DeviceTypeEnum.None, exinfo, null, "Search devices");
+                    InterfaceExeption.ThrowInterfaceException(ErrorCode.ErrIntNoDeviceFound, DeviceTypeEnum.NONE, exinfo, null, "Search devices");
                 }
             }
         } //SearchDevices

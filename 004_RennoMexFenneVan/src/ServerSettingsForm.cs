@@ -41,7 +41,7 @@ namespace RennoMex.FenneVan
             // is set, so a stored Endless falls back to Single.
             if ( ((int)settings.ServerMode) > (ServerMode.Items.Count - 1))
             {
-                settings.ServerMode = ServerReadMode.Single;
+                settings.ServerMode = ServerReadMode.STOP_ON_FIRST_READ;
             }
 
             BreakOnError.Checked = settings.StopOnCommunicationError;

@@ -155,7 +155,7 @@ namespace RennoMex.FenneVan
                     // matching device starts, and only if it is enabled.
                     if (SingleDevice == null)
                     {
-                        if (dev.DeviceInfo.DeviceId == DeviceTypeEnum.DEVT_aplus)
+                        if (dev.DeviceInfo.DeviceId == DeviceTypeEnum.APLUS)
                         {
                             DeviceAplus ap = (DeviceAplus)dev;
                             if (ap.ImportLoggerData == false)
@@ -180,7 +180,7 @@ namespace RennoMex.FenneVan
                     // force manual startup after parameterization
                     else if (dev == SingleDevice)
                     {
-                        if (dev.DeviceInfo.DeviceId == DeviceTypeEnum.DEVT_aplus)
+                        if (dev.DeviceInfo.DeviceId == DeviceTypeEnum.APLUS)
                         {
                             DeviceAplus ap = (DeviceAplus)dev;
                             if (ap.ImportLoggerData == false)
@@ -286,7 +286,7 @@ namespace RennoMex.FenneVan
                         // and if we are enabled to wait for cyclic start next time
                         if (enabled)
                         {
-                            if (oldServerReadMode == ServerReadMode.Cyclic)
+                            if (oldServerReadMode == ServerReadMode.PERIODICALLY)
                             {
                                 // re-calculate next cycle starttime
                                 while (DeviceSystem.ServerSettings.NextCycleTime <= DateTime.Now)
