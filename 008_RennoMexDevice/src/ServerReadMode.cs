@@ -6,6 +6,7 @@ namespace RennoMex.Device
 	public enum ServerReadMode:int { 
 		STOP_ON_FIRST_READ = 0,
 		PERIODICALLY = 1,
-		ENDLESS = 2
+		ENDLESS = 2,
+		none = 3
 	}
 }

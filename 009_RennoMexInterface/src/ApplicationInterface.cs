@@ -69,7 +69,8 @@ namespace RennoMex.Interface
         NONE = 0,
         RS232,
         USB,
-        TCPIP
+        TCPIP,
+        ToolChain
     };
 
     /// <summary>
