@@ -182,6 +182,11 @@ namespace RennoMex.TellaRia
 
 
             double filelength = response.ContentLength;
+            // Mono's FtpWebResponse gives no length for a download: the server is asked for it
+            if (filelength < 0)
+            {
+                filelength = GetFileSize(ur1);
+            }
 
             int bytesize = 2048;
             int readbyte;
@@ -208,6 +213,22 @@ namespace RennoMex.TellaRia
             response.Close();
         }
 
+
+        /// <summary>
+        /// size of a file on the Analyzer FTP server
+        /// </summary>
+        private static long GetFileSize(string url)
+        {
+            FtpWebRequest request = (FtpWebRequest)WebRequest.Create(new Uri(url));
+            request.Method = WebRequestMethods.Ftp.GetFileSize;
+            request.UseBinary = true;
+            request.Credentials = new NetworkCredential(MainUtils.applicationSettings.UpdateUser, MainUtils.applicationSettings.UpdatePassword);
+
+            FtpWebResponse response = (FtpWebResponse)request.GetResponse();
+            long length = response.ContentLength;
+            response.Close();
+            return length;
+        }
 
         /// <summary>
         /// gt FullVersion Info as a string
