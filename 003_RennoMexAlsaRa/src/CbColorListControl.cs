@@ -275,6 +275,7 @@ namespace RennoMex.AlsaRa
         public void SetColor(int Index, Color color)
         {
             ColorList[Index].SelectedColor = color;
+            colors[Index] = color;
         }
 
         public void SetDescription(int Index, string Descr)

@@ -40,6 +40,7 @@ namespace RennoMex.Interface
 
 		public InterfaceStatusToolStrip ()
 		{
+			InitializeComponent();
 			Clock = new System.Windows.Forms.Timer ();
 			// Each tick shows one older state, so up to five queued states replay over half a
 			// second.
