@@ -45,7 +45,9 @@ namespace RennoMex.CommonLib
         ErrOpenDatabase = -100, ErrWrongLoggerData = -101, ErrNoDatas = -102, ErrDataBaseInstalled = -103, 
         ErrNoFtpServer = -104, ErrFileName = -105,
         ErrSecurity = -106,
-        ErrNullValue = -107
+        ErrNullValue = -107,
+        ExecuteQuery = -108, DataBaseError = -109, DataBaseUpdateError = -110, InvalidTable = -111,
+        ErrMySqlNotPresent = -112
     }
 
    
@@ -319,6 +321,26 @@ namespace RennoMex.CommonLib
                 {
                     return "Wert ist Null";
                 }
+                case ErrorCode.ExecuteQuery:
+                {
+                    return "Fehler beim Ausfuehren der Datenbankabfrage";
+                }
+                case ErrorCode.DataBaseError:
+                {
+                    return "Datenbankfehler";
+                }
+                case ErrorCode.DataBaseUpdateError:
+                {
+                    return "Fehler beim Aktualisieren der Datenbank";
+                }
+                case ErrorCode.InvalidTable:
+                {
+                    return "Ungueltige Tabelle";
+                }
+                case ErrorCode.ErrMySqlNotPresent:
+                {
+                    return "Der MySql Treiber ist nicht vorhanden";
+                }
                 // The fallback for codes without a case, so adding an ErrorCode without adding a
                 // case here gives this text instead of a compile error.
                 default:
@@ -582,6 +604,26 @@ namespace RennoMex.CommonLib
                     {
                         return "Value is null";
                     }
+                    case ErrorCode.ExecuteQuery:
+                    {
+                        return "Error while executing the database query";
+                    }
+                    case ErrorCode.DataBaseError:
+                    {
+                        return "Database error";
+                    }
+                    case ErrorCode.DataBaseUpdateError:
+                    {
+                        return "Error while updating the database";
+                    }
+                    case ErrorCode.InvalidTable:
+                    {
+                        return "Invalid table";
+                    }
+                    case ErrorCode.ErrMySqlNotPresent:
+                    {
+                        return "The MySql driver is not present";
+                    }
                 default:
                     {
                         return "unknown Error";
@@ -837,6 +879,26 @@ namespace RennoMex.CommonLib
                     case ErrorCode.ErrNullValue:
                     {
                         return "La valeur est nulle";
+                    }
+                    case ErrorCode.ExecuteQuery:
+                    {
+                        return "Erreur lors de l'execution de la requete";
+                    }
+                    case ErrorCode.DataBaseError:
+                    {
+                        return "Erreur de la base de donnees";
+                    }
+                    case ErrorCode.DataBaseUpdateError:
+                    {
+                        return "Erreur lors de la mise a jour de la base de donnees";
+                    }
+                    case ErrorCode.InvalidTable:
+                    {
+                        return "Table invalide";
+                    }
+                    case ErrorCode.ErrMySqlNotPresent:
+                    {
+                        return "Le pilote MySql est absent";
                     }
                     default:
                     {
@@ -1094,6 +1156,26 @@ namespace RennoMex.CommonLib
                     case ErrorCode.ErrNullValue:
                     {
                       return "Waarde null";
+                    }
+                    case ErrorCode.ExecuteQuery:
+                    {
+                      return "Fout bij het uitvoeren van de databankopdracht";
+                    }
+                    case ErrorCode.DataBaseError:
+                    {
+                      return "Databankfout";
+                    }
+                    case ErrorCode.DataBaseUpdateError:
+                    {
+                      return "Fout bij het bijwerken van de databank";
+                    }
+                    case ErrorCode.InvalidTable:
+                    {
+                      return "Ongeldige tabel";
+                    }
+                    case ErrorCode.ErrMySqlNotPresent:
+                    {
+                      return "Het MySql stuurprogramma ontbreekt";
                     }
                     default:
                     {

@@ -18,6 +18,9 @@ namespace RennoMex.CommonLib
         CAM_61850 = 259,
         APLUS = 4,
         V604S = 5,
+        TimCenW40x = 6,
+        WPD300XREC = 7,
+        DataBase = 8,
 
     }
 

@@ -157,7 +157,7 @@ namespace RennoMex.Data
 					// so this library needs no direct reference to the MySql driver.
 					if(!asmfact.HasMySql)
 					{
-						throw new DataBaseException(Error.DataBase.e_MySql_Not_Present);
+						throw new DataBaseException(CommonLib.ErrorCode.ErrMySqlNotPresent);
 					}
 					// The instance must derive from DbConnection, or this cast throws
 					// InvalidCastException.
@@ -219,7 +219,7 @@ namespace RennoMex.Data
 				case ProviderTypeEnum.MySql:
 					if(!asmfact.HasMySql)
 					{
-						throw new DataBaseException(Error.DataBase.e_MySql_Not_Present);
+						throw new DataBaseException(CommonLib.ErrorCode.ErrMySqlNotPresent);
 					}
 					break;
 				case ProviderTypeEnum.MySql_Odbc:
@@ -281,7 +281,7 @@ namespace RennoMex.Data
 				case ProviderTypeEnum.MySql:
 					if(!asmfact.HasMySql)
 					{
-						throw new DataBaseException(Error.DataBase.e_MySql_Not_Present);
+						throw new DataBaseException(CommonLib.ErrorCode.ErrMySqlNotPresent);
 					}
 					break;
 				case ProviderTypeEnum.MySql_Odbc:
@@ -625,7 +625,7 @@ namespace RennoMex.Data
 					dbaseSettings.DataBaseName + @"; pooling = false;";
 					break;
 				case ProviderTypeEnum.MySql_Odbc:
-                    connectionString = @"DRIVER={MySQL ODBC 3.51 Driver};server = localhost; user id =" + dbaseSettings.User + @"; password = " + dbaseSettings.PassWord + @"; database = " + dbaseSettings.DataBaseName + @"; pooling = false;";
+                    connectionString = @"DRIVER={MySQL ODBC 3.51 Driver};server = localhost; uid =" + dbaseSettings.User + @"; password = " + dbaseSettings.PassWord + @"; database = " + dbaseSettings.DataBaseName + @"; pooling = false;";
 					break;
                 case ProviderTypeEnum.FireBird:
                     connectionString = @"Dsn="+dbaseSettings.DataSource+ @";uid=" + dbaseSettings.User + @";pwd= " + dbaseSettings.PassWord + @"";

@@ -679,7 +679,7 @@ namespace RennoMex.Data
                     dbExeption = new DataBaseException(ErrorCode.ExecuteQuery, string.Empty, ex);
                     // Only InsertTable writes the error to ErrorLogger before rethrowing. The
                     // other methods only wrap the exception.
-                    ErrorLogger.AppendErrorInfo(ErrorAction.DataBase, dbExeption, DeviceTypeEnum.DataBase, "Data Base", string.Empty);
+                    ErrorLogger.AppendErrorInfo(ErrorAction.Database, dbExeption, DeviceTypeEnum.DataBase, "Data Base", string.Empty);
                     hasExeption = true;
                     throw dbExeption;
                 }

@@ -21,7 +21,7 @@ namespace RennoMex.Data {
 		/// Insert helpers do these two steps in the opposite order.
 		/// </summary>
 		static void InsertValidColumn (DataBase database, TableInfo tblInfo, DataTable dataTable) {
-			IDataFactory dataFactory=database.FactoryInterface;
+			FactoryInterface dataFactory=database.FactoryInterface;
 			string tableName=tblInfo.GetTableNameFromInfo();
 			DataColumn validcolumn=new DataColumn (ValidColumnName, typeof(bool));
 			dataTable.Columns.Add (validcolumn);
@@ -29,7 +29,7 @@ namespace RennoMex.Data {
 		}
 
 		static void InsertFileIdColumn (DataBase database, TableInfo tblInfo, DataTable dataTable) {
-			IDataFactory dataFactory=database.FactoryInterface;
+			FactoryInterface dataFactory=database.FactoryInterface;
 			string tableName=tblInfo.GetTableNameFromInfo();
 			DataColumn fileIdColumn=new DataColumn (FileIdColumnName, typeof(int));
 			Tables.AddColumn (dataFactory, tableName, fileIdColumn);
@@ -37,7 +37,7 @@ namespace RennoMex.Data {
 		}
 
 		static void InsertAsyncColumn (DataBase database, TableInfo tblInfo, DataTable dataTable) {
-			IDataFactory dataFactory=database.FactoryInterface;
+			FactoryInterface dataFactory=database.FactoryInterface;
 			string tableName=tblInfo.GetTableNameFromInfo();
 			DataColumn asyncColumn=new DataColumn (AsyncColumnName, typeof(int));
 			Tables.AddColumn (dataFactory, tableName, asyncColumn);
@@ -45,7 +45,7 @@ namespace RennoMex.Data {
 		}
 
 		static void InsertIntervalColumn (DataBase database, TableInfo tblInfo, DataTable dataTable) {
-			IDataFactory dataFactory=database.FactoryInterface;
+			FactoryInterface dataFactory=database.FactoryInterface;
 			string tableName=tblInfo.GetTableNameFromInfo();
 			DataColumn intervalColumn=new DataColumn (IntervalColumnName, typeof(int));
 			Tables.AddColumn (dataFactory, tableName, intervalColumn);
@@ -53,7 +53,7 @@ namespace RennoMex.Data {
 		}
 
 		static void InsertEventStateColumn (DataBase database, TableInfo tblInfo, DataTable dataTable) {
-			IDataFactory dataFactory=database.FactoryInterface;
+			FactoryInterface dataFactory=database.FactoryInterface;
 			string tableName=tblInfo.GetTableNameFromInfo();
 			DataColumn eventstateColumn=new DataColumn (EventStateColumnName, typeof(short));
 			Tables.AddColumn (dataFactory, tableName, eventstateColumn);
@@ -213,7 +213,7 @@ namespace RennoMex.Data {
 			foreach (DataRow directoryRow in directoryTable.Rows) {
 				tableInfo=new TableInfo();
 				tableInfo.GetInfoFromRow (directoryRow);
-				if (tableInfo.DeviceType==DeviceTypeEnum.CamBox) {
+				if (tableInfo.DeviceType==DeviceTypeEnum.CAM) {
 					if ((((int)directoryRow["Version"])!=1) ||
 						(tableInfo.DeviceSpecific==ParameterGroupEnum.ALARMS ||
 						tableInfo.DeviceSpecific==ParameterGroupEnum.EVENTS)) {
@@ -236,7 +236,7 @@ namespace RennoMex.Data {
 			foreach (DataRow directoryRow in directoryTable.Rows) {
 				tableInfo=new TableInfo();
 				tableInfo.GetInfoFromRow (directoryRow);
-				if (tableInfo.DeviceType==DeviceTypeEnum.CamBox) {
+				if (tableInfo.DeviceType==DeviceTypeEnum.CAM) {
 					if ((((int)directoryRow["Version"])!=1) ||
 						(tableInfo.DeviceSpecific==ParameterGroupEnum.ALARMS ||
 						tableInfo.DeviceSpecific==ParameterGroupEnum.EVENTS)) {
@@ -263,7 +263,7 @@ namespace RennoMex.Data {
 			foreach (DataRow directoryRow in directoryTable.Rows) {
 				tableInfo=new SelectTableInfo();
 				tableInfo.GetInfoFromRow (directoryRow);
-				if (tableInfo.ParameterType==DatenTypeEnum.LOG && tableInfo.DeviceType==DeviceTypeEnum.CamBox
+				if (tableInfo.ParameterType==DatenTypeEnum.LOG && tableInfo.DeviceType==DeviceTypeEnum.CAM
 					&& ((int)directoryRow["Version"])!=1) {
 					if (tableInfo.DeviceSpecific==ParameterGroupEnum.ALARMS || 
 						tableInfo.DeviceSpecific==ParameterGroupEnum.EVENTS) {
@@ -302,7 +302,7 @@ namespace RennoMex.Data {
 				// A single tableInfo is reused across rows. The ParameterType change below lasts
 				// only until GetInfoFromRow runs for the next row.
 				tableInfo.GetInfoFromRow (directoryRow);
-				if (tableInfo.ParameterType==DatenTypeEnum.CFG && tableInfo.DeviceType==DeviceTypeEnum.CamBox
+				if (tableInfo.ParameterType==DatenTypeEnum.CFG && tableInfo.DeviceType==DeviceTypeEnum.CAM
 					&& ((int)directoryRow["Version"])!=1) {
 
 					dataTable=database.ReadTable (tableInfo, -1);
@@ -354,7 +354,7 @@ namespace RennoMex.Data {
 
 			foreach (DataRow directoryRow in directoryTable.Rows) {
 				tableInfo.GetInfoFromRow (directoryRow);
-				if (tableInfo.ParameterType==DatenTypeEnum.LOG && tableInfo.DeviceType==DeviceTypeEnum.CamBox
+				if (tableInfo.ParameterType==DatenTypeEnum.LOG && tableInfo.DeviceType==DeviceTypeEnum.CAM
 					&& ((int)directoryRow["Version"])!=1) {
 
 					dataTable=database.ReadTable (tableInfo, -1);
@@ -392,7 +392,7 @@ namespace RennoMex.Data {
 			foreach (DataRow directoryRow in directoryTable.Rows) {
 				tableInfo=new TableInfo();
 				tableInfo.GetInfoFromRow (directoryRow);
-				if (tableInfo.ParameterType==DatenTypeEnum.CFG && tableInfo.DeviceType==DeviceTypeEnum.CamBox) {
+				if (tableInfo.ParameterType==DatenTypeEnum.CFG && tableInfo.DeviceType==DeviceTypeEnum.CAM) {
 					if ((((int)directoryRow["Version"])!=1) ||
 						(tableInfo.DeviceSpecific==ParameterGroupEnum.ALARMS ||
 						tableInfo.DeviceSpecific==ParameterGroupEnum.EVENTS)) {
@@ -409,7 +409,7 @@ namespace RennoMex.Data {
 			SelectTableInfo tableInfo=new SelectTableInfo();
 			foreach (DataRow directoryRow in directoryTable.Rows) {
 				tableInfo.GetInfoFromRow (directoryRow);
-				if (tableInfo.ParameterType==DatenTypeEnum.LOG && tableInfo.DeviceType==DeviceTypeEnum.CamBox
+				if (tableInfo.ParameterType==DatenTypeEnum.LOG && tableInfo.DeviceType==DeviceTypeEnum.CAM
 					&& ((int)directoryRow["Version"])!=1) {
 					string logTableName=tableInfo.GetTableNameFromInfo();
 					int num=0;
