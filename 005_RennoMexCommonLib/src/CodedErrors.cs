@@ -12,7 +12,8 @@ namespace RennoMex.CommonLib
         English,
         German,
         French,
-        Dutch
+        Dutch,
+        Spanish
     }
 
     /// <summary>

@@ -18,6 +18,14 @@ namespace RennoMex.CommonLib
         CAM_61850 = 259,
         APLUS = 4,
         V604S = 5,
+        MASTER = 10,
+        INTERFACE = 11,
+        CFI = 12,
+        RMOT71 = 13,
+        RMOT72 = 14,
+        CS_1S = 15,
+        FLOW_SENSOR = 16,
+        FTC201 = 17,
 
     }
 
@@ -40,6 +48,7 @@ namespace RennoMex.CommonLib
     public enum DeviceOptionEnum
     {
         None,
-        IEC61850
+        IEC61850,
+        Dual
     }
 }

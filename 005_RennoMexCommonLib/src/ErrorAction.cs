@@ -20,6 +20,12 @@ namespace RennoMex.CommonLib
         [EnumMember]
         Database = 4,
         [EnumMember]
-        ImportFile = 5
+        ImportFile = 5,
+        [EnumMember]
+        ABORT_RETRY_IGNORE = 7,
+        [EnumMember]
+        SHOW_MESSAGEBOX = 8,
+        [EnumMember]
+        PollAbort = 9
     }
 }

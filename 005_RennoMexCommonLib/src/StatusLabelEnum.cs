@@ -8,6 +8,10 @@ namespace RennoMex.CommonLib
     {
         Running = 0,
         Stopped = 1,
-        Error = 2
+        Error = 2,
+        TX = 3,
+        RX = 4,
+        STOP = 5,
+        CONTINUE = 6
     }
 }

@@ -82,7 +82,7 @@ namespace RennoMex.Interface
 
             if (idx < 0)
             {
-                InterfaceExeption.ThrowInterfaceException(CommonLib.ErrorCode.INTERFACE_DEVICE_ID_NOT_FOUND,
+                InterfaceExeption.ThrowInterfaceException(CommonLib.ErrorCode.ErrIntNoDeviceFound,
                     DeviceInfo.DeviceId, ExceptionInfo, null, "Get device index");
             }
             return idx;
@@ -189,7 +189,7 @@ namespace RennoMex.Interface
                 if (CurrentThread != null)
                 {
                     ExceptionInfo ExceptionInfo = new ExceptionInfo(String.Empty, ErrorAction.ABORT_RETRY_IGNORE, String.Empty);
-                    InterfaceExeption.ThrowInterfaceException(CommonLib.ErrorCode.INTERFACE_GUI_THREAD_ENTER_ERROR, 
+                    InterfaceExeption.ThrowInterfaceException(CommonLib.ErrorCode.ErrCommunicationBlocked, 
                         DeviceTypeEnum.MASTER, ExceptionInfo, null, String.Empty);
                 }
                 CurrentThread = Thread.CurrentThread;

@@ -93,7 +93,7 @@ namespace RennoMex.Interface
         private void ThrowGuiEnterException()
         {
             CommonLib.ExceptionInfo exceptionInfo = new CommonLib.ExceptionInfo(String.Empty, CommonLib.ErrorAction.ABORT_RETRY_IGNORE, String.Empty);
-            InterfaceExeption.ThrowInterfaceException(CommonLib.ErrorCode.INTERFACE_GUI_THREAD_ENTER_ERROR,
+            InterfaceExeption.ThrowInterfaceException(CommonLib.ErrorCode.ErrCommunicationBlocked,
                 DeviceTypeEnum.MASTER, exceptionInfo, null, String.Empty);
 
         }
@@ -222,8 +222,8 @@ namespace RennoMex.Interface
         }
 
         /// <summary>
-        /// Interrupts the worker only if it has flagged itself as sleeping. If no blocking call is
-        /// in progress, Thread.Interrupt takes effect at the worker's next wait, sleep or join.
+        /// Interrupts the worker only if it has flagged itself as sleeping, and only once per sleep:
+        /// the flag is cleared with the interrupt (Mono aborts on repeated interrupts).
         /// </summary>
         private void WakeupIfCommunicationSleeping()
         {
@@ -236,6 +236,7 @@ namespace RennoMex.Interface
 
             if (communicationthread.ThreadState == ThreadState.WaitSleepJoin)
             {
+                this.ThreadSleeping = false;
                 communicationthread.Interrupt();
             }
 
@@ -268,8 +269,8 @@ namespace RennoMex.Interface
         {
             CommunicationInfo info = new CommunicationInfo(ParentHwnd, CommunicationType.OPEN);
             NewCommunication(info);
-            // Busy-waits while repeatedly waking the worker. Without the wakeups this would wait
-            // out the remaining 5 s sleep.
+            // Busy-waits, waking the worker if it sleeps. Without the wakeup this would wait out
+            // the remaining 5 s sleep.
             while (!info.IsFinished)
             {
                 WakeupIfCommunicationSleeping();

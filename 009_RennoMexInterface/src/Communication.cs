@@ -185,7 +185,7 @@ namespace RennoMex.Interface
             ErrorCode errorCode = (ErrorCode)Error;
             InterfaceExeption interfException = new InterfaceExeption(errorCode);
             interfException.DeviceName = exceptionInfo.DeviceName;
-            NotifyInterfaceStatus(interfException, StatusLabelEnum.ERROR);
+            NotifyInterfaceStatus(interfException, StatusLabelEnum.Error);
             // This call picks the exception from the device type and the response data. The throw
             // after it ensures the method never returns normally for a negative code, even if this
             // call does not throw.
@@ -275,7 +275,7 @@ namespace RennoMex.Interface
             for (int i = 0; i < cBuffer.Length; i++)
                 Buffer[StartIndex + i] = (byte)cBuffer[i];
         }
-        public static unsafe void CopyToBuffer(IntPtr Buffer, int StartIndex, InterfaceDevices DevList)
+        public static unsafe void CopyToBuffer(IntPtr Buffer, int StartIndex, ref InterfaceDevices DevList)
         {
             byte[] devPtr = new byte[2000];
 
@@ -370,7 +370,7 @@ namespace RennoMex.Interface
             string deviceDescription, DeviceTypeEnum deviceType)
         {
             byte[] Buffer = new byte[2];
-            ReadData(DeviceAddr, CommType, Addr, 2, Buffer, deviceDescription, deviceType);
+            ReadData(DeviceAddr, CommType, Addr, 1, Buffer, deviceDescription, deviceType);
             CopyFromBuffer(Buffer, 0, ref usValue);
         }
 
@@ -378,7 +378,7 @@ namespace RennoMex.Interface
             string deviceDescription, DeviceTypeEnum deviceType)
         {
             byte[] Buffer = new byte[4];
-            ReadData(DeviceAddr, CommType, Addr, 4, Buffer, deviceDescription, deviceType);
+            ReadData(DeviceAddr, CommType, Addr, 2, Buffer, deviceDescription, deviceType);
             CopyFromBuffer(Buffer, 0, ref ulValue);
         }
 
@@ -414,7 +414,7 @@ namespace RennoMex.Interface
         {
             byte[] Buffer = new byte[2];
             CopyToBuffer(ref Buffer, 0, usValue);
-            WriteData(DeviceAddr, CommType, Addr, 2, Buffer, deviceDescription, deviceType);
+            WriteData(DeviceAddr, CommType, Addr, 1, Buffer, deviceDescription, deviceType);
         }
 
         public void WriteData(int DeviceAddr, ComFunction CommType, int Addr, uint ulValue,
@@ -422,7 +422,7 @@ namespace RennoMex.Interface
         {
             byte[] Buffer = new byte[4];
             CopyToBuffer(ref Buffer, 0, ulValue);
-            WriteData(DeviceAddr, CommType, Addr, 4, Buffer, deviceDescription, deviceType);
+            WriteData(DeviceAddr, CommType, Addr, 2, Buffer, deviceDescription, deviceType);
         }
 
         public DeviceInfo GetSlaveID(int DeviceAddr)
@@ -433,7 +433,7 @@ namespace RennoMex.Interface
             // A device type of 0 and an empty description are passed because the type is not known
             // before discovery.
             GetSlaveIDs(DeviceAddr, ref SlaveIds, string.Empty, 0);
-            deviceList.SetDeviceIDs(SlaveIds);
+            deviceList.SetDeviceIDs(ref SlaveIds);
             for (int i = 0; i < deviceList.Count; i++)
             {
                 DeviceInfo deviceinfo = (DeviceInfo)deviceList[i];
@@ -509,7 +509,7 @@ namespace RennoMex.Interface
             DeviceInfoList deviceList = new DeviceInfoList();
 
             GetSlaveIDs(0, ref SlaveIds, "---", 0);
-            deviceList.SetDeviceIDs(SlaveIds);
+            deviceList.SetDeviceIDs(ref SlaveIds);
             for (int i = 0; i < deviceList.Count; i++)
             {
                 DeviceInfo deviceinfo = (DeviceInfo)deviceList[i];
@@ -542,19 +542,19 @@ namespace RennoMex.Interface
             // The count is checked first so that the indexing loop below stays within both lists.
             if (NewDeviceList.Count != DeviceList.Count)
             {
-                InterfaceExeption.ThrowInterfaceException(ErrorCode.DevicesChanged, 0, excInfo,
+                InterfaceExeption.ThrowInterfaceException(ErrorCode.ErrWrongSystem, 0, excInfo,
                     null, string.Empty);
             }
             for (int i = 0; i < NewDeviceList.Count; i++)
             {
                 if (NewDeviceList[i].Addr != DeviceList[i].Addr)
                 {
-                    InterfaceExeption.ThrowInterfaceException(ErrorCode.DevicesChanged, 0, excInfo,
+                    InterfaceExeption.ThrowInterfaceException(ErrorCode.ErrWrongSystem, 0, excInfo,
                         null, string.Empty);
                 }
                 if (NewDeviceList[i].DeviceId != DeviceList[i].DeviceId)
                 {
-                    InterfaceExeption.ThrowInterfaceException(ErrorCode.DevicesChanged, 0, excInfo,
+                    InterfaceExeption.ThrowInterfaceException(ErrorCode.ErrWrongSystem, 0, excInfo,
                         null, string.Empty);
                 }
                 DeviceList[i].UniqueID = NewDeviceList[i].UniqueID;

@@ -587,7 +587,7 @@ namespace RennoMex.Interface
             ChangedByApplication = true;
         }
 
-        public unsafe void SetDeviceIDs(InterfaceDevices DeviceList)
+        public unsafe void SetDeviceIDs(ref InterfaceDevices DeviceList)
         {
             // Replaces the whole list; earlier entries and their DeviceIndex values are discarded.
             Clear();

@@ -163,7 +163,7 @@ namespace RennoMex.Interface
         {
             this.addr = 1;
             this.deviceid = DeviceTypeEnum.NONE;
-            this.deviceoption = DeviceOptionEnum.NONE;
+            this.deviceoption = DeviceOptionEnum.None;
             this.uniqueid = 0;
             this.deviceindex = 0;
             this.slaves = new List<DeviceInfo>();

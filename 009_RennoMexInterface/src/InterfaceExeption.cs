@@ -84,12 +84,12 @@ namespace RennoMex.Interface
             InterfaceExeption InterfaceException = new InterfaceExeption(errorCode);
             InterfaceException.ErrorInfo = exceptionInfo.Info;
             InterfaceException.DeviceName = exceptionInfo.DeviceName;
-            InterfaceException.Action = ErrorAction.Show;
+            InterfaceException.Action = ErrorAction.SHOW_MESSAGEBOX;
             // A null response buffer leaves Response unset.
             if (responseBuffer != null)
                 InterfaceException.Response = GetBufferString(responseBuffer, errorCode);
             // write error message to error.log
-            ErrorLogger.AppendErrorInfo(ErrorAction.Show, InterfaceException, deviceType, exceptionInfo.DeviceName, exceptionData);
+            ErrorLogger.AppendErrorInfo(ErrorAction.SHOW_MESSAGEBOX, InterfaceException, deviceType, exceptionInfo.DeviceName, exceptionData);
             // This method never returns normally.
             throw InterfaceException;
         }

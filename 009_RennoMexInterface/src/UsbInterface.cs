@@ -61,6 +61,7 @@ namespace RennoMex.Interface
         public UsbInterface()
         {
             this.InterfType = InterfaceType.USB;
+            this.Settings = new USBSettings();
         }
 
         protected override int iReadLogger(int DeviceAddr, int Function, int Source, int DataId, int TimeStamp, int Time100, byte[] Buffer)
