@@ -38,7 +38,8 @@ namespace RennoMex.CommonLib
         Day,
         Week,
         Month,
-        Year
+        Year,
+        DayOfWeek
     }
 
     /// <summary>
