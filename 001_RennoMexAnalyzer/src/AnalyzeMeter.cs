@@ -76,7 +76,7 @@ namespace RennoMex.Analyzer
 
             // The child's min rows carry the child description plus " Min", so a full-description
             // match alone would never remove them.
-            if (Node.MeasValueType.SubType == ParameterGroupEnum.MinMax)
+            if (Node.MeasValueType.SubType == ParameterGroupEnum.MINMAX)
             {
                 MeasNode childNode = Node.MinMaxChild;
                 for (int i = MinTable.Rows.Count - 1; i >= 0; i--)
@@ -245,17 +245,17 @@ namespace RennoMex.Analyzer
 
             switch (DeviceType)
             {
-                case DeviceTypeEnum.Cam:
+                case DeviceTypeEnum.CAM:
                     {
                         Cam.CamMeasuredQuantityType.MeasuredQuantityCodeEnum measuredQuantityCodeEnum;
                         measuredQuantityCodeEnum = (Cam.CamMeasuredQuantityType.MeasuredQuantityCodeEnum)MeterTypeCode;
                         switch (SubType)
                         {
-                            case ParameterGroupEnum.Mean:
-                            case ParameterGroupEnum.MeanHistory:
+                            case ParameterGroupEnum.MEAN1:
+                            case ParameterGroupEnum.MEAN2:
                                 ParamList = RennoMex.Cam.DataBaseCam.GetAvailableMeanTypes(database, UniqueId, SubType, ConfigIndex);
                                 break;
-                            case ParameterGroupEnum.EnergyMeter:
+                            case ParameterGroupEnum.METERS:
                                 {
                                     List<MeasValueInfo> AvailableTypes = DataBaseCam.GetAvailableEnergyTypes(database, UniqueId, ConfigIndex);
                                     // For Cam energy meters the slot comes straight from the
@@ -264,43 +264,41 @@ namespace RennoMex.Analyzer
                                     int index = DeviceTableCam.GetMeterDataColumnIndex(measuredQuantityCodeEnum);
                                     return index;
                                 }
-                            case ParameterGroupEnum.MinMax:
+                            case ParameterGroupEnum.MINMAX:
                                 ParamList = RennoMex.Cam.DataBaseCam.GetAvailableMinMaxTypes(database, UniqueId, ConfigIndex);
                                 break;
-                            case ParameterGroupEnum.EventHistory:
-                            case ParameterGroupEnum.AplusEventHistory:
+                            case ParameterGroupEnum.EVENTS:
+                            case ParameterGroupEnum.ALARMS:
                                 return 0;
                             
                         }
                     }
                     break;
-                case DeviceTypeEnum.Aplus:
+                case DeviceTypeEnum.APLUS:
                     {
                         switch (SubType)
                         {
                             // These Aplus measurement groups have no parameter list, so they fall
                             // through to the null check and use slot 0.
-                            case ParameterGroupEnum.AplusStandardMeasurement:
-                            case ParameterGroupEnum.AplusGeneralMeasurement:
-                            case ParameterGroupEnum.AplusMpiiiMeasurement:
+                            case ParameterGroupEnum.MEAS:
                                 break;
-                            case ParameterGroupEnum.Mean:
-                            case ParameterGroupEnum.MeanHistory:
+                            case ParameterGroupEnum.MEAN1:
+                            case ParameterGroupEnum.MEAN2:
                                 ParamList = RennoMex.Aplus.DataBaseAplus.GetAvailableMeanTypes
                                     (database, UniqueId, SubType, ConfigIndex);
                                 break;
-                            case ParameterGroupEnum.EnergyMeter:
+                            case ParameterGroupEnum.METERS:
                                 ParamList = RennoMex.Aplus.DataBaseAplus.GetAvailableEnergyTypes
                                     (database, UniqueId, ConfigIndex);
                                 break;
-                            case ParameterGroupEnum.MinMax:
+                            case ParameterGroupEnum.MINMAX:
                                 ParamList = RennoMex.Aplus.DataBaseAplus.GetAvailableMinMaxTypes(database,UniqueId, ConfigIndex);
                                 break;
-                            case ParameterGroupEnum.DisturbHistory:
+                            case ParameterGroupEnum.DISTURB:
                                 ParamList = RennoMex.Aplus.DataBaseAplus.GetAvailableDisturbTypes(database, UniqueId, ConfigIndex);
                                 break;
-                            case ParameterGroupEnum.EventHistory:
-                            case ParameterGroupEnum.AplusEventHistory:
+                            case ParameterGroupEnum.EVENTS:
+                            case ParameterGroupEnum.ALARMS:
                                 return 0;
                             }
                     }
@@ -349,7 +347,7 @@ namespace RennoMex.Analyzer
                 }
                 Table.AcceptChanges();
 
-                if (node.MeasValueType.SubType == ParameterGroupEnum.MinMax)
+                if (node.MeasValueType.SubType == ParameterGroupEnum.MINMAX)
                 {
                     MeasNode minMax = node.MinMaxChild;
                     if (!minMax.Report)
@@ -396,7 +394,7 @@ namespace RennoMex.Analyzer
             // MinMax nodes write their max series under the full description and their min series
             // under description plus " Min". These are the same names that ClearInvisibleNodes and
             // ReadMatrixTable rely on.
-            if (Node.MeasValueType.SubType != ParameterGroupEnum.MinMax)
+            if (Node.MeasValueType.SubType != ParameterGroupEnum.MINMAX)
             {
                 row["Description"] = Node.Description;
             }
@@ -525,7 +523,7 @@ namespace RennoMex.Analyzer
                                 CurrentDateTime += DeltaUtc;
                             }
 
-                            if (node.MeasValueType.SubType == ParameterGroupEnum.MinMax)
+                            if (node.MeasValueType.SubType == ParameterGroupEnum.MINMAX)
                             {
                                 CurrentDateTime = MinUtc;
                                 node.ResetAllUtcIndex();
@@ -625,7 +623,7 @@ namespace RennoMex.Analyzer
                                 CurrentDateTime += DeltaUtc;
                             }
 
-                            if (node.MeasValueType.SubType == ParameterGroupEnum.MinMax)
+                            if (node.MeasValueType.SubType == ParameterGroupEnum.MINMAX)
                             {
                                 CurrentDateTime = MinUtc;
                                 node.ResetAllUtcIndex();
@@ -712,7 +710,7 @@ namespace RennoMex.Analyzer
                                 }
                             }
 
-                            if (node.MeasValueType.SubType == ParameterGroupEnum.MinMax)
+                            if (node.MeasValueType.SubType == ParameterGroupEnum.MINMAX)
                             {
                                 CurrentDateTime = StartDate;
                                 node.ResetAllUtcIndex();
@@ -798,7 +796,7 @@ namespace RennoMex.Analyzer
                             }
                         }
 
-                        if (node.MeasValueType.SubType == ParameterGroupEnum.MinMax)
+                        if (node.MeasValueType.SubType == ParameterGroupEnum.MINMAX)
                         {
                             CurrentDateTime = StartDate;
                             node.ResetAllUtcIndex();
@@ -854,10 +852,10 @@ namespace RennoMex.Analyzer
             foreach (MeasNode node in RootNode.GetNextNode())
             {
                 selInfo.DeviceType = node.DeviceType;
-                if (selInfo.DeviceType != DeviceTypeEnum.NotSet)
+                if (selInfo.DeviceType != DeviceTypeEnum.NONE)
                 {
-                    selInfo.DeviceSpecific = ParameterGroupEnum.EnergyMeter;
-                    selInfo.ParameterType = DatenTypeEnum.AMEee;
+                    selInfo.DeviceSpecific = ParameterGroupEnum.METERS;
+                    selInfo.ParameterType = DatenTypeEnum.LOG;
                     selInfo.Identification = node.UniqueId;
 
                     int paramIndex = GetParameterIndex(selInfo.DeviceType, database,
@@ -933,7 +931,7 @@ namespace RennoMex.Analyzer
             {
                 if (node != RootNode)
                 {
-                    if (node.DeviceType == DeviceTypeEnum.NotSet)
+                    if (node.DeviceType == DeviceTypeEnum.NONE)
                     {
                         node.SynchronizeUTC(MatrixTable);
                         for (int nodeRow = 0; nodeRow < node.NumValues; nodeRow++)
@@ -953,7 +951,7 @@ namespace RennoMex.Analyzer
 
             foreach (MeasNode parent in RootNode.GetNextNode())
             {
-                if ((parent.DeviceType != DeviceTypeEnum.NotSet) &&
+                if ((parent.DeviceType != DeviceTypeEnum.NONE) &&
                     (parent.ChildNodes.Count > 0))
                 {
                     // The remainder row holds the parent's value minus the sum of its children at
@@ -971,7 +969,7 @@ namespace RennoMex.Analyzer
                         foreach (MeasNode node in parent.ChildNodes)
                         {
                             LoggerRow1.Value += node.GetValue(index1, MatrixTable);
-                            if (node.DeviceType == DeviceTypeEnum.NotSet)
+                            if (node.DeviceType == DeviceTypeEnum.NONE)
                             {
                                 LoggerRow1.Description = node.Description;
                             }
@@ -1020,8 +1018,8 @@ namespace RennoMex.Analyzer
                 // Root and Root's own MinMaxChild hold no logged series and are skipped.
                 if ((node != Root) && (node != Root.MinMaxChild))
                 {
-                    if ((node.SubType != ParameterGroupEnum.EventHistory) &&
-                        (node.SubType != ParameterGroupEnum.AplusEventHistory))
+                    if ((node.SubType != ParameterGroupEnum.EVENTS) &&
+                        (node.SubType != ParameterGroupEnum.ALARMS))
                     {
                         nodeCount++;
                         rowsToDelete.Add(0);
@@ -1153,17 +1151,17 @@ namespace RennoMex.Analyzer
                 selInfo.LogicNumber = 0;
                 selInfo.DeviceType = node.DeviceType;
                 selInfo.DeviceDescription = node.DeviceDescription;
-                if (selInfo.DeviceType != DeviceTypeEnum.NotSet)
+                if (selInfo.DeviceType != DeviceTypeEnum.NONE)
                 {
                     // contentType filters the nodes: event histories are skipped when only
                     // measurements are wanted, and all other groups are skipped when only events
                     // are wanted.
                     switch (node.SubType)
                     {
-                        case ParameterGroupEnum.AplusEventHistory:
-                        case ParameterGroupEnum.EventHistory:
+                        case ParameterGroupEnum.ALARMS:
+                        case ParameterGroupEnum.EVENTS:
                             {
-                                if (contentType == MeasNode.ContentType.MEASUREMENTS)
+                                if (contentType == MeasNode.ContentType.VALUES)
                                 {
                                     continue;
                                 }
@@ -1181,7 +1179,7 @@ namespace RennoMex.Analyzer
                     
                     selInfo.DeviceSpecific = node.SubType;
                     
-                    selInfo.ParameterType = DatenTypeEnum.AMEee;
+                    selInfo.ParameterType = DatenTypeEnum.LOG;
                     selInfo.Identification = node.UniqueId;
                     selInfo.Unit = node.MeasValueType.MeasuredQuantityType.UnitString;
 
@@ -1201,13 +1199,11 @@ namespace RennoMex.Analyzer
 
                     switch (node.SubType)
                     {
-                        case ParameterGroupEnum.AplusStandardMeasurement:
-                        case ParameterGroupEnum.AplusGeneralMeasurement:
-                        case ParameterGroupEnum.AplusMpiiiMeasurement:
+                        case ParameterGroupEnum.MEAS:
                             break;
-                        case ParameterGroupEnum.EnergyMeter:
+                        case ParameterGroupEnum.METERS:
                         {
-                            if (node.DeviceType == DeviceTypeEnum.Cam)
+                            if (node.DeviceType == DeviceTypeEnum.CAM)
                             {
                                 valueColumn = "[Meter" + (paramIndex + 1).ToString() + "]";
                                 columnNames.Add("[UTC]");
@@ -1237,10 +1233,10 @@ namespace RennoMex.Analyzer
                             }
                             break;
                         }
-                        case ParameterGroupEnum.Mean:
-                        case ParameterGroupEnum.MeanHistory:
+                        case ParameterGroupEnum.MEAN1:
+                        case ParameterGroupEnum.MEAN2:
                         {
-                            if (node.DeviceType == DeviceTypeEnum.Cam)
+                            if (node.DeviceType == DeviceTypeEnum.CAM)
                             {
                                 valueColumn = "[Mean" + (paramIndex + 1).ToString() + "]";
                             }
@@ -1259,7 +1255,7 @@ namespace RennoMex.Analyzer
                             selectList.Add(new Data.SelectTableInfo(selInfo));
                             break;
                         }
-                        case ParameterGroupEnum.MinMax:
+                        case ParameterGroupEnum.MINMAX:
                         {
                             // A MinMax node produces two selections with their own timestamps. The
                             // min selection is named with the " Min" suffix and the max selection
@@ -1288,7 +1284,7 @@ namespace RennoMex.Analyzer
                             selectList.Add(new Data.SelectTableInfo(selInfo));
                             break;
                         }
-                        case ParameterGroupEnum.DisturbHistory:
+                        case ParameterGroupEnum.DISTURB:
                         {
                             valueColumn = "[Value" + (paramIndex + 1).ToString() + "]";
                             columnNames.Add("[UTC]");
@@ -1303,13 +1299,13 @@ namespace RennoMex.Analyzer
                             selectList.Add(new Data.SelectTableInfo(selInfo));
                             break;
                         }
-                        case ParameterGroupEnum.AplusEventHistory:
-                        case ParameterGroupEnum.EventHistory:
+                        case ParameterGroupEnum.ALARMS:
+                        case ParameterGroupEnum.EVENTS:
                         {
                             columnNames.Add("[UTC]");
                             switch (node.DeviceType)
                             {
-                                case DeviceTypeEnum.Cam:
+                                case DeviceTypeEnum.CAM:
                                 {
                                     columnNames.Add("[Centi]");
                                     columnNames.Add("[State] AS 'Value'");
@@ -1319,7 +1315,7 @@ namespace RennoMex.Analyzer
                                     selInfo.OrderBy = "UTC, Centi";
                                     break;
                                 }
-                                case DeviceTypeEnum.Aplus:
+                                case DeviceTypeEnum.APLUS:
                                 {
                                     columnNames.Add("[Microsec]");
                                     columnNames.Add("[State] AS 'Value'");
@@ -1354,7 +1350,7 @@ namespace RennoMex.Analyzer
                 return MatrixTable;
             }
 
-            if (dispType == Data.WhereClause.DisplayType.OVERVIEW)
+            if (dispType == Data.WhereClause.DisplayType.Overview)
             {
                 MatrixTable = (MeasGroupSet.LoggerValuesDataTable)dataBase.ReadMatrixTableOverView(selectList,
                     ref whereClause, MatrixTable, startDate, deltaView);
@@ -1379,7 +1375,7 @@ namespace RennoMex.Analyzer
             rootNode.GetTableInformation(MatrixTable);
             TimeSpan MinInterruptedDelta = rootNode.GetMinDeltaTimeSpan(MatrixTable, false);
 
-            if (dispType == Data.WhereClause.DisplayType.OVERVIEW)
+            if (dispType == Data.WhereClause.DisplayType.Overview)
             {
                 CalcSumOverview(rootNode, MatrixTable, startDate, deltaView, MinInterruptedDelta);
             }
@@ -1388,7 +1384,7 @@ namespace RennoMex.Analyzer
                 CalcSum(rootNode, MatrixTable, MinInterruptedDelta);
             }
 
-            if (dispType == Data.WhereClause.DisplayType.OVERVIEW)
+            if (dispType == Data.WhereClause.DisplayType.Overview)
             {
                 CalcDifferenceOverview(rootNode, MatrixTable, startDate, deltaView, MinInterruptedDelta);
             }
@@ -1399,7 +1395,7 @@ namespace RennoMex.Analyzer
             // this need to be done after sum and diff, because those functions
             // are bases on the loggervalues table
             // create difference to last value
-            if (dispType == Data.WhereClause.DisplayType.STATISTIC)
+            if (dispType == Data.WhereClause.DisplayType.Difference)
             {
                 rootNode.GetTableInformation(MatrixTable);
                 CalcDifferenceBetweenValues(rootNode, MatrixTable);
@@ -1500,7 +1496,7 @@ namespace RennoMex.Analyzer
 
                         switch (node.MeasValueType.SubType)
                         {
-                            case ParameterGroupEnum.MinMax:
+                            case ParameterGroupEnum.MINMAX:
                                 {
                                     // A MinMax node stays as long as either its max or its min
                                     // series is reported.
@@ -1539,7 +1535,7 @@ namespace RennoMex.Analyzer
 
                             if (node.Report)
                             {
-                                if (node.MeasValueType.SubType == ParameterGroupEnum.MinMax)
+                                if (node.MeasValueType.SubType == ParameterGroupEnum.MINMAX)
                                 {
                                     // The column position comes from the names list, which
                                     // overrides the running counter above. A name that is missing
@@ -1568,7 +1564,7 @@ namespace RennoMex.Analyzer
                                 }
                             }
 
-                            if (node.MeasValueType.SubType == ParameterGroupEnum.MinMax)
+                            if (node.MeasValueType.SubType == ParameterGroupEnum.MINMAX)
                             {
                                 if (node.MinMaxChild.Report)
                                 {
@@ -1660,7 +1656,7 @@ namespace RennoMex.Analyzer
                 {
                     if (node != Root)
                     {
-                        if (node.MeasValueType.SubType != ParameterGroupEnum.MinMax)
+                        if (node.MeasValueType.SubType != ParameterGroupEnum.MINMAX)
                         {
                             continue;
                         }
@@ -2062,9 +2058,9 @@ namespace RennoMex.Analyzer
         {
             switch (DeviceType)
             {
-                case DeviceTypeEnum.Cam:
+                case DeviceTypeEnum.CAM:
                     return new Cam.CamMeasuredQuantityType();
-                case DeviceTypeEnum.Aplus:
+                case DeviceTypeEnum.APLUS:
                     return new Aplus.AplusMeasuredQuantityType();
                 default:
                     return new MeasuredQuantityType();

@@ -40,7 +40,7 @@ namespace RennoMex.Analyzer
                 // file.
                 switch (Sprache.LanguageType)
                 {
-                    case LanguageType.Germany:
+                    case LanguageType.German:
                         helpFile = "Doku\\Help_GERMAN.chm";
                         break;
                     case LanguageType.English:
@@ -267,7 +267,7 @@ namespace RennoMex.Analyzer
             List<DeviceTypeEnum> list = GetDeviceList(database);
             // None goes at the top so the user can clear a device selection. It gets no submenu
             // because no identifications belong to it.
-            list.Insert(0, DeviceTypeEnum.None);
+            list.Insert(0, DeviceTypeEnum.NONE);
 
             foreach (DeviceTypeEnum dt in list)
             {
@@ -275,7 +275,7 @@ namespace RennoMex.Analyzer
                 itemType.Tag = dt;
                 devicemenu.Items.Add(itemType);
 
-                if (dt != DeviceTypeEnum.None)
+                if (dt != DeviceTypeEnum.NONE)
                 {
                     ToolStripMenuItem[] items = CreateUniqueIdListitems(dt, database, menuClick);
                     // The id items get menuClick. DeviceClick is never attached, so clicking a
@@ -297,10 +297,10 @@ namespace RennoMex.Analyzer
 
             switch (deviceType)
             {
-                case DeviceTypeEnum.cam:
+                case DeviceTypeEnum.CAM:
                     list = DataBaseCam.GetConfigList(database, uniqueId, paramGroup);
                     break;
-                case DeviceTypeEnum.aplus:
+                case DeviceTypeEnum.APLUS:
                     list = DataBaseAplus.GetConfigList(database, uniqueId, paramGroup);
                     break;
             }
@@ -328,45 +328,45 @@ namespace RennoMex.Analyzer
         {
             switch (deviceType)
             {
-                case DeviceTypeEnum.cam:
+                case DeviceTypeEnum.CAM:
                     switch (parameterGroup)
                     {
-                        case ParameterGroupEnum.None:
+                        case ParameterGroupEnum.NONE:
                             return "---";
-                        case ParameterGroupEnum.EnergyMeter:
+                        case ParameterGroupEnum.METERS:
                             return Sprache.GetWord(LanguageIds.energymeter);
-                        case ParameterGroupEnum.Temp1:
+                        case ParameterGroupEnum.TEMP1:
                             return Sprache.GetWord(LanguageIds.temperature) + " t1";
-                        case ParameterGroupEnum.Temp2:
+                        case ParameterGroupEnum.TEMP2:
                             return Sprache.GetWord(LanguageIds.temperature) + " t2";
-                        case ParameterGroupEnum.Volume:
+                        case ParameterGroupEnum.VOLUME:
                             return Sprache.GetWord(LanguageIds.volumemeter);
-                        case ParameterGroupEnum.ImpulseFrequency:
+                        case ParameterGroupEnum.IMPULSEFREQUENCY:
                             return Sprache.GetWord(LanguageIds.impulses);
-                        case ParameterGroupEnum.Analog:
+                        case ParameterGroupEnum.ANALOG:
                             return Sprache.GetWord(LanguageIds.analog);
                         default:
                             break;
                     }
                     break;
-                case DeviceTypeEnum.aplus:
+                case DeviceTypeEnum.APLUS:
                     switch (parameterGroup)
                     {
-                        case ParameterGroupEnum.None:
+                        case ParameterGroupEnum.NONE:
                             return "---";
-                        case ParameterGroupEnum.EnergyMeter:
+                        case ParameterGroupEnum.METERS:
                             return Sprache.GetWord(LanguageIds.energymeter);
-                        case ParameterGroupEnum.Cooling:
+                        case ParameterGroupEnum.COOLING:
                             return Sprache.GetWord(LanguageIds.cooling);
-                        case ParameterGroupEnum.Temperature:
+                        case ParameterGroupEnum.TEMPERATURE:
                             return Sprache.GetWord(LanguageIds.temperature);
-                        case ParameterGroupEnum.Volume:
+                        case ParameterGroupEnum.VOLUME:
                             return Sprache.GetWord(LanguageIds.volumemeter);
-                        case ParameterGroupEnum.ImpulseFrequency:
+                        case ParameterGroupEnum.IMPULSEFREQUENCY:
                             return Sprache.GetWord(LanguageIds.impulses);
-                        case ParameterGroupEnum.Analog:
+                        case ParameterGroupEnum.ANALOG:
                             return Sprache.GetWord(LanguageIds.analog);
-                        case ParameterGroupEnum.RawData:
+                        case ParameterGroupEnum.RAWDATA:
                             return Sprache.GetWord(LanguageIds.rawdata);
                         default:
                             break;
@@ -376,21 +376,21 @@ namespace RennoMex.Analyzer
                 default:
                     switch (parameterGroup)
                     {
-                        case ParameterGroupEnum.None:
+                        case ParameterGroupEnum.NONE:
                             return "---";
-                        case ParameterGroupEnum.EnergyMeter:
+                        case ParameterGroupEnum.METERS:
                             return Sprache.GetWord(LanguageIds.energymeter);
-                        case ParameterGroupEnum.Temp1:
+                        case ParameterGroupEnum.TEMP1:
                             return Sprache.GetWord(LanguageIds.temperature) + " t1";
-                        case ParameterGroupEnum.Temp2:
+                        case ParameterGroupEnum.TEMP2:
                             return Sprache.GetWord(LanguageIds.temperature) + " t2";
-                        case ParameterGroupEnum.Volume:
+                        case ParameterGroupEnum.VOLUME:
                             return Sprache.GetWord(LanguageIds.volumemeter);
-                        case ParameterGroupEnum.ImpulseFrequency:
+                        case ParameterGroupEnum.IMPULSEFREQUENCY:
                             return Sprache.GetWord(LanguageIds.impulses);
-                        case ParameterGroupEnum.Analog:
+                        case ParameterGroupEnum.ANALOG:
                             return Sprache.GetWord(LanguageIds.analog);
-                        case ParameterGroupEnum.RawData:
+                        case ParameterGroupEnum.RAWDATA:
                             return Sprache.GetWord(LanguageIds.rawdata);
                         default:
                             break;
@@ -413,10 +413,10 @@ namespace RennoMex.Analyzer
 
             switch (deviceType)
             {
-                case DeviceTypeEnum.cam:
+                case DeviceTypeEnum.CAM:
                     list = DataBaseCam.GetParameterGroupList(dataBase, uniqueIdent);
                     break;
-                case DeviceTypeEnum.aplus:
+                case DeviceTypeEnum.APLUS:
                     list = DataBaseAplus.GetParameterGroupList(dataBase, uniqueIdent);
                     break;
             }
@@ -448,7 +448,7 @@ namespace RennoMex.Analyzer
         {
             foreach (MeasNode mNode in Root.GetNextNode())
             {
-                if (mNode != Root && mNode.DeviceType != DeviceTypeEnum.None)
+                if (mNode != Root && mNode.DeviceType != DeviceTypeEnum.NONE)
                 {
                     // The cam lookup is used for every node, including aplus nodes.
                     List<ConfigRange> rangeList = DataBaseCam.GetConfigList(database, mNode.UniqueId, mNode.SubType);
@@ -512,10 +512,10 @@ namespace RennoMex.Analyzer
 
             switch (DeviceType)
             {
-                case DeviceTypeEnum.cam:
+                case DeviceTypeEnum.CAM:
                     list = DataBaseCam.GetAvailableEnergyTypes(database, UniqueId, ConfigIndex);
                     break;
-                case DeviceTypeEnum.aplus:
+                case DeviceTypeEnum.APLUS:
                     list = DataBaseAplus.GetAvailableEnergyTypes(database, UniqueId, ConfigIndex);
                     break;
                 default:
@@ -549,10 +549,10 @@ namespace RennoMex.Analyzer
 
             switch (DeviceType)
             {
-                case DeviceTypeEnum.cam:
+                case DeviceTypeEnum.CAM:
                     list = DataBaseCam.GetAvailableMeanTypes(database, UniqueId, SubType, ConfigIndex);
                     break;
-                case DeviceTypeEnum.aplus:
+                case DeviceTypeEnum.APLUS:
                     list = DataBaseAplus.GetAvailableMeanTypes(database, UniqueId, SubType, ConfigIndex);
                     break;
                 default:
@@ -579,10 +579,10 @@ namespace RennoMex.Analyzer
 
             switch (DeviceType)
             {
-                case DeviceTypeEnum.aplus:
+                case DeviceTypeEnum.APLUS:
                     list = DataBaseAplus.GetAvailableDisturbTypes(database, UniqueId, ConfigIndex);
                     break;
-                case DeviceTypeEnum.cam:
+                case DeviceTypeEnum.CAM:
                     break;
                 default:
                     break;
@@ -614,10 +614,10 @@ namespace RennoMex.Analyzer
 
             switch (DeviceType)
             {
-                case DeviceTypeEnum.cam:
+                case DeviceTypeEnum.CAM:
                     list = DataBaseCam.GetAvailableMinMaxTypes(database, UniqueId, ConfigIndex);
                     break;
-                case DeviceTypeEnum.aplus:
+                case DeviceTypeEnum.APLUS:
                     list = DataBaseAplus.GetAvailableMinMaxTypes(database, UniqueId, ConfigIndex);
                     break;
                 default:
@@ -645,10 +645,10 @@ namespace RennoMex.Analyzer
 
             switch (deviceType)
             {
-                case DeviceTypeEnum.cam:
+                case DeviceTypeEnum.CAM:
                     list = DataBaseCam.GetAvailableEventTypes(database, UniqueId, paramGroup, configIndex);
                     break;
-                case DeviceTypeEnum.aplus:
+                case DeviceTypeEnum.APLUS:
                     list = DataBaseAplus.GetAvailableEventTypes(database, UniqueId, paramGroup, configIndex);
                     break;
                 default:

@@ -30,9 +30,9 @@ namespace RennoMex.Analyzer
         private string FileName = @"D:\Projekte\CAM\CamEnergy\Analyzer\bin\Debug\meterGroup.Xml";
 
 
-        private ParameterGroupEnum parametergroup = ParameterGroupEnum.Energy;
+        private ParameterGroupEnum parametergroup = ParameterGroupEnum.METERS;
 
-        private MeasNode rootnode = MeasNode.CreateRoot(typeof(MeasNode), ParameterGroupEnum.Energy);
+        private MeasNode rootnode = MeasNode.CreateRoot(typeof(MeasNode), ParameterGroupEnum.METERS);
 
         public EditMetersForm(
             RennoMex.Data.DataBase DataBase,
@@ -186,7 +186,7 @@ namespace RennoMex.Analyzer
             // A new device resets the quantity and parameter group, since codes and groups from
             // the previous device do not apply to it.
             mNode.MeasType = 0;
-            mNode.MeasValueType.SubType = ParameterGroupEnum.None;
+            mNode.MeasValueType.SubType = ParameterGroupEnum.NONE;
 
             mNode.DeviceDescription = typeAndId.DeviceDescription;
             // IsDescriptionUnique checks the whole tree, so this loop keeps incrementing the new
@@ -318,10 +318,10 @@ namespace RennoMex.Analyzer
             {
                 switch (mNode.DeviceType)
                 {
-                    case DeviceTypeEnum.Cam:
+                    case DeviceTypeEnum.CAM:
                         crList = DataBaseCam.GetConfigList(database, mNode.UniqueId, mNode.MeasValueType.SubType);
                         break;
-                    case DeviceTypeEnum.Aplus:
+                    case DeviceTypeEnum.APLUS:
                         crList = DataBaseAplus.GetConfigList(database, mNode.UniqueId, mNode.MeasValueType.SubType);
                         break;
                     default:
@@ -359,26 +359,26 @@ namespace RennoMex.Analyzer
             // Digital and unknown groups return without touching the node.
             switch (parametergroup)
             {
-                case ParameterGroupEnum.Energy:
+                case ParameterGroupEnum.METERS:
                     mNode = GetEnergyType(sender);
                     break;
-                case ParameterGroupEnum.Maximal:
-                case ParameterGroupEnum.Mittel:
+                case ParameterGroupEnum.MEAN2:
+                case ParameterGroupEnum.MEAN1:
                     mNode = GetmeanType(sender);
                     break;
-                case ParameterGroupEnum.Minimal:
+                case ParameterGroupEnum.MINMAX:
                     mNode = GetMinMaxType(sender);
                     break;
-                case ParameterGroupEnum.Disturbance:
+                case ParameterGroupEnum.DISTURB:
                     mNode = GetDisturbType(sender);
                     break;
-                case ParameterGroupEnum.Ereignis:
-                case ParameterGroupEnum.EreignisXY:
+                case ParameterGroupEnum.EVENTS:
+                case ParameterGroupEnum.ALARMS:
                     mNode = GetEventType(sender);
                     break;
-                case ParameterGroupEnum.Probe:
-                case ParameterGroupEnum.Binary:
-                case ParameterGroupEnum.Digital:
+                case ParameterGroupEnum.PROBE:
+                case ParameterGroupEnum.BINARY:
+                case ParameterGroupEnum.DIGITAL:
                     return;
                 default:
                     return;
@@ -571,9 +571,9 @@ namespace RennoMex.Analyzer
                 }
                 // Event groups need no measured quantity; nodes without a device are virtual and
                 // also need none, but any other device node with code 0 is incomplete.
-                if ((mNode.SubType != ParameterGroupEnum.Ereignis &&
-                     mNode.SubType != ParameterGroupEnum.EreignisXY) &&
-                    (mNode.DeviceType != DeviceTypeEnum.None && mNode.MeasType == 0))
+                if ((mNode.SubType != ParameterGroupEnum.EVENTS &&
+                     mNode.SubType != ParameterGroupEnum.ALARMS) &&
+                    (mNode.DeviceType != DeviceTypeEnum.NONE && mNode.MeasType == 0))
                 {
                     return (false);
                 }
@@ -599,10 +599,10 @@ namespace RennoMex.Analyzer
         {
             switch (parametergroup)
             {
-                case ParameterGroupEnum.Maximal:
-                case ParameterGroupEnum.Mittel:
+                case ParameterGroupEnum.MEAN2:
+                case ParameterGroupEnum.MEAN1:
                     return (Sprache.GetWord(LanguageIds.IDS_ALL_MEANS));
-                case ParameterGroupEnum.Energy:
+                case ParameterGroupEnum.METERS:
                     return (Sprache.GetWord(LanguageIds.IDS_MIN_MAX));
                 default:
                     return (string.Empty);
@@ -630,7 +630,7 @@ namespace RennoMex.Analyzer
             cmShiftRight.Enabled = true;
             cmSave.Enabled = true;
 
-            bool enabled = mNode.DeviceType != DeviceTypeEnum.None;
+            bool enabled = mNode.DeviceType != DeviceTypeEnum.NONE;
 
             cmChooseSubType.Enabled = enabled;
             cmChooseConfig.Enabled = enabled;
@@ -714,7 +714,7 @@ namespace RennoMex.Analyzer
             // shows the energy unit, and it is reset to false right after; keep the reset, because
             // the type object is shared through the node.
             if (measuredQuantityType.IsMeter &&
-                measuredQuantityType.DeviceType == RennoMex.CommonLib.DeviceTypeEnum.Cam)
+                measuredQuantityType.DeviceType == RennoMex.CommonLib.DeviceTypeEnum.CAM)
             {
                 measuredQuantityType.EnergyUnit = true;
             }
@@ -889,28 +889,28 @@ namespace RennoMex.Analyzer
 
             switch (parametergroup)
             {
-                case ParameterGroupEnum.Energy:
+                case ParameterGroupEnum.METERS:
                     AnalyzeUtils.CreateMeterListMenu(mNode.DeviceType, mNode.UniqueId, database, meterMenu, mNode.UtcConfigRange.Index, new EventHandler(meterMenu_Click));
                     break;
-                case ParameterGroupEnum.Maximal:
-                case ParameterGroupEnum.Mittel:
+                case ParameterGroupEnum.MEAN2:
+                case ParameterGroupEnum.MEAN1:
                     AnalyzeUtils.CreateMeanListMenu(mNode.DeviceType, mNode.UniqueId, database, meterMenu, parametergroup, mNode.UtcConfigRange.Index, new EventHandler(meterMenu_Click));
                     break;
-                case ParameterGroupEnum.Minimal:
+                case ParameterGroupEnum.MINMAX:
                     AnalyzeUtils.CreateMinMaxListMenu(mNode.DeviceType, mNode.UniqueId, database, meterMenu, mNode.UtcConfigRange.Index, new EventHandler(meterMenu_Click));
                     break;
-                case ParameterGroupEnum.Disturbance:
+                case ParameterGroupEnum.DISTURB:
                     AnalyzeUtils.CreateDisturbListMenu(mNode.DeviceType, mNode.UniqueId, database, meterMenu, mNode.UtcConfigRange.Index, new EventHandler(meterMenu_Click));
                     break;
-                case ParameterGroupEnum.Ereignis:
-                case ParameterGroupEnum.EreignisXY:
+                case ParameterGroupEnum.EVENTS:
+                case ParameterGroupEnum.ALARMS:
                     AnalyzeUtils.CreateEventListMenu(mNode.DeviceType, mNode.UniqueId, database, meterMenu, parametergroup, mNode.UtcConfigRange.Index, new EventHandler(meterMenu_Click));
                     break;
-                case ParameterGroupEnum.Probe:
+                case ParameterGroupEnum.PROBE:
                     break;
-                case ParameterGroupEnum.Binary:
+                case ParameterGroupEnum.BINARY:
                     break;
-                case ParameterGroupEnum.Digital:
+                case ParameterGroupEnum.DIGITAL:
                     break;
             }
 

@@ -174,7 +174,7 @@ namespace RennoMex.Analyzer
 				{
 					return Description + " Min";
 				}
-				if (SubType == ParameterGroupEnum.MAXIMUM)
+				if (SubType == ParameterGroupEnum.MINMAX)
 				{
 					return Description + " Max";
 				}
@@ -390,11 +390,10 @@ namespace RennoMex.Analyzer
         {
             switch (measvaluetype.SubType)
             {
-                case ParameterGroupEnum.MAXIMUM:
-                case ParameterGroupEnum.DEVICEDATA:
-                case ParameterGroupEnum.AVERAGE:
-                case ParameterGroupEnum.ENERGY:
-                case ParameterGroupEnum.COUNTER:
+                case ParameterGroupEnum.MINMAX:
+                case ParameterGroupEnum.DEVICE:
+                case ParameterGroupEnum.MEAN1:
+                case ParameterGroupEnum.METERS:
                     return true;
             }
             foreach (MeasNode node in childnodes)
@@ -422,11 +421,11 @@ namespace RennoMex.Analyzer
 			}
 			foreach (MeasNode node in childnodes)
 			{
-				if (node.SubType == ParameterGroupEnum.MAXIMUM)
+				if (node.SubType == ParameterGroupEnum.MINMAX)
 				{
 					state |= 1;
 				}
-				else if (node.SubType != ParameterGroupEnum.STRUCT)
+				else if (node.SubType != ParameterGroupEnum.NONE)
 				{
 					state |= 2;
 				}
@@ -444,19 +443,19 @@ namespace RennoMex.Analyzer
 		/// </summary>
 		public bool HasMinMaxMeanMixed(ParameterGroupEnum parentGroup)
 		{
-			if (SubType == ParameterGroupEnum.MAXIMUM)
+			if (SubType == ParameterGroupEnum.MINMAX)
 			{
 				switch (parentGroup)
 				{
-					case ParameterGroupEnum.STRUCT:
-					case ParameterGroupEnum.MAXIMUM:
+					case ParameterGroupEnum.NONE:
+					case ParameterGroupEnum.MINMAX:
 						break;
 					default:
 						return true;
 				}
 			}
-			else if (SubType != ParameterGroupEnum.STRUCT &&
-				parentGroup == ParameterGroupEnum.MAXIMUM)
+			else if (SubType != ParameterGroupEnum.NONE &&
+				parentGroup == ParameterGroupEnum.MINMAX)
 			{
 				return true;
 			}
@@ -464,11 +463,11 @@ namespace RennoMex.Analyzer
 			int state = 0;
 			foreach (MeasNode node in childnodes)
 			{
-				if (node.SubType == ParameterGroupEnum.MAXIMUM)
+				if (node.SubType == ParameterGroupEnum.MINMAX)
 				{
 					state |= 1;
 				}
-				else if (node.SubType != ParameterGroupEnum.STRUCT)
+				else if (node.SubType != ParameterGroupEnum.NONE)
 				{
 					state |= 2;
 				}
@@ -539,7 +538,7 @@ namespace RennoMex.Analyzer
 			{
 				if (node != Root)
 				{
-					if (node.DeviceType == DeviceTypeEnum.METER)
+					if (node.DeviceType == DeviceTypeEnum.NONE)
 					{
 						node.LoggerInterval = GetMinInterval(node);
 					}
@@ -547,12 +546,12 @@ namespace RennoMex.Analyzer
 					{
 						ti = new TableInfo();
 						ti.DeviceType = node.DeviceType;
-						ti.ParameterType = DatenTypeEnum.USER;
+						ti.ParameterType = DatenTypeEnum.LOG;
 						ti.DeviceSpecific = node.measvaluetype.SubType;
 						ti.Identification = node.UniqueId;
 						ti.Name = "LoggerData";
 						node.available = MeasDataBase.IsValueAvailable(ti, database);
-						if (node.HasInterval() && node.DeviceType != DeviceTypeEnum.METER)
+						if (node.HasInterval() && node.DeviceType != DeviceTypeEnum.NONE)
 						{
 							node.LoggerInterval =
 								MeasDataBase.GetLoggerInterval(ti, database, node.UtcConfigRange.Index);
@@ -611,7 +610,7 @@ namespace RennoMex.Analyzer
 				{
 					node.LoggerInterval = GetMinInterval(node);
 				}
-				else if (node.DeviceType == DeviceTypeEnum.METER)
+				else if (node.DeviceType == DeviceTypeEnum.NONE)
 				{
 					if (node.ParentNode != null)
 					{
@@ -624,7 +623,7 @@ namespace RennoMex.Analyzer
 					{
 						ti = new TableInfo();
 						ti.DeviceType = node.DeviceType;
-						ti.ParameterType = DatenTypeEnum.USER;
+						ti.ParameterType = DatenTypeEnum.LOG;
 						ti.DeviceSpecific = node.measvaluetype.SubType;
 						ti.Identification = node.UniqueId;
 						ti.Name = "LoggerData";
@@ -647,7 +646,7 @@ namespace RennoMex.Analyzer
 			{
 				if (node != Root)
 				{
-					if (node.SubType == ParameterGroupEnum.MAXIMUM)
+					if (node.SubType == ParameterGroupEnum.MINMAX)
 					{
 						numItems++;
 					}
@@ -669,7 +668,7 @@ namespace RennoMex.Analyzer
 			{
 				if (node != Root)
 				{
-					if (node.SubType == ParameterGroupEnum.MAXIMUM)
+					if (node.SubType == ParameterGroupEnum.MINMAX)
 					{
 						numItems++;
 					}
@@ -732,12 +731,12 @@ namespace RennoMex.Analyzer
 			}
 
 			ti.DeviceType = this.DeviceType;
-			if (ti.DeviceType == DeviceTypeEnum.METER)
+			if (ti.DeviceType == DeviceTypeEnum.NONE)
 			{
 				return true;
 			}
 			ti.DeviceSpecific = this.MeasValueType.SubType;
-			ti.ParameterType = DatenTypeEnum.USER;
+			ti.ParameterType = DatenTypeEnum.LOG;
 			ti.Identification = this.UniqueId;
 			if (ti.Identification == 0)
 			{
@@ -766,7 +765,7 @@ namespace RennoMex.Analyzer
 			switch (this.MeasValueType.SubType)
 			{
 				case ParameterGroupEnum.EVENTS:
-				case ParameterGroupEnum.VALUES:
+				case ParameterGroupEnum.MEAS:
 					return ok;
 			}
 			
@@ -919,7 +918,7 @@ namespace RennoMex.Analyzer
 					yield return foundNode;
 				}
 			}
-			if (this.measvaluetype.SubType == ParameterGroupEnum.MAXIMUM)
+			if (this.measvaluetype.SubType == ParameterGroupEnum.MINMAX)
 			{
 				yield return this.MinMaxChild;
 			}
@@ -1060,7 +1059,7 @@ namespace RennoMex.Analyzer
 		/// <returns></returns>
 		protected bool IsMeasNodeValid()
 		{
-			if (DeviceType == DeviceTypeEnum.METER)
+			if (DeviceType == DeviceTypeEnum.NONE)
 			{
 				if (ChildNodes.Count == 0)
 				{
@@ -1112,7 +1111,7 @@ namespace RennoMex.Analyzer
 		/// </summary>
 		public bool IsValidSum()
 		{
-			if (DeviceType != DeviceTypeEnum.METER || ChildNodes.Count == 0)
+			if (DeviceType != DeviceTypeEnum.NONE || ChildNodes.Count == 0)
 			{
 				return false;
 			}
@@ -1125,8 +1124,8 @@ namespace RennoMex.Analyzer
 		/// </summary>
 		public bool IsValidDifference()
 		{
-			if (DeviceType != DeviceTypeEnum.METER || ParentNode == null || 
-				ParentNode.DeviceType == DeviceTypeEnum.METER)
+			if (DeviceType != DeviceTypeEnum.NONE || ParentNode == null || 
+				ParentNode.DeviceType == DeviceTypeEnum.NONE)
 			{
 				return false;
 			}
@@ -1134,7 +1133,7 @@ namespace RennoMex.Analyzer
 			int numThis = 0;
 			foreach (MeasNode node in ParentNode.ChildNodes)
 			{
-				if (node.DeviceType == DeviceTypeEnum.METER)
+				if (node.DeviceType == DeviceTypeEnum.NONE)
 				{
 					if (node != this)
 					{
@@ -1241,18 +1240,18 @@ namespace RennoMex.Analyzer
 			{
 				// A difference under a MAXIMUM parent must also be MAXIMUM, so its Max and Min
 				// series can be taken from the siblings.
-				if (node.IsValidDifference() && node.ParentNode.MeasValueType.SubType == ParameterGroupEnum.MAXIMUM)
+				if (node.IsValidDifference() && node.ParentNode.MeasValueType.SubType == ParameterGroupEnum.MINMAX)
 				{
-					node.MeasValueType.SubType = ParameterGroupEnum.MAXIMUM;
+					node.MeasValueType.SubType = ParameterGroupEnum.MINMAX;
 				}
 
-				if (node.MeasValueType.SubType == ParameterGroupEnum.MAXIMUM)
+				if (node.MeasValueType.SubType == ParameterGroupEnum.MINMAX)
 				{
 					if (node.ParentNode != null)
 					{
-						if (node.ParentNode.MeasValueType.SubType != ParameterGroupEnum.MAXIMUM)
+						if (node.ParentNode.MeasValueType.SubType != ParameterGroupEnum.MINMAX)
                         {
-                            node.ParentNode.MeasValueType.SubType = ParameterGroupEnum.MAXIMUM;
+                            node.ParentNode.MeasValueType.SubType = ParameterGroupEnum.MINMAX;
 						}
 					}
 					node.CopyParametersToMinMax();
@@ -1343,7 +1342,7 @@ namespace RennoMex.Analyzer
 		private string GetCommonUnit(MeasNode DeltaNode)
 		{
 			string result = null;
-			if (DeviceType == DeviceTypeEnum.METER)
+			if (DeviceType == DeviceTypeEnum.NONE)
 			{
 				if (IsValidDifference() && DeltaNode == null)
 				{
@@ -1383,7 +1382,7 @@ namespace RennoMex.Analyzer
 		public DateTime GetMinUtc(DataTable Table)
 		{
 			DateTime result = DateTime.Now;
-			if (DeviceType == DeviceTypeEnum.METER)
+			if (DeviceType == DeviceTypeEnum.NONE)
 			{
 				DateTime dt;
 				foreach(MeasNode node in ChildNodes)
@@ -1420,11 +1419,11 @@ namespace RennoMex.Analyzer
 					}
 				}
 			}
-			if (dt > result && DeviceType == DeviceTypeEnum.METER)
+			if (dt > result && DeviceType == DeviceTypeEnum.NONE)
 			{
 				return dt;
 			}
-			if (this.measvaluetype.SubType == ParameterGroupEnum.MAXIMUM &&
+			if (this.measvaluetype.SubType == ParameterGroupEnum.MINMAX &&
 				MinMaxChild != null)
 			{
 				returnedUtc = MinMaxChild.GetMaxUtc(Table);
@@ -1456,7 +1455,7 @@ namespace RennoMex.Analyzer
 		private TimeSpan GetDeltaTimeSpan(DataTable Table)
 		{
 			int timeRandomness = 1;
-			if (this.SubType == ParameterGroupEnum.MAXIMUM)
+			if (this.SubType == ParameterGroupEnum.MINMAX)
 			{
 				timeRandomness = 5;
 			}
@@ -1493,7 +1492,7 @@ namespace RennoMex.Analyzer
 		{
 			TimeSpan result = new  TimeSpan(73000,0,0,0);
 			
-			if (DeviceType == DeviceTypeEnum.METER)
+			if (DeviceType == DeviceTypeEnum.NONE)
 			{
 				TimeSpan childInterval ;
 				foreach (MeasNode node in ChildNodes)
@@ -1526,7 +1525,7 @@ namespace RennoMex.Analyzer
 		{
 			TimeSpan result = new  TimeSpan(73000,0,0,0);
 			
-			if (DeviceType == DeviceTypeEnum.METER)
+			if (DeviceType == DeviceTypeEnum.NONE)
 			{
 				TimeSpan childInterval ;
 				foreach (MeasNode node in ChildNodes)
@@ -1647,7 +1646,7 @@ namespace RennoMex.Analyzer
 		{
 			string result;
 
-			if (DeviceType == DeviceTypeEnum.METER)
+			if (DeviceType == DeviceTypeEnum.NONE)
 			{
 				result = Description;
 			}
@@ -1687,7 +1686,7 @@ namespace RennoMex.Analyzer
 		/// </summary>
 		public double GetValue(int Index, DataTable Table)
 		{
-			if (DeviceType == DeviceTypeEnum.METER)
+			if (DeviceType == DeviceTypeEnum.NONE)
 			{
 				double result = 0.0;
 				foreach(MeasNode node in ChildNodes)
@@ -1710,7 +1709,7 @@ namespace RennoMex.Analyzer
 		public void ResetAllUtcIndex()
 		{
 			currentutcindex = StartIndexInTable;
-			if (measvaluetype.SubType == ParameterGroupEnum.MAXIMUM)
+			if (measvaluetype.SubType == ParameterGroupEnum.MINMAX)
 			{
 				if (minmaxchild != null)
 				{
@@ -1825,7 +1824,7 @@ namespace RennoMex.Analyzer
 		{
 			double result = 0.0;
 			bool getnormal = true;
-			if (MeasValueType.SubType==ParameterGroupEnum.MAXIMUM)
+			if (MeasValueType.SubType==ParameterGroupEnum.MINMAX)
 			{
 				getnormal = GetMinMaxValue;
 			}
@@ -1916,7 +1915,7 @@ namespace RennoMex.Analyzer
 			ref double MinValue, ref double MaxValue, ref bool Valid, bool GetMinMaxValue, ref bool DataInterrupted, TimeSpan dataInterval)
 		{
 			bool getnormal = true;
-			if (MeasValueType.SubType == ParameterGroupEnum.MAXIMUM)
+			if (MeasValueType.SubType == ParameterGroupEnum.MINMAX)
 			{
 				getnormal = GetMinMaxValue;
 			}
@@ -2042,7 +2041,7 @@ namespace RennoMex.Analyzer
 			MinValue = 0.0;
 			MaxValue = 0.0;
 			
-			if (this.DeviceType == DeviceTypeEnum.METER)
+			if (this.DeviceType == DeviceTypeEnum.NONE)
 			{
 				double Mini = 0.0;
 				double Maxi = 0.0;
@@ -2121,7 +2120,7 @@ namespace RennoMex.Analyzer
 			MinValue = 0.0;
 			MaxValue = 0.0;
 			bool OneValueValid = false;
-			if (this.DeviceType == DeviceTypeEnum.METER)
+			if (this.DeviceType == DeviceTypeEnum.NONE)
 			{
 				double Mini = 0.0;
 				double Maxi = 0.0;
@@ -2225,7 +2224,7 @@ namespace RennoMex.Analyzer
 		public DateTime GetUTC(int Index, DataTable Table)
 		{
 			DateTime utc;
-			if (DeviceType == DeviceTypeEnum.METER)
+			if (DeviceType == DeviceTypeEnum.NONE)
 			{
 				foreach (MeasNode node in ChildNodes)
 				{
@@ -2245,7 +2244,7 @@ namespace RennoMex.Analyzer
 		{
 			string unit;
 
-			if (DeviceType == DeviceTypeEnum.METER && ChildNodes != null)
+			if (DeviceType == DeviceTypeEnum.NONE && ChildNodes != null)
 			{
 				foreach (MeasNode node in ChildNodes)
 				{
@@ -2269,7 +2268,7 @@ namespace RennoMex.Analyzer
 		/// <returns></returns>
 		public static MeasNode CreateMeterRoot(MeasGroupSet.ValueTreeDataTable GroupTable, Type MeasType)
 		{
-			MeasNode root = CreateRoot(typeof(MeasNode), ParameterGroupEnum.DEVICEDATA);
+			MeasNode root = CreateRoot(typeof(MeasNode), ParameterGroupEnum.DEVICE);
 			MeasNode newNode = null;
 			foreach (MeasGroupSet.ValueTreeRow groupRow in GroupTable)
 			{
@@ -2380,11 +2379,11 @@ namespace RennoMex.Analyzer
 			{
 				selectIndx += 2;
 			}
-			else if (DeviceType == DeviceTypeEnum.METER)
+			else if (DeviceType == DeviceTypeEnum.NONE)
 			{
 				if (ChildNodes.Count == 0)
 				{
-					if (ParentNode.DeviceType == DeviceTypeEnum.METER)
+					if (ParentNode.DeviceType == DeviceTypeEnum.NONE)
 					{
 						selectIndx = 0;
 					}
@@ -2393,7 +2392,7 @@ namespace RennoMex.Analyzer
 						int num = 0;
 						foreach (MeasNode mn in ParentNode.ChildNodes)
 						{
-							if (mn.devicetype != DeviceTypeEnum.METER)
+							if (mn.devicetype != DeviceTypeEnum.NONE)
 							{
 								num++;
 							}
@@ -2502,7 +2501,7 @@ namespace RennoMex.Analyzer
 			{
 				TableInfo ti = new TableInfo();
 				ti.DeviceType = this.devicetype;
-				ti.ParameterType = DatenTypeEnum.USER;
+				ti.ParameterType = DatenTypeEnum.LOG;
 				ti.DeviceSpecific = this.SubType;
 				ti.Identification = this.UniqueId;
 				ti.Name = "LoggerData";
@@ -2523,7 +2522,7 @@ namespace RennoMex.Analyzer
 		/// </summary>
 		public void UpdateConfigRange(DataBase database)
 		{
-			if (devicetype == DeviceTypeEnum.METER)
+			if (devicetype == DeviceTypeEnum.NONE)
 			{
 				return;
 			}
@@ -2531,7 +2530,7 @@ namespace RennoMex.Analyzer
 			{
 				TableInfo ti = new TableInfo();
 				ti.DeviceType = this.devicetype;
-				ti.ParameterType = DatenTypeEnum.CONFIG;
+				ti.ParameterType = DatenTypeEnum.CFG;
 				ti.DeviceSpecific = this.SubType;
 				ti.Identification = this.UniqueId;
 				ti.Name = "LoggerData";
@@ -2565,7 +2564,7 @@ namespace RennoMex.Analyzer
 		{
 			foreach (MeasNode node in Root.GetNextNode())
 			{
-				if (node != Root && node.measvaluetype.SubType == ParameterGroupEnum.DEVICEDATA)
+				if (node != Root && node.measvaluetype.SubType == ParameterGroupEnum.DEVICE)
 				{
 					return true;
 				}
@@ -2627,7 +2626,7 @@ namespace RennoMex.Analyzer
 					switch (forallnodes.MeasValueType.SubType)
 					{
 						case ParameterGroupEnum.EVENTS:
-						case ParameterGroupEnum.VALUES:
+						case ParameterGroupEnum.MEAS:
 							if (ContentType == ContentType.VALUES)
 							{
 								continue;
@@ -2640,7 +2639,7 @@ namespace RennoMex.Analyzer
 							}
 							break;
 					}
-					if (forallnodes.MeasValueType.SubType == ParameterGroupEnum.MAXIMUM)
+					if (forallnodes.MeasValueType.SubType == ParameterGroupEnum.MINMAX)
 					{
 						if (!forallnodes.Report && !forallnodes.MinMaxChild.Report)
 						{
@@ -2653,7 +2652,7 @@ namespace RennoMex.Analyzer
 					}
 					if (lastNode == null || lastNode.Description != forallnodes.Description)
 					{
-						if (forallnodes.MeasValueType.SubType == ParameterGroupEnum.MAXIMUM)
+						if (forallnodes.MeasValueType.SubType == ParameterGroupEnum.MINMAX)
 						{
 							if (forallnodes.Report)
 							{
@@ -2688,14 +2687,14 @@ namespace RennoMex.Analyzer
 					switch (forallnodes.MeasValueType.SubType)
 					{
 						case ParameterGroupEnum.EVENTS:
-						case ParameterGroupEnum.VALUES:
+						case ParameterGroupEnum.MEAS:
 							if (ContentType == ContentType.VALUES)
 							{
 								continue;
 							}
 							break;
 
-						case ParameterGroupEnum.MAXIMUM:
+						case ParameterGroupEnum.MINMAX:
 							if (ContentType == ContentType.EVENTS)
 							{
 								continue;
@@ -2719,7 +2718,7 @@ namespace RennoMex.Analyzer
 					}
 					if (lastNode == null || lastNode.Description != forallnodes.Description)
 					{
-						if (forallnodes.MeasValueType.SubType == ParameterGroupEnum.MAXIMUM)
+						if (forallnodes.MeasValueType.SubType == ParameterGroupEnum.MINMAX)
 						{
 							if (forallnodes.Report)
 							{
@@ -2784,16 +2783,16 @@ namespace RennoMex.Analyzer
         {
             foreach (MeasNode node in Root.GetNextNode())
             {
-                if (node.SubType == ParameterGroupEnum.MAXIMUM)
+                if (node.SubType == ParameterGroupEnum.MINMAX)
                 {
                     if (node != Root)
                     {
-                        node.ParentNode.SubType = ParameterGroupEnum.MAXIMUM;
+                        node.ParentNode.SubType = ParameterGroupEnum.MINMAX;
                         foreach (MeasNode child in node.ChildNodes)
                         {
-                            if (child.devicetype == DeviceTypeEnum.METER)
+                            if (child.devicetype == DeviceTypeEnum.NONE)
                             {
-                                child.SubType = ParameterGroupEnum.MAXIMUM;
+                                child.SubType = ParameterGroupEnum.MINMAX;
                             }
                         }
                     }
@@ -2813,7 +2812,7 @@ namespace RennoMex.Analyzer
 			{
 				if (node.ParentNode != null)
 				{
-					if (node.ParentNode.devicetype == DeviceTypeEnum.METER)
+					if (node.ParentNode.devicetype == DeviceTypeEnum.NONE)
 					{
 						node.UtcConfigRange.UpdateDestinationConfigRange(ref parentRange);
 						node.ParentNode.UtcConfigRange = parentRange;
@@ -2824,7 +2823,7 @@ namespace RennoMex.Analyzer
 			{
 				if (node.ParentNode != null)
 				{
-					if (node.devicetype == DeviceTypeEnum.METER)
+					if (node.devicetype == DeviceTypeEnum.NONE)
 					{
 						node.UtcConfigRange = node.ParentNode.UtcConfigRange;
 					}

@@ -19,7 +19,7 @@ namespace RennoMex.Analyzer
     public class ReportMeterForm : MdiChild
     {
         private IContainer components;
-        private ParameterGroupEnum subtype = ParameterGroupEnum.ptFrequency;
+        private ParameterGroupEnum subtype = ParameterGroupEnum.IMPULSEFREQUENCY;
         private bool scaleenable = true;
         private Microsoft.Reporting.WinForms.ReportViewer reportViewer1;
         private MeasGroupSet.LoggerValuesDataTable datasource;
@@ -120,15 +120,13 @@ namespace RennoMex.Analyzer
         {
             switch (this.subtype)
             {
-                case ParameterGroupEnum.TotalizerNtd:
-                case ParameterGroupEnum.TotalizerNtdDelta:
+                case ParameterGroupEnum.METERS:
                     return (Sprache.GetWord(LanguageIds.LangMass) + " + " + Sprache.GetWord(LanguageIds.LangVolumen));
 
-                case ParameterGroupEnum.TemperatureValues:
-                case ParameterGroupEnum.DeltaTemperatureValues:
+                case ParameterGroupEnum.TEMPERATURE:
                     return Sprache.GetWord(LanguageIds.LangTemperature);
 
-                case ParameterGroupEnum.ptFrequency:
+                case ParameterGroupEnum.IMPULSEFREQUENCY:
                     return Sprache.GetWord(LanguageIds.LangFrequenz);
             }
             return string.Empty;
@@ -268,7 +266,7 @@ namespace RennoMex.Analyzer
             // The time-zone label defaults to UTC. It changes only when the global setting is
             // Local.
             string str4 = "UTC";
-            if (TimeZoneClass.TimeZoneSetting == TimeZoneType.Local)
+            if (TimeZoneClass.TimeZoneSetting == TimeZoneType.LocalTime)
             {
                 str4 = Sprache.GetWord(LanguageIds.LangLokal);
             }

@@ -167,7 +167,51 @@ namespace RennoMex.Data
 		/// <summary>
 		/// Obsolete
 		/// </summary>
-		SELEVENT = 20
+		SELEVENT = 20,
+		/// <summary>
+		/// Temperature t1 (analyzer)
+		/// </summary>
+		TEMP1 = 21,
+		/// <summary>
+		/// Temperature t2 (analyzer)
+		/// </summary>
+		TEMP2 = 22,
+		/// <summary>
+		/// Temperature values
+		/// </summary>
+		TEMPERATURE = 23,
+		/// <summary>
+		/// Cooling
+		/// </summary>
+		COOLING = 24,
+		/// <summary>
+		/// Volume meter
+		/// </summary>
+		VOLUME = 25,
+		/// <summary>
+		/// Impulses and frequency
+		/// </summary>
+		IMPULSEFREQUENCY = 26,
+		/// <summary>
+		/// Analog values
+		/// </summary>
+		ANALOG = 27,
+		/// <summary>
+		/// Raw data
+		/// </summary>
+		RAWDATA = 28,
+		/// <summary>
+		/// Probe
+		/// </summary>
+		PROBE = 29,
+		/// <summary>
+		/// Binary values
+		/// </summary>
+		BINARY = 30,
+		/// <summary>
+		/// Digital values
+		/// </summary>
+		DIGITAL = 31
 	};
 
     /// <summary>
