@@ -195,19 +195,19 @@ namespace RennoMex.TellaRia
                     return "Error";
                 case ParameterGroupEnum.NONE:
                     return "---";
-                case ParameterGroupEnum.Cooling1:
+                case ParameterGroupEnum.COOLING1:
                     return Sprache.GetWord(LanguageIds.Freezer) + " t1";
-                case ParameterGroupEnum.Cooling2:
+                case ParameterGroupEnum.COOLING2:
                     return Sprache.GetWord(LanguageIds.Freezer) + " t2";
-                case ParameterGroupEnum.Cpu:
+                case ParameterGroupEnum.CPU:
                     return Sprache.GetWord(LanguageIds.Cpu);
-                case ParameterGroupEnum.Incubation:
+                case ParameterGroupEnum.INCUBATION:
                     return Sprache.GetWord(LanguageIds.Air);
                 case ParameterGroupEnum.CPT:
                     return Sprache.GetWord(LanguageIds.Centrifuge);
-                case ParameterGroupEnum.Humidity:
+                case ParameterGroupEnum.HUMIDITY:
                     return Sprache.GetWord(LanguageIds.Humidity);
-                case ParameterGroupEnum.Vacuum:
+                case ParameterGroupEnum.VACUUM:
                     return Sprache.GetWord(LanguageIds.Vacuum);
                 case ParameterGroupEnum.CO2:
                     return Sprache.GetWord(LanguageIds.co2);
@@ -447,21 +447,21 @@ namespace RennoMex.TellaRia
             Boolean Succeeded = false;
             switch (action.DeviceType)
             {
-                case RennoMex.CommonLib.DeviceTypeEnum.Incubator:
+                case RennoMex.CommonLib.DeviceTypeEnum.INCUBATOR:
                     switch (action.DeviceSpecific)
                     {
-                        case RennoMex.Data.ParameterGroupEnum.Cooling1:
-                        case RennoMex.Data.ParameterGroupEnum.Cooling2:
+                        case RennoMex.Data.ParameterGroupEnum.COOLING1:
+                        case RennoMex.Data.ParameterGroupEnum.COOLING2:
                         case RennoMex.Data.ParameterGroupEnum.CPT:
-                        case RennoMex.Data.ParameterGroupEnum.Cpu:
-                        case RennoMex.Data.ParameterGroupEnum.Humidity:
+                        case RennoMex.Data.ParameterGroupEnum.CPU:
+                        case RennoMex.Data.ParameterGroupEnum.HUMIDITY:
                         case RennoMex.Data.ParameterGroupEnum.CO2:
-                        case RennoMex.Data.ParameterGroupEnum.Incubation:
+                        case RennoMex.Data.ParameterGroupEnum.INCUBATION:
                             Succeeded = true;
                             break;
                     }
                     break;
-                case RennoMex.CommonLib.DeviceTypeEnum.T600Loader:
+                case RennoMex.CommonLib.DeviceTypeEnum.T600LOADER:
                     Succeeded = true;
                     break;
             }

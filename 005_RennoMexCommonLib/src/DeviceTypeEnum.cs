@@ -29,6 +29,8 @@ namespace RennoMex.CommonLib
         CS_1S = 15,
         FLOW_SENSOR = 16,
         FTC201 = 17,
+        INCUBATOR = 18,
+        T600LOADER = 19,
 
     }
 

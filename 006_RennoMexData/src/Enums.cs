@@ -211,7 +211,39 @@ namespace RennoMex.Data
 		/// <summary>
 		/// Digital values
 		/// </summary>
-		DIGITAL = 31
+		DIGITAL = 31,
+		/// <summary>
+		/// Freezer t1 (root info)
+		/// </summary>
+		COOLING1 = 32,
+		/// <summary>
+		/// Freezer t2 (root info)
+		/// </summary>
+		COOLING2 = 33,
+		/// <summary>
+		/// Cpu (root info)
+		/// </summary>
+		CPU = 34,
+		/// <summary>
+		/// Incubation air (root info)
+		/// </summary>
+		INCUBATION = 35,
+		/// <summary>
+		/// Centrifuge (root info)
+		/// </summary>
+		CPT = 36,
+		/// <summary>
+		/// Humidity (root info)
+		/// </summary>
+		HUMIDITY = 37,
+		/// <summary>
+		/// Vacuum (root info)
+		/// </summary>
+		VACUUM = 38,
+		/// <summary>
+		/// CO2 (root info)
+		/// </summary>
+		CO2 = 39
 	};
 
     /// <summary>
