@@ -107,8 +107,16 @@ namespace RennoMex.Tests
             Assert.StartsWith(start.AddSeconds(3601).ToString("dd/MM/yyyy HH:mm:ss"), info[2].Description);
         }
 
-        private class HoveredStatusStrip : InterfaceStatusToolStrip
+        private class WatchedStatusStrip : InterfaceStatusToolStrip
         {
+            public List<Image> Shown = new List<Image>();
+
+            public override Image Image
+            {
+                get { return base.Image; }
+                set { Shown.Add(value); base.Image = value; }
+            }
+
             public void Hover(bool enter)
             {
                 if (enter)
@@ -121,32 +129,28 @@ namespace RennoMex.Tests
         [Fact]
         public void StatusStripShowsEachStateItIsSent()
         {
-            HoveredStatusStrip strip = new HoveredStatusStrip();
-            // Queued states are shown one per clock tick, oldest first, ending on the newest.
-            List<Image> shown = new List<Image>();
+            WatchedStatusStrip strip = new WatchedStatusStrip();
+            // Queued states are shown one per clock tick, oldest first, ending on the newest: the
+            // constructor's Stopped, then Running, Error and Stopped.
             strip.OnStatus = StatusLabelEnum.Running;
             strip.OnStatus = StatusLabelEnum.Error;
             strip.OnStatus = StatusLabelEnum.Stopped;
             Assert.Equal(StatusLabelEnum.Stopped, strip.OnStatus);
             Stopwatch clock = Stopwatch.StartNew();
-            while (clock.ElapsedMilliseconds < 1500)
+            while (clock.ElapsedMilliseconds < 1000)
             {
                 Application.DoEvents();
-                if (strip.Image != null && (shown.Count == 0 || shown[shown.Count - 1] != strip.Image))
-                    shown.Add(strip.Image);
-                System.Threading.Thread.Sleep(5);
+                System.Threading.Thread.Sleep(10);
             }
-            // The constructor's Stopped, then Running, Error and Stopped.
-            Assert.Equal(4, shown.Count);
+            Assert.Equal(4, strip.Shown.Count);
+            Assert.DoesNotContain(null, strip.Shown);
 
             // In direct mode the image changes at once; bus traffic states leave it as it is.
             strip.DirectUpdate = true;
-            Image before = strip.Image;
             strip.OnStatus = StatusLabelEnum.Error;
-            Assert.NotSame(before, strip.Image);
-            before = strip.Image;
+            Assert.Equal(5, strip.Shown.Count);
             strip.OnStatus = StatusLabelEnum.TX;
-            Assert.Same(before, strip.Image);
+            Assert.Equal(5, strip.Shown.Count);
             Assert.Equal(StatusLabelEnum.TX, strip.OnStatus);
 
             // The error shows as tool tip and, while the mouse is over the strip, as its text.
