@@ -4,9 +4,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Design;
 using System.Windows.Forms;
-using RennoMex.CbToolTip;
 using RennoMex.CommonLib;
-using RennoMex.CommonLib.ErrorRouting;
 
 namespace RennoMex.AlsaRa
 {
@@ -277,6 +275,7 @@ namespace RennoMex.AlsaRa
         public void SetColor(int Index, Color color)
         {
             ColorList[Index].SelectedColor = color;
+            colors[Index] = color;
         }
 
         public void SetDescription(int Index, string Descr)

@@ -33,7 +33,8 @@ namespace RennoMex.CommonLib
         Day,
         Week,
         Month,
-        Year
+        Year,
+        DayOfWeek
     }
 
     /// <summary>
