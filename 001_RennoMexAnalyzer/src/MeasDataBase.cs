@@ -1,0 +1,67 @@
+using System;
+using System.Data;
+using RennoMex.CommonLib;
+using RennoMex.Data;
+
+namespace RennoMex.Analyzer
+{
+	/// <summary>
+	/// Reads what a meter node needs to know about its device's stored tables: whether logged
+	/// values exist, the time span of a configuration and the logger interval within it.
+	/// </summary>
+	public class MeasDataBase
+	{
+		/// <summary>
+		/// True when the logger table named by ti exists and holds at least one row.
+		/// </summary>
+		public static bool IsValueAvailable(TableInfo ti, DataBase database)
+		{
+			return database.TableExists(ti) && !database.IsTableEmpty(ti);
+		}
+
+		/// <summary>
+		/// Start (UTC) and end (TimeEnd) of configuration ConfigIndex, the row at that position in
+		/// the config table named by ti. A configuration that is still running has no end yet and
+		/// gets the open end of the year 3000.
+		/// </summary>
+		public static DateTimeRange GetConfigTimeRange(TableInfo ti, DataBase database, int ConfigIndex)
+		{
+			DataTable configTable = database.ReadTable(ti, -1);
+			DataRow row = configTable.Rows[ConfigIndex];
+			DateTimeRange range = new DateTimeRange();
+			range.Start = (DateTime)row["UTC"];
+			range.End = row.IsNull("TimeEnd") ? TimeZoneClass.DateTime3000 : (DateTime)row["TimeEnd"];
+			return range;
+		}
+
+		/// <summary>
+		/// The smallest step between two consecutive logged times of the logger table named by ti,
+		/// within configuration ConfigIndex when the device keeps a config table. Zero when fewer
+		/// than two rows are logged.
+		/// </summary>
+		public static TimeSpan GetLoggerInterval(TableInfo ti, DataBase database, int ConfigIndex)
+		{
+			TableInfo configInfo = new TableInfo(ti);
+			configInfo.ParameterType = DatenTypeEnum.CFG;
+			DateTimeRange range = new DateTimeRange();
+			range.Start = TimeZoneClass.DateTime1970;
+			range.End = TimeZoneClass.DateTime3000;
+			if (database.TableExists(configInfo))
+			{
+				range = GetConfigTimeRange(configInfo, database, ConfigIndex);
+			}
+
+			DataTable utcTable = database.ReadUtcColumn(new SelectTableInfo(ti), range.Start, range.End);
+			TimeSpan interval = new TimeSpan(0);
+			for (int i = 1; i < utcTable.Rows.Count; i++)
+			{
+				TimeSpan step = (DateTime)utcTable.Rows[i]["UTC"] - (DateTime)utcTable.Rows[i - 1]["UTC"];
+				if (step.Ticks > 0 && (interval.Ticks == 0 || step < interval))
+				{
+					interval = step;
+				}
+			}
+			return interval;
+		}
+	}
+}
