@@ -40,6 +40,7 @@ namespace RennoMex.Interface
 
 		public InterfaceStatusToolStrip ()
 		{
+			InitializeComponent();
 			Clock = new System.Windows.Forms.Timer ();
 			// Each tick shows one older state, so up to five queued states replay over half a
 			// second.
@@ -47,7 +48,7 @@ namespace RennoMex.Interface
 			Clock.Tick += new EventHandler(Timer_Tick);
 			Clock.Start ();
 
-			OnStatus = StatusLabelEnum.OFF; 
+			OnStatus = StatusLabelEnum.Stopped; 
 		}
 
 		public StatusLabelEnum OnStatus
@@ -80,13 +81,13 @@ namespace RennoMex.Interface
 		{
 			switch (Status)
 			{
-				case StatusLabelEnum.ON:
+				case StatusLabelEnum.Running:
 					this.Image = (Image) Resources.OnStatus; 
 					break;		
-				case StatusLabelEnum.OFF:
+				case StatusLabelEnum.Stopped:
 					this.Image = (Image) Resources.OffStatus; 
 					break;		
-				case StatusLabelEnum.ERROR:
+				case StatusLabelEnum.Error:
 					this.Image = (Image) Resources.ErrStatus; 
 					break;		
 			}
