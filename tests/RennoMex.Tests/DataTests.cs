@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.Odbc;
 using System.IO;
+using System.Windows.Forms;
 using RennoMex.CommonLib;
 using RennoMex.Data;
 using Xunit;
@@ -285,6 +286,40 @@ namespace RennoMex.Tests
             Assert.Equal(2, mysql.ReadTable(tblInfo, -1).Rows.Count);
             Assert.Equal(1, mysql.ReadMaxID(tblInfo));
             Assert.Equal("RennoMex.Data.MySql.OurSqlConnection", mysql.FactoryInterface.Connection.GetType().FullName);
+        }
+
+        [Fact]
+        public void SettingFormWritesTheFieldsIntoTheSettingsAndNotifiesOnOk()
+        {
+            DataBaseSettings settings = new DataBaseSettings();
+            settings.ProviderType = ProviderTypeEnum.Access;
+            DataBaseSettings notified = null;
+            DataBaseSettingsChangedNotification handler = s => notified = s;
+            DataBaseSettingForm.SettingsChangedNotification += handler;
+            try
+            {
+                using (Form main = new Form())
+                {
+                    DataBaseSettingForm form = new DataBaseSettingForm(main, settings, new MySqlAssemblyFactory());
+                    Assert.Same(form, DataBaseSettingForm.FirstInstance);
+                    form.Show();
+                    ((ComboBox)form.Controls["provider"]).SelectedItem = ProviderTypeEnum.MySql_Odbc;
+                    form.Controls["database"].Text = "data_form";
+                    form.Controls["user"].Text = "tellaria";
+                    form.Controls["password"].Text = "Geheim-42";
+                    ((Button)form.Controls["ok"]).PerformClick();
+
+                    Assert.Same(settings, notified);
+                    Assert.Equal(ProviderTypeEnum.MySql_Odbc, settings.ProviderType);
+                    Assert.Equal("data_form", settings.DataBaseName);
+                    Assert.Equal("Geheim-42", settings.PassWord);
+                    Assert.Null(DataBaseSettingForm.FirstInstance);
+                }
+            }
+            finally
+            {
+                DataBaseSettingForm.SettingsChangedNotification -= handler;
+            }
         }
     }
 }
