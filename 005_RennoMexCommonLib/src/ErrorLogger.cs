@@ -72,8 +72,17 @@ namespace RennoMex.CommonLib
                 if (line.Length == 0)
                     continue;
                 ErrorLoggerData record;
-                using (StringReader reader = new StringReader(line))
-                    record = (ErrorLoggerData)serializer.Deserialize(reader);
+                try
+                {
+                    using (StringReader reader = new StringReader(line))
+                        record = (ErrorLoggerData)serializer.Deserialize(reader);
+                }
+                catch (InvalidOperationException)
+                {
+                    // The file outlives program versions: a record with a value this version
+                    // does not know is passed over.
+                    continue;
+                }
                 if (record.ErrorTime < start || record.ErrorTime > end)
                     continue;
                 ErrorLoggerOverview entry = new ErrorLoggerOverview();
