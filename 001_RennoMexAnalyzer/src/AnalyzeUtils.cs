@@ -336,9 +336,9 @@ namespace RennoMex.Analyzer
                         case ParameterGroupEnum.METERS:
                             return Sprache.GetWord(LanguageIds.energymeter);
                         case ParameterGroupEnum.TEMP1:
-                            return Sprache.GetWord(LanguageIds.temperature) + " t1";
+                            return Sprache.GetWord(LanguageIds.TEMPERATURE) + " t1";
                         case ParameterGroupEnum.TEMP2:
-                            return Sprache.GetWord(LanguageIds.temperature) + " t2";
+                            return Sprache.GetWord(LanguageIds.TEMPERATURE) + " t2";
                         case ParameterGroupEnum.VOLUME:
                             return Sprache.GetWord(LanguageIds.volumemeter);
                         case ParameterGroupEnum.IMPULSEFREQUENCY:
@@ -359,7 +359,7 @@ namespace RennoMex.Analyzer
                         case ParameterGroupEnum.COOLING:
                             return Sprache.GetWord(LanguageIds.cooling);
                         case ParameterGroupEnum.TEMPERATURE:
-                            return Sprache.GetWord(LanguageIds.temperature);
+                            return Sprache.GetWord(LanguageIds.TEMPERATURE);
                         case ParameterGroupEnum.VOLUME:
                             return Sprache.GetWord(LanguageIds.volumemeter);
                         case ParameterGroupEnum.IMPULSEFREQUENCY:
@@ -381,9 +381,9 @@ namespace RennoMex.Analyzer
                         case ParameterGroupEnum.METERS:
                             return Sprache.GetWord(LanguageIds.energymeter);
                         case ParameterGroupEnum.TEMP1:
-                            return Sprache.GetWord(LanguageIds.temperature) + " t1";
+                            return Sprache.GetWord(LanguageIds.TEMPERATURE) + " t1";
                         case ParameterGroupEnum.TEMP2:
-                            return Sprache.GetWord(LanguageIds.temperature) + " t2";
+                            return Sprache.GetWord(LanguageIds.TEMPERATURE) + " t2";
                         case ParameterGroupEnum.VOLUME:
                             return Sprache.GetWord(LanguageIds.volumemeter);
                         case ParameterGroupEnum.IMPULSEFREQUENCY:

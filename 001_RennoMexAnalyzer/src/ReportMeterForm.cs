@@ -121,13 +121,13 @@ namespace RennoMex.Analyzer
             switch (this.subtype)
             {
                 case ParameterGroupEnum.METERS:
-                    return (Sprache.GetWord(LanguageIds.LangMass) + " + " + Sprache.GetWord(LanguageIds.LangVolumen));
+                    return (Sprache.GetWord(LanguageIds.MASS) + " + " + Sprache.GetWord(LanguageIds.BA));
 
                 case ParameterGroupEnum.TEMPERATURE:
-                    return Sprache.GetWord(LanguageIds.LangTemperature);
+                    return Sprache.GetWord(LanguageIds.TEMPERATURE);
 
                 case ParameterGroupEnum.IMPULSEFREQUENCY:
-                    return Sprache.GetWord(LanguageIds.LangFrequenz);
+                    return Sprache.GetWord(LanguageIds.AS);
             }
             return string.Empty;
         }
@@ -268,7 +268,7 @@ namespace RennoMex.Analyzer
             string str4 = "UTC";
             if (TimeZoneClass.TimeZoneSetting == TimeZoneType.LocalTime)
             {
-                str4 = Sprache.GetWord(LanguageIds.LangLokal);
+                str4 = Sprache.GetWord(LanguageIds.WORD_LOCAL);
             }
             // The events layout lists the logger rows as they are. The column layouts show the
             // pivoted ValuesParallel rows, so the count comes from the table that is actually
