@@ -21,6 +21,14 @@ namespace RennoMex.CommonLib
         TimCenW40x = 6,
         WPD300XREC = 7,
         DataBase = 8,
+        MASTER = 10,
+        INTERFACE = 11,
+        CFI = 12,
+        RMOT71 = 13,
+        RMOT72 = 14,
+        CS_1S = 15,
+        FLOW_SENSOR = 16,
+        FTC201 = 17,
 
     }
 
@@ -44,6 +52,7 @@ namespace RennoMex.CommonLib
     public enum DeviceOptionEnum
     {
         None,
-        IEC61850
+        IEC61850,
+        Dual
     }
 }

@@ -22,6 +22,12 @@ namespace RennoMex.CommonLib
         [EnumMember]
         ImportFile = 5,
         [EnumMember]
-        ExitApplication = 6
+        ExitApplication = 6,
+        [EnumMember]
+        ABORT_RETRY_IGNORE = 7,
+        [EnumMember]
+        SHOW_MESSAGEBOX = 8,
+        [EnumMember]
+        PollAbort = 9
     }
 }
