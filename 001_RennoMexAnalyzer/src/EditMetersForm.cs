@@ -135,10 +135,9 @@ namespace RennoMex.Analyzer
                 MeasNode mNode1 = (MeasNode)CurrentNode.Tag;
                 mNode1.UtcConfigRange =  crList[0];
 
-                // With a single configuration there is nothing to choose, so the range is marked
-                // not enabled; IsAllDataValid and ShowEnabled treat a not enabled range as
-                // incomplete.
-                mNode.UtcConfigRange.Enabled = false;
+                // With a single configuration there is nothing to choose, so the range counts as
+                // chosen.
+                mNode.UtcConfigRange.Enabled = true;
             }
             else
             {

@@ -22,34 +22,36 @@ namespace RennoMex.Analyzer
 		/// <summary>
 		/// Start (UTC) and end (TimeEnd) of configuration ConfigIndex, the row at that position in
 		/// the config table named by ti. A configuration that is still running has no end yet and
-		/// gets the open end of the year 3000.
+		/// gets the open end of the year 3000; a device that keeps no config table has one
+		/// configuration over all time.
 		/// </summary>
 		public static DateTimeRange GetConfigTimeRange(TableInfo ti, DataBase database, int ConfigIndex)
 		{
-			DataTable configTable = database.ReadTable(ti, -1);
-			DataRow row = configTable.Rows[ConfigIndex];
 			DateTimeRange range = new DateTimeRange();
+			range.Start = TimeZoneClass.DateTime1970;
+			range.End = TimeZoneClass.DateTime3000;
+			if (!database.TableExists(ti))
+			{
+				return range;
+			}
+			DataRow row = database.ReadTable(ti, -1).Rows[ConfigIndex];
 			range.Start = (DateTime)row["UTC"];
-			range.End = row.IsNull("TimeEnd") ? TimeZoneClass.DateTime3000 : (DateTime)row["TimeEnd"];
+			if (!row.IsNull("TimeEnd"))
+			{
+				range.End = (DateTime)row["TimeEnd"];
+			}
 			return range;
 		}
 
 		/// <summary>
-		/// The smallest step between two consecutive logged times of the logger table named by ti,
-		/// within configuration ConfigIndex when the device keeps a config table. Zero when fewer
-		/// than two rows are logged.
+		/// The smallest step between two consecutive logged times of the logger table named by ti
+		/// within configuration ConfigIndex. Zero when fewer than two rows are logged there.
 		/// </summary>
 		public static TimeSpan GetLoggerInterval(TableInfo ti, DataBase database, int ConfigIndex)
 		{
 			TableInfo configInfo = new TableInfo(ti);
 			configInfo.ParameterType = DatenTypeEnum.CFG;
-			DateTimeRange range = new DateTimeRange();
-			range.Start = TimeZoneClass.DateTime1970;
-			range.End = TimeZoneClass.DateTime3000;
-			if (database.TableExists(configInfo))
-			{
-				range = GetConfigTimeRange(configInfo, database, ConfigIndex);
-			}
+			DateTimeRange range = GetConfigTimeRange(configInfo, database, ConfigIndex);
 
 			DataTable utcTable = database.ReadUtcColumn(new SelectTableInfo(ti), range.Start, range.End);
 			TimeSpan interval = new TimeSpan(0);
