@@ -45,16 +45,23 @@ namespace RennoMex.Analyzer
 
 		/// <summary>
 		/// The smallest step between two consecutive logged times of the logger table named by ti
-		/// within configuration ConfigIndex. Zero when fewer than two rows are logged there.
+		/// within configuration ConfigIndex. Zero when the table is missing or fewer than two rows
+		/// are logged there.
 		/// </summary>
 		public static TimeSpan GetLoggerInterval(TableInfo ti, DataBase database, int ConfigIndex)
 		{
+			TimeSpan interval = new TimeSpan(0);
+			if (!database.TableExists(ti))
+			{
+				return interval;
+			}
 			TableInfo configInfo = new TableInfo(ti);
 			configInfo.ParameterType = DatenTypeEnum.CFG;
 			DateTimeRange range = GetConfigTimeRange(configInfo, database, ConfigIndex);
 
-			DataTable utcTable = database.ReadUtcColumn(new SelectTableInfo(ti), range.Start, range.End);
-			TimeSpan interval = new TimeSpan(0);
+			SelectTableInfo selInfo = new SelectTableInfo();
+			selInfo.BaseCopyPars(ti);
+			DataTable utcTable = database.ReadUtcColumn(selInfo, range.Start, range.End);
 			for (int i = 1; i < utcTable.Rows.Count; i++)
 			{
 				TimeSpan step = (DateTime)utcTable.Rows[i]["UTC"] - (DateTime)utcTable.Rows[i - 1]["UTC"];
