@@ -157,6 +157,21 @@ namespace RennoMex.Tests
         }
 
         [Fact]
+        public void EditorOpensWithItsImagesAndOffersTheStoredDevices()
+        {
+            DataBase db = StoredData("analyzer_editor");
+            EditMetersForm editor = new EditMetersForm(db, null, ParameterGroupEnum.METERS);
+            editor.Show();
+
+            Assert.Equal(7, Field<ImageList>(editor, "imageList1").Images.Count);
+            ContextMenuStrip deviceMenu = Field<ContextMenuStrip>(editor, "deviceMenu");
+            Assert.Equal(new[] { "NONE", "CAM", "APLUS" },
+                new[] { deviceMenu.Items[0].Text, deviceMenu.Items[1].Text, deviceMenu.Items[2].Text });
+            ToolStripItem cam = ((ToolStripMenuItem)deviceMenu.Items[1]).DropDownItems[0];
+            Assert.Equal(CamId, ((DeviceTypeAndId)cam.Tag).UniqueId);
+        }
+
+        [Fact]
         public void MeterTreeIsValidAndComesBackFromXml()
         {
             DataBase db = StoredData("analyzer_tree");
