@@ -1,0 +1,100 @@
+using System;
+using System.Data;
+using System.Windows.Forms;
+using RennoMex.AlsaRa;
+using RennoMex.Data;
+using RennoMex.Device;
+using RennoMex.Language;
+
+namespace RennoMex.Cam
+{
+    /// <summary>
+    /// Context menu of a CAM: read its logger, show one of its tables.
+    /// </summary>
+    public class CamDeviceMenu : DeviceMenu
+    {
+        private DeviceCam device;
+        private ToolStripMenuItem readLoggerItem;
+        private ToolStripMenuItem tablesItem;
+        private Double percent;
+
+        public CamDeviceMenu(DeviceCam Device)
+        {
+            this.device = Device;
+            readLoggerItem = new ToolStripMenuItem();
+            readLoggerItem.Click += new EventHandler(readLoggerItem_Click);
+            tablesItem = new ToolStripMenuItem();
+            foreach (ParameterGroupEnum group in DeviceTableCam.LoggerGroups)
+            {
+                ToolStripMenuItem item = new ToolStripMenuItem(group.ToString());
+                item.Tag = group;
+                item.Click += new EventHandler(tableItem_Click);
+                tablesItem.DropDownItems.Add(item);
+            }
+            Items.Add(readLoggerItem);
+            Items.Add(tablesItem);
+            UpdateLanguage();
+        }
+
+        public void UpdateLanguage()
+        {
+            readLoggerItem.Text = Sprache.GetWord(LanguageIds.DataLogger);
+            tablesItem.Text = Sprache.GetWord(LanguageIds.Tables);
+        }
+
+        protected override void SetReadLoggerCheckedItems()
+        {
+            SetChecked(device.LoggerThread.IsRunning, false);
+        }
+
+        protected override void SetChecked(Boolean readingChecked, Boolean importFiles)
+        {
+            readLoggerItem.Checked = readingChecked;
+            readLoggerItem.Text = Sprache.GetWord(LanguageIds.DataLogger);
+            if (readingChecked)
+            {
+                readLoggerItem.Text += " (" + percent.ToString("0") + " %)";
+            }
+        }
+
+        protected override void SetPercent(Double perventValue)
+        {
+            percent = perventValue;
+            SetChecked(readLoggerItem.Checked, false);
+        }
+
+        private void readLoggerItem_Click(object sender, EventArgs e)
+        {
+            if (!device.LoggerThread.IsRunning && device.ReadLoggerData != null)
+            {
+                device.ReadLoggerData(device, false);
+            }
+        }
+
+        private void tableItem_Click(object sender, EventArgs e)
+        {
+            TableInfo tblInfo = device.GetTableInfo((ParameterGroupEnum)((ToolStripItem)sender).Tag, device.TableName);
+            TableSelectionForm form = new TableSelectionForm(device.DataBase, tblInfo, new WhereClause(), ParentForm as MdiParent);
+            form.DisplayReport = delegate(WhereClause whereClause) { ShowTable(tblInfo, whereClause); };
+            form.EditSelectionParameters();
+        }
+
+        /// <summary>
+        /// Shows the rows of the chosen range in a grid window.
+        /// </summary>
+        private void ShowTable(TableInfo tblInfo, WhereClause whereClause)
+        {
+            DataTable table = new DataTable();
+            device.ReadTableWithRestrictions(tblInfo, ref whereClause, table);
+            MdiChild child = new MdiChild();
+            CbDataGridView grid = new CbDataGridView();
+            grid.Dock = DockStyle.Fill;
+            grid.DrawRowNumbers = true;
+            grid.DataSource = table;
+            child.Controls.Add(grid);
+            child.MdiChildInit(ParentForm as MdiParent);
+            child.Text = tblInfo.GetTableNameFromInfo();
+            child.Show();
+        }
+    }
+}
