@@ -1,5 +1,4 @@
 using RennoMex.AlsaRa;
-using RennoMex.DataBase;
 using RennoMex.Interface;
 using System.Windows.Forms;
 using RennoMex.Device;

@@ -353,18 +353,18 @@ namespace RennoMex.Device
       DataTable tableConfig = null;
       if (this.DeviceTable.HasConfigTable (tblConfigInfo.DeviceSpecific))
         {
-        tableConfig = this.DeviceTable.CreateDeviceTable (DatenTypeEnum.Config, tblConfigInfo.DeviceSpecific);
-        tblConfigInfo.ParameterType = DatenTypeEnum.Config;
+        tableConfig = this.DeviceTable.CreateDeviceTable (DatenTypeEnum.CFG, tblConfigInfo.DeviceSpecific);
+        tblConfigInfo.ParameterType = DatenTypeEnum.CFG;
         tableConfig = database.ReadTable (tblConfigInfo, tableConfig);
         }
 
-      tblConfigInfo.ParameterType = DatenTypeEnum.Data;
-      DataTable tableLogger = this.DeviceTable.CreateDeviceTable (DatenTypeEnum.Data, tblConfigInfo.DeviceSpecific);
+      tblConfigInfo.ParameterType = DatenTypeEnum.LOG;
+      DataTable tableLogger = this.DeviceTable.CreateDeviceTable (DatenTypeEnum.LOG, tblConfigInfo.DeviceSpecific);
       tableLogger = DataBase.ReadTableWithRestrictions (tblConfigInfo, ref whereclause, tableLogger);
       foreach (DataRow row in tableLogger.Rows)
         {
           DateTime utc = (DateTime)row["UTC"];
-        if (TimeZoneClass.TimeZoneSetting == TimeZoneType.Local)
+        if (TimeZoneClass.TimeZoneSetting == TimeZoneType.LocalTime)
           {
           // Converted in place, so the column named UTC holds local time from here on.
           row["UTC"] = utc.ToLocalTime();

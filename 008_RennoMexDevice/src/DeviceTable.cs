@@ -46,8 +46,8 @@ namespace RennoMex.Device
 
             public TableBlockParameter()
             {
-                ParType = DatenTypeEnum.DAT_EVENT;
-                SubType = ParameterGroupEnum.None;
+                ParType = DatenTypeEnum.LOG;
+                SubType = ParameterGroupEnum.NONE;
                 StartDataId = 0;
                 DeviceInfo = new RennoMex.Interface.DeviceInfo();
                 DeviceInfo.Addr = 1;
@@ -66,7 +66,7 @@ namespace RennoMex.Device
 
             public TableConnBlockParameter()
             {
-                SubType = ParameterGroupEnum.None;
+                SubType = ParameterGroupEnum.NONE;
                 CfgStartId = 0;
                 DatStartId = 0;
             }
@@ -107,7 +107,7 @@ namespace RennoMex.Device
 
             // Daylight Saving Time
             // readings with date later than 01/01/3000 must to be ignored
-            if (CommPars.ParType == DatenTypeEnum.DAT_LOGINT &&
+            if (CommPars.ParType == DatenTypeEnum.LOGINT &&
                 (CommPars.SubType == ParameterGroupEnum.LogIntDat ||
                  CommPars.SubType == ParameterGroupEnum.Dlst))
             {
@@ -124,13 +124,13 @@ namespace RennoMex.Device
             RennoMex.Interface.DeviceInfo di = CommPars.DeviceInfo;
             int beginindex;
             // Interval logs use 66 as begin index and all other types use 67. The parameter group
-            // then selects the end index 0..6, and unknown groups fall back to 0, the same as EvG.
-            if (CommPars.ParType == DatenTypeEnum.DAT_LOGINT) beginindex = 66;
+            // then selects the end index 0..6, and unknown groups fall back to 0, the same as EVENTS.
+            if (CommPars.ParType == DatenTypeEnum.LOGINT) beginindex = 66;
             else beginindex = 67;
             int endindex;
             switch (CommPars.SubType)
             {
-                case ParameterGroupEnum.EvG: endindex = 0; break;
+                case ParameterGroupEnum.EVENTS: endindex = 0; break;
                 case ParameterGroupEnum.LogDev: endindex = 1; break;
                 case ParameterGroupEnum.LogIO: endindex = 2; break;
                 case ParameterGroupEnum.LogParam: endindex = 3; break;

@@ -81,11 +81,11 @@ namespace RennoMex.Device
         case FtpStatusCode.BadCommandSequence:
         case FtpStatusCode.NotLoggedIn:
         case FtpStatusCode.ActionNotTakenFileUnavailable:
-          errorCode = ErrorCode.eFTPConnectionError;
+          errorCode = ErrorCode.ErrNoFtpServer;
           break;
 
         default:
-          errorCode = ErrorCode.eFTPError;
+          errorCode = ErrorCode.ErrFtp;
           break;
         }
       LoggerException loggerException = new LoggerException (errorCode, exceptionInfo.Info, webEx);

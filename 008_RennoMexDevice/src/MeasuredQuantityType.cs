@@ -1,5 +1,4 @@
 using System;
-using RennoMex.Manage;
 using RennoMex.Data;
 using RennoMex.Interface;
 using System.Windows.Forms;
@@ -19,7 +18,7 @@ namespace RennoMex.Device
         public UnitType UnitCode { get { return unitcode; } }
         public string UnitString { get { return MeasUnits.GetUnitString(unitcode); } }
 
-        public virtual RennoMex.CommonLib.DeviceTypeEnum DeviceType { get { return RennoMex.CommonLib.DeviceTypeEnum.Meter; } }
+        public virtual RennoMex.CommonLib.DeviceTypeEnum DeviceType { get { return RennoMex.CommonLib.DeviceTypeEnum.METER; } }
         public virtual Boolean IsMeter { get { return false; } }
 
         /// <summary>
