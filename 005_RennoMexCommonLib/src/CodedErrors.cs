@@ -45,7 +45,8 @@ namespace RennoMex.CommonLib
         ErrOpenDatabase = -100, ErrWrongLoggerData = -101, ErrNoDatas = -102, ErrDataBaseInstalled = -103, 
         ErrNoFtpServer = -104, ErrFileName = -105,
         ErrSecurity = -106,
-        ErrNullValue = -107
+        ErrNullValue = -107,
+        ErrFtp = -108
     }
 
    
@@ -319,6 +320,10 @@ namespace RennoMex.CommonLib
                 {
                     return "Wert ist Null";
                 }
+                case ErrorCode.ErrFtp:
+                {
+                    return "FTP-Fehler";
+                }
                 // The fallback for codes without a case, so adding an ErrorCode without adding a
                 // case here gives this text instead of a compile error.
                 default:
@@ -582,6 +587,10 @@ namespace RennoMex.CommonLib
                     {
                         return "Value is null";
                     }
+                    case ErrorCode.ErrFtp:
+                    {
+                        return "FTP error";
+                    }
                 default:
                     {
                         return "unknown Error";
@@ -837,6 +846,10 @@ namespace RennoMex.CommonLib
                     case ErrorCode.ErrNullValue:
                     {
                         return "La valeur est nulle";
+                    }
+                    case ErrorCode.ErrFtp:
+                    {
+                        return "Erreur FTP";
                     }
                     default:
                     {
@@ -1094,6 +1107,10 @@ namespace RennoMex.CommonLib
                     case ErrorCode.ErrNullValue:
                     {
                       return "Waarde null";
+                    }
+                    case ErrorCode.ErrFtp:
+                    {
+                        return "FTP-fout";
                     }
                     default:
                     {

@@ -18,6 +18,10 @@ namespace RennoMex.CommonLib
         CAM_61850 = 259,
         APLUS = 4,
         V604S = 5,
+        METER = 6,
+        PcDevice = 7,
+        Thermometer = 8,
+        DoubleThermometer = 9,
 
     }
 

@@ -20,6 +20,8 @@ namespace RennoMex.CommonLib
         [EnumMember]
         Database = 4,
         [EnumMember]
-        ImportFile = 5
+        ImportFile = 5,
+        [EnumMember]
+        ProgramAction = 6
     }
 }

@@ -25,6 +25,10 @@ namespace RennoMex.Data
 		/// LOG
 		/// </summary>
 		LOG = 3,
+		/// <summary>
+		/// LOGger INTerval data
+		/// </summary>
+		LOGINT = 4,
 	}
 
 	/// <summary>
@@ -167,7 +171,71 @@ namespace RennoMex.Data
 		/// <summary>
 		/// Obsolete
 		/// </summary>
-		SELEVENT = 20
+		SELEVENT = 20,
+		/// <summary>
+		/// Device logger
+		/// </summary>
+		LogDev = 21,
+		/// <summary>
+		/// Input/output logger
+		/// </summary>
+		LogIO = 22,
+		/// <summary>
+		/// Parameter logger
+		/// </summary>
+		LogParam = 23,
+		/// <summary>
+		/// Interval data logger
+		/// </summary>
+		LogIntDat = 24,
+		/// <summary>
+		/// Daylight saving time logger
+		/// </summary>
+		Dlst = 25,
+		/// <summary>
+		/// Daylight saving time data logger
+		/// </summary>
+		DlstDat = 26,
+		/// <summary>
+		/// First setpoint
+		/// </summary>
+		Setpoint1 = 27,
+		/// <summary>
+		/// Second setpoint
+		/// </summary>
+		Setpoint2 = 28,
+		/// <summary>
+		/// Guard setpoint
+		/// </summary>
+		GuardSetpoint = 29,
+		/// <summary>
+		/// Correction value
+		/// </summary>
+		Correction = 30,
+		/// <summary>
+		/// Limit of measured value 1
+		/// </summary>
+		Gw_M1 = 31,
+		/// <summary>
+		/// Limit of measured value 2
+		/// </summary>
+		Gw_M2 = 32,
+		/// <summary>
+		/// Limit of measured value 3
+		/// </summary>
+		Gw_M3 = 33,
+		/// <summary>
+		/// Remote U1
+		/// </summary>
+		RemoteU1 = 34,
+		/// <summary>
+		/// Remote U2
+		/// </summary>
+		RemoteU2 = 35,
+		/// <summary>
+		/// Remote U3
+		/// </summary>
+		RemoteU3 = 36
 	};
 
     /// <summary>
