@@ -22,6 +22,14 @@ namespace RennoMex.CommonLib
         PcDevice = 7,
         Thermometer = 8,
         DoubleThermometer = 9,
+        MASTER = 10,
+        INTERFACE = 11,
+        CFI = 12,
+        RMOT71 = 13,
+        RMOT72 = 14,
+        CS_1S = 15,
+        FLOW_SENSOR = 16,
+        FTC201 = 17,
 
     }
 
@@ -45,6 +53,7 @@ namespace RennoMex.CommonLib
     public enum DeviceOptionEnum
     {
         None,
-        IEC61850
+        IEC61850,
+        Dual
     }
 }

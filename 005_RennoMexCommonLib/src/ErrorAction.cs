@@ -22,6 +22,12 @@ namespace RennoMex.CommonLib
         [EnumMember]
         ImportFile = 5,
         [EnumMember]
-        ProgramAction = 6
+        ProgramAction = 6,
+        [EnumMember]
+        ABORT_RETRY_IGNORE = 7,
+        [EnumMember]
+        SHOW_MESSAGEBOX = 8,
+        [EnumMember]
+        PollAbort = 9
     }
 }
