@@ -30,6 +30,9 @@ namespace RennoMex.CommonLib
         CS_1S = 15,
         FLOW_SENSOR = 16,
         FTC201 = 17,
+        TimCenW40x = 18,
+        WPD300XREC = 19,
+        DataBase = 20,
 
     }
 

@@ -28,6 +28,8 @@ namespace RennoMex.CommonLib
         [EnumMember]
         SHOW_MESSAGEBOX = 8,
         [EnumMember]
-        PollAbort = 9
+        PollAbort = 9,
+        [EnumMember]
+        ExitApplication = 10
     }
 }
