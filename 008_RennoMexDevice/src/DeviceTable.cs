@@ -124,7 +124,8 @@ namespace RennoMex.Device
             RennoMex.Interface.DeviceInfo di = CommPars.DeviceInfo;
             int beginindex;
             // Interval logs use 66 as begin index and all other types use 67. The parameter group
-            // then selects the end index 0..6, and unknown groups fall back to 0, the same as EVENTS.
+            // then selects the end index 0..9 (7..9: the CAM's meter, mean and min/max loggers), and
+            // unknown groups fall back to 0, the same as EVENTS.
             if (CommPars.ParType == DatenTypeEnum.LOGINT) beginindex = 66;
             else beginindex = 67;
             int endindex;
@@ -137,6 +138,9 @@ namespace RennoMex.Device
                 case ParameterGroupEnum.LogIntDat: endindex = 4; break;
                 case ParameterGroupEnum.Dlst: endindex = 5; break;
                 case ParameterGroupEnum.DlstDat: endindex = 6; break;
+                case ParameterGroupEnum.METERS: endindex = 7; break;
+                case ParameterGroupEnum.MEAN1: endindex = 8; break;
+                case ParameterGroupEnum.MINMAX: endindex = 9; break;
                 default: endindex = 0; break;
             }
             // Adds the hundredths to the start time, so CentiTime 25 adds 250 ms. This changes the

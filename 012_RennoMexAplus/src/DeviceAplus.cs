@@ -177,7 +177,7 @@ namespace RennoMex.Aplus
                     {
                         continue;
                     }
-                    if (group == ParameterGroupEnum.EVENTS)
+                    if (group == ParameterGroupEnum.ALARMS)
                     {
                         for (int i = first; i < table.Rows.Count; i++)
                         {

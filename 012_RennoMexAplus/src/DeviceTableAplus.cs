@@ -11,7 +11,7 @@ namespace RennoMex.Aplus
 {
     /// <summary>
     /// The logger tables of an APLUS and its logger files. A file is named after its group
-    /// ("MEAN_...", "EVENTS_...") and holds text lines separated by ';': a header
+    /// ("MEAN1_...", "ALARMS_...") and holds text lines separated by ';': a header
     /// "UTC;Microsec;&lt;quantity&gt;...;State;Event;Source" naming each value column by its MeasVals
     /// name, then one line per record, the time as yyyy-MM-dd HH:mm:ss and numbers in invariant
     /// format.
@@ -27,7 +27,7 @@ namespace RennoMex.Aplus
         /// The logger groups an APLUS has.
         /// </summary>
         public static readonly ParameterGroupEnum[] LoggerGroups =
-            { ParameterGroupEnum.MEAN, ParameterGroupEnum.METERS, ParameterGroupEnum.DISTURB, ParameterGroupEnum.EVENTS };
+            { ParameterGroupEnum.MEAN1, ParameterGroupEnum.METERS, ParameterGroupEnum.DISTURB, ParameterGroupEnum.ALARMS };
 
         public const int NumValues = 12;
         public const int NumEvents = 32;
@@ -50,7 +50,7 @@ namespace RennoMex.Aplus
             {
                 table.Columns.Add("TimeEnd", typeof(DateTime));
                 table.Columns.Add("FileId", typeof(int));
-                if (ParameterGroup == ParameterGroupEnum.EVENTS)
+                if (ParameterGroup == ParameterGroupEnum.ALARMS)
                 {
                     // The shape UpdateCamTables keeps for event configs.
                     for (int i = 0; i < NumEvents; i++)
@@ -152,7 +152,7 @@ namespace RennoMex.Aplus
                     ok = Double.TryParse(fields[2 + i], NumberStyles.Float, invariant, out values[i]);
                 }
                 // Event records name their output, 1 .. NumEvents.
-                if (ParamGroup == ParameterGroupEnum.EVENTS && (ev < 1 || ev > NumEvents))
+                if (ParamGroup == ParameterGroupEnum.ALARMS && (ev < 1 || ev > NumEvents))
                 {
                     ok = false;
                 }

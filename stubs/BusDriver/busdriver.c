@@ -16,6 +16,7 @@
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
+#include <time.h>
 
 #define ERR_INT_INITIALIZE   (-1)   /* ErrorCode.ErrIntInitialize: interface not open */
 #define ERR_INT_TIMEOUT      (-4)   /* ErrorCode.ErrIntTimeout: no device answers the address */
@@ -221,14 +222,96 @@ int interfaceChangeAddr(int NewAddr, int OldAddr)
     return 0;
 }
 
-/* One logger block for the time TimeStamp (seconds since 1970) + Time100 hundredths: until the
-   device issue fills it, every device answers "no more data" (Buffer left all zero). */
+/* The simulated CAM logger (DeviceTableCam reads its blocks). Each group logs one record every
+   interval, at whole multiples of the interval since 1970, the record's id being that multiple;
+   the logger holds the records of the last LOGGER_SPAN seconds up to now. A block holds the
+   records from the requested time on (at most LOGGER_BLOCK), after a header of record count,
+   config id (0), config start (LOGGER_EPOCH), interval and the quantity code of each value slot.
+   Values: meters count up from LOGGER_EPOCH by (slot + 1) kWh per hour (the 12 tariff meters,
+   the free meters stay 0); means, minima and maxima follow the record id; events switch the
+   inputs 1-4 on and off in turn. No records: count 0, "no more data". */
+#define DEVICE_CAM       3
+#define LOGGER_BLOCK     16
+#define LOGGER_SPAN      (2 * 86400)
+#define LOGGER_EPOCH     1577836800u        /* 2020-01-01 00:00:00 */
+#define SOURCE_EVENTS    0                  /* ReadTableBlock's end index of each group */
+#define SOURCE_METERS    7
+#define SOURCE_MEAN1     8
+#define SOURCE_MINMAX    9
+
+static const unsigned int meanCodes[12] = { 65538, 65540, 65542, 65554, 65556, 65558,   /* U1N U2N U3N I1 I2 I3 */
+                                            65570, 65578, 65586, 65594, 65596, 2162744 }; /* P Q S F PF THDU */
+
+static void put32(unsigned char *p, unsigned int v) { memcpy(p, &v, 4); }
+static void putDouble(unsigned char *p, double v) { memcpy(p, &v, 8); }
+
 int interfaceReadLogger(int DeviceAddr, int Function, int Source, int DataId, int TimeStamp, int Time100,
                         unsigned char *Buffer)
 {
     int addr = busAddr(DeviceAddr), error = reach(addr);
+    int slots, recordSize, interval, i, n, count;
+    long long now = (long long)time(NULL), k, first, last;
+    unsigned char *p;
     if (error < 0)
         return error;
+    if (bus[addr].devId != DEVICE_CAM)
+        return 0;
+    switch (Source)
+    {
+        case SOURCE_METERS: slots = 36; recordSize = 9 + 8 * 36; interval = 900; break;
+        case SOURCE_MEAN1:  slots = 12; recordSize = 9 + 8 * 12; interval = 900; break;
+        case SOURCE_MINMAX: slots = 6;  recordSize = 9 + 24 * 6; interval = 900; break;
+        case SOURCE_EVENTS: slots = 0;  recordSize = 9 + 2 + 20; interval = 3600; break;
+        default: return 0;
+    }
+    /* The first record at or after the requested time, the oldest one kept, the newest one. */
+    first = ((long long)TimeStamp * 100 + Time100 + interval * 100LL - 1) / (interval * 100LL);
+    if (first < (now - LOGGER_SPAN) / interval + 1)
+        first = (now - LOGGER_SPAN) / interval + 1;
+    last = now / interval;
+    count = last < first ? 0 : (int)(last - first + 1 > LOGGER_BLOCK ? LOGGER_BLOCK : last - first + 1);
+    memset(Buffer, 0, 16 + 4 * slots + LOGGER_BLOCK * recordSize);
+    put32(Buffer, count);
+    put32(Buffer + 4, 0);
+    put32(Buffer + 8, LOGGER_EPOCH);
+    put32(Buffer + 12, interval);
+    for (i = 0; i < slots; i++)
+        put32(Buffer + 16 + 4 * i, Source == SOURCE_METERS ? (i < 12 ? 458752 + 2 * i : 0) : meanCodes[i]);
+    for (n = 0; n < count; n++)
+    {
+        unsigned int t;
+        k = first + n;
+        t = (unsigned int)(k * interval);
+        p = Buffer + 16 + 4 * slots + n * recordSize;
+        put32(p, (unsigned int)k);
+        put32(p + 4, t);
+        p[8] = 0;
+        p += 9;
+        for (i = 0; i < slots; i++)
+        {
+            switch (Source)
+            {
+                case SOURCE_METERS:
+                    putDouble(p + 8 * i, i < 12 ? (double)(t - LOGGER_EPOCH) / 3600.0 * (i + 1) : 0.0);
+                    break;
+                case SOURCE_MEAN1:
+                    putDouble(p + 8 * i, 230.0 + i + (k % 10) * 0.1);
+                    break;
+                case SOURCE_MINMAX:
+                    putDouble(p + 24 * i, 100.0 + i - (k % 5));
+                    put32(p + 24 * i + 8, t - interval + 60 * (i + 1));
+                    putDouble(p + 24 * i + 12, 200.0 + i + (k % 7));
+                    put32(p + 24 * i + 20, t - interval / 2 + 30 * i);
+                    break;
+            }
+        }
+        if (Source == SOURCE_EVENTS)
+        {
+            p[0] = (unsigned char)(k % 4 + 1);
+            p[1] = (unsigned char)((k / 4) % 2);
+            snprintf((char *)p + 2, 20, "%s Input %d", p[1] ? "ON" : "OFF", p[0]);
+        }
+    }
     return 0;
 }
 
