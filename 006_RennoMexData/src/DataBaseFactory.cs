@@ -360,7 +360,8 @@ namespace RennoMex.Data
                 {
                     case ProviderTypeEnum.MySql_Odbc:
                     case ProviderTypeEnum.MySql:
-                        sqlstr = @"TINYINT";
+                        // MySQL's TINYINT is signed; unsigned holds a Byte and reads back as one.
+                        sqlstr = @"TINYINT UNSIGNED";
                         break;
                     case ProviderTypeEnum.SqlClient:
                         sqlstr = @"TINYINT";
