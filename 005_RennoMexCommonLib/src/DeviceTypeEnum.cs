@@ -18,9 +18,10 @@ namespace RennoMex.CommonLib
         CAM_61850 = 259,
         APLUS = 4,
         V604S = 5,
-        TimCenW40x = 6,
-        WPD300XREC = 7,
-        DataBase = 8,
+        METER = 6,
+        PcDevice = 7,
+        Thermometer = 8,
+        DoubleThermometer = 9,
         MASTER = 10,
         INTERFACE = 11,
         CFI = 12,
@@ -29,8 +30,11 @@ namespace RennoMex.CommonLib
         CS_1S = 15,
         FLOW_SENSOR = 16,
         FTC201 = 17,
-        INCUBATOR = 18,
-        T600LOADER = 19,
+        TimCenW40x = 18,
+        WPD300XREC = 19,
+        DataBase = 20,
+        INCUBATOR = 21,
+        T600LOADER = 22,
 
     }
 

@@ -22,12 +22,14 @@ namespace RennoMex.CommonLib
         [EnumMember]
         ImportFile = 5,
         [EnumMember]
-        ExitApplication = 6,
+        ProgramAction = 6,
         [EnumMember]
         ABORT_RETRY_IGNORE = 7,
         [EnumMember]
         SHOW_MESSAGEBOX = 8,
         [EnumMember]
-        PollAbort = 9
+        PollAbort = 9,
+        [EnumMember]
+        ExitApplication = 10
     }
 }

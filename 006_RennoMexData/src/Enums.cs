@@ -25,6 +25,10 @@ namespace RennoMex.Data
 		/// LOG
 		/// </summary>
 		LOG = 3,
+		/// <summary>
+		/// LOGger INTerval data
+		/// </summary>
+		LOGINT = 4,
 	}
 
 	/// <summary>
@@ -169,81 +173,144 @@ namespace RennoMex.Data
 		/// </summary>
 		SELEVENT = 20,
 		/// <summary>
+		/// Device logger
+		/// </summary>
+		LogDev = 21,
+		/// <summary>
+		/// Input/output logger
+		/// </summary>
+		LogIO = 22,
+		/// <summary>
+		/// Parameter logger
+		/// </summary>
+		LogParam = 23,
+		/// <summary>
+		/// Interval data logger
+		/// </summary>
+		LogIntDat = 24,
+		/// <summary>
+		/// Daylight saving time logger
+		/// </summary>
+		Dlst = 25,
+		/// <summary>
+		/// Daylight saving time data logger
+		/// </summary>
+		DlstDat = 26,
+		/// <summary>
+		/// First setpoint
+		/// </summary>
+		Setpoint1 = 27,
+		/// <summary>
+		/// Second setpoint
+		/// </summary>
+		Setpoint2 = 28,
+		/// <summary>
+		/// Guard setpoint
+		/// </summary>
+		GuardSetpoint = 29,
+		/// <summary>
+		/// Correction value
+		/// </summary>
+		Correction = 30,
+		/// <summary>
+		/// Limit of measured value 1
+		/// </summary>
+		Gw_M1 = 31,
+		/// <summary>
+		/// Limit of measured value 2
+		/// </summary>
+		Gw_M2 = 32,
+		/// <summary>
+		/// Limit of measured value 3
+		/// </summary>
+		Gw_M3 = 33,
+		/// <summary>
+		/// Remote U1
+		/// </summary>
+		RemoteU1 = 34,
+		/// <summary>
+		/// Remote U2
+		/// </summary>
+		RemoteU2 = 35,
+		/// <summary>
+		/// Remote U3
+		/// </summary>
+		RemoteU3 = 36,
 		/// Temperature t1 (analyzer)
 		/// </summary>
-		TEMP1 = 21,
+		TEMP1 = 37,
 		/// <summary>
 		/// Temperature t2 (analyzer)
 		/// </summary>
-		TEMP2 = 22,
+		TEMP2 = 38,
 		/// <summary>
 		/// Temperature values
 		/// </summary>
-		TEMPERATURE = 23,
+		TEMPERATURE = 39,
 		/// <summary>
 		/// Cooling
 		/// </summary>
-		COOLING = 24,
+		COOLING = 40,
 		/// <summary>
 		/// Volume meter
 		/// </summary>
-		VOLUME = 25,
+		VOLUME = 41,
 		/// <summary>
 		/// Impulses and frequency
 		/// </summary>
-		IMPULSEFREQUENCY = 26,
+		IMPULSEFREQUENCY = 42,
 		/// <summary>
 		/// Analog values
 		/// </summary>
-		ANALOG = 27,
+		ANALOG = 43,
 		/// <summary>
 		/// Raw data
 		/// </summary>
-		RAWDATA = 28,
+		RAWDATA = 44,
 		/// <summary>
 		/// Probe
 		/// </summary>
-		PROBE = 29,
+		PROBE = 45,
 		/// <summary>
 		/// Binary values
 		/// </summary>
-		BINARY = 30,
+		BINARY = 46,
 		/// <summary>
 		/// Digital values
 		/// </summary>
-		DIGITAL = 31,
+		DIGITAL = 47,
 		/// <summary>
 		/// Freezer t1 (root info)
 		/// </summary>
-		COOLING1 = 32,
+		COOLING1 = 48,
 		/// <summary>
 		/// Freezer t2 (root info)
 		/// </summary>
-		COOLING2 = 33,
+		COOLING2 = 49,
 		/// <summary>
 		/// Cpu (root info)
 		/// </summary>
-		CPU = 34,
+		CPU = 50,
 		/// <summary>
 		/// Incubation air (root info)
 		/// </summary>
-		INCUBATION = 35,
+		INCUBATION = 51,
 		/// <summary>
 		/// Centrifuge (root info)
 		/// </summary>
-		CPT = 36,
+		CPT = 52,
 		/// <summary>
 		/// Humidity (root info)
 		/// </summary>
-		HUMIDITY = 37,
+		HUMIDITY = 53,
 		/// <summary>
 		/// Vacuum (root info)
 		/// </summary>
-		VACUUM = 38,
+		VACUUM = 54,
 		/// <summary>
 		/// CO2 (root info)
 		/// </summary>
-		CO2 = 39
+		CO2 = 55
 	};
 
     /// <summary>
