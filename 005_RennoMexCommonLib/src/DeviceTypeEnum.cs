@@ -18,10 +18,13 @@ namespace RennoMex.CommonLib
         CAM_61850 = 259,
         APLUS = 4,
         V604S = 5,
-        METER = 6,
-        PcDevice = 7,
-        Thermometer = 8,
-        DoubleThermometer = 9,
+        TimCenW40x = 6,
+        WPD300XREC = 7,
+        DataBase = 8,
+        METER = 9,
+        PcDevice = 10,
+        Thermometer = 11,
+        DoubleThermometer = 12,
 
     }
 

@@ -22,6 +22,8 @@ namespace RennoMex.CommonLib
         [EnumMember]
         ImportFile = 5,
         [EnumMember]
-        ProgramAction = 6
+        ExitApplication = 6,
+        [EnumMember]
+        ProgramAction = 7
     }
 }
