@@ -21,10 +21,18 @@ namespace RennoMex.CommonLib
         TimCenW40x = 6,
         WPD300XREC = 7,
         DataBase = 8,
-        METER = 9,
-        PcDevice = 10,
-        Thermometer = 11,
-        DoubleThermometer = 12,
+        MASTER = 10,
+        INTERFACE = 11,
+        CFI = 12,
+        RMOT71 = 13,
+        RMOT72 = 14,
+        CS_1S = 15,
+        FLOW_SENSOR = 16,
+        FTC201 = 17,
+        METER = 18,
+        PcDevice = 19,
+        Thermometer = 20,
+        DoubleThermometer = 21,
 
     }
 
@@ -48,6 +56,7 @@ namespace RennoMex.CommonLib
     public enum DeviceOptionEnum
     {
         None,
-        IEC61850
+        IEC61850,
+        Dual
     }
 }

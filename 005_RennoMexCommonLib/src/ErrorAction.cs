@@ -24,6 +24,12 @@ namespace RennoMex.CommonLib
         [EnumMember]
         ExitApplication = 6,
         [EnumMember]
-        ProgramAction = 7
+        ABORT_RETRY_IGNORE = 7,
+        [EnumMember]
+        SHOW_MESSAGEBOX = 8,
+        [EnumMember]
+        PollAbort = 9,
+        [EnumMember]
+        ProgramAction = 10
     }
 }
