@@ -1,7 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.CodeDom.Compiler;
 using System.Data;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
+using Microsoft.CSharp;
 using RennoMex.CommonLib;
 using RennoMex.Data;
 using RennoMex.Device;
@@ -55,6 +59,48 @@ namespace RennoMex.Tests
             Assert.Equal(DBNull.Value, destination.Rows[0]["Meter1"]);
             Assert.Equal(DBNull.Value, destination.Rows[1]["Interv"]);
             Assert.Equal(At(12, 45), destination.Rows[4]["UTC"]);
+        }
+
+        /// <summary>
+        /// The unit's name comes from Sprache.GetWord, which finds the word lists only next to the
+        /// process's exe (see LanguageTests), so it runs in a small program built next to this
+        /// assembly.
+        /// </summary>
+        [Fact]
+        public void MeasUnitsGiveUnitTextInTwoLanguages()
+        {
+            const string source = @"
+using System;
+using RennoMex.CommonLib;
+using RennoMex.Device;
+using RennoMex.Language;
+static class UnitProbe
+{
+    static void Main()
+    {
+        Sprache.Init();
+        Console.Write(MeasUnits.GetUnitString(UnitType.kWh) + ""|"" + MeasUnits.GetUnitDescription(UnitType.kWh) + ""|"");
+        Sprache.LanguageType = LanguageType.German;
+        UnitType energy = MeasUnits.PowerToEnergy(UnitType.Kilo | UnitType.Power);
+        Console.Write(MeasUnits.GetUnitString(energy) + ""|"" + MeasUnits.GetUnitDescription(energy));
+    }
+}";
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            CompilerParameters parameters = new CompilerParameters(new[] { "System.dll", "System.Windows.Forms.dll",
+                Path.Combine(dir, "RennoMex.CommonLib.dll"), Path.Combine(dir, "RennoMex.Language.dll"), Path.Combine(dir, "RennoMex.Device.dll") },
+                Path.Combine(dir, "UnitProbe.exe"));
+            parameters.GenerateExecutable = true;
+            CompilerResults results = new CSharpCodeProvider().CompileAssemblyFromSource(parameters, source);
+            Assert.False(results.Errors.HasErrors, results.Errors.Count > 0 ? results.Errors[0].ToString() : "");
+            ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + results.PathToAssembly + "\"");
+            info.UseShellExecute = false;
+            info.RedirectStandardOutput = true;
+            info.EnvironmentVariables["MONO_IOMAP"] = "all";
+            using (Process process = Process.Start(info))
+            {
+                Assert.Equal("kWh|Energy|kWs|Energie", process.StandardOutput.ReadToEnd());
+                process.WaitForExit();
+            }
         }
 
         [Fact]
