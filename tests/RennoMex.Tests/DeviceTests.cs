@@ -1,11 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.CodeDom.Compiler;
 using System.Data;
-using System.Diagnostics;
-using System.IO;
 using System.Linq;
-using Microsoft.CSharp;
 using RennoMex.CommonLib;
 using RennoMex.Data;
 using RennoMex.Device;
@@ -61,45 +57,23 @@ namespace RennoMex.Tests
             Assert.Equal(At(12, 45), destination.Rows[4]["UTC"]);
         }
 
-        /// <summary>
-        /// The unit's name comes from Sprache.GetWord, which finds the word lists only next to the
-        /// process's exe (see LanguageTests), so it runs in a small program built next to this
-        /// assembly.
-        /// </summary>
         [Fact]
         public void MeasUnitsGiveUnitTextInTwoLanguages()
         {
-            const string source = @"
-using System;
-using RennoMex.CommonLib;
-using RennoMex.Device;
-using RennoMex.Language;
-static class UnitProbe
-{
-    static void Main()
-    {
-        Sprache.Init();
-        Console.Write(MeasUnits.GetUnitString(UnitType.kWh) + ""|"" + MeasUnits.GetUnitDescription(UnitType.kWh) + ""|"");
-        Sprache.LanguageType = LanguageType.German;
-        UnitType energy = MeasUnits.PowerToEnergy(UnitType.Kilo | UnitType.Power);
-        Console.Write(MeasUnits.GetUnitString(energy) + ""|"" + MeasUnits.GetUnitDescription(energy));
-    }
-}";
-            string dir = AppDomain.CurrentDomain.BaseDirectory;
-            CompilerParameters parameters = new CompilerParameters(new[] { "System.dll", "System.Windows.Forms.dll",
-                Path.Combine(dir, "RennoMex.CommonLib.dll"), Path.Combine(dir, "RennoMex.Language.dll"), Path.Combine(dir, "RennoMex.Device.dll") },
-                Path.Combine(dir, "UnitProbe.exe"));
-            parameters.GenerateExecutable = true;
-            CompilerResults results = new CSharpCodeProvider().CompileAssemblyFromSource(parameters, source);
-            Assert.False(results.Errors.HasErrors, results.Errors.Count > 0 ? results.Errors[0].ToString() : "");
-            ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + results.PathToAssembly + "\"");
-            info.UseShellExecute = false;
-            info.RedirectStandardOutput = true;
-            info.EnvironmentVariables["MONO_IOMAP"] = "all";
-            using (Process process = Process.Start(info))
+            Sprache.Init();
+            Sprache.LanguageType = LanguageType.English;
+            try
             {
-                Assert.Equal("kWh|Energy|kWs|Energie", process.StandardOutput.ReadToEnd());
-                process.WaitForExit();
+                Assert.Equal("kWh", MeasUnits.GetUnitString(UnitType.kWh));
+                Assert.Equal("Energy", MeasUnits.GetUnitDescription(UnitType.kWh));
+                Sprache.LanguageType = LanguageType.German;
+                UnitType energy = MeasUnits.PowerToEnergy(UnitType.Kilo | UnitType.Power);
+                Assert.Equal("kWs", MeasUnits.GetUnitString(energy));
+                Assert.Equal("Energie", MeasUnits.GetUnitDescription(energy));
+            }
+            finally
+            {
+                Sprache.LanguageType = LanguageType.English;
             }
         }
 
