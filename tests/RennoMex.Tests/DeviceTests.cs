@@ -58,6 +58,26 @@ namespace RennoMex.Tests
         }
 
         [Fact]
+        public void MeasUnitsGiveUnitTextInTwoLanguages()
+        {
+            Sprache.Init();
+            Sprache.LanguageType = LanguageType.English;
+            try
+            {
+                Assert.Equal("kWh", MeasUnits.GetUnitString(UnitType.kWh));
+                Assert.Equal("Energy", MeasUnits.GetUnitDescription(UnitType.kWh));
+                Sprache.LanguageType = LanguageType.German;
+                UnitType energy = MeasUnits.PowerToEnergy(UnitType.Kilo | UnitType.Power);
+                Assert.Equal("kWs", MeasUnits.GetUnitString(energy));
+                Assert.Equal("Energie", MeasUnits.GetUnitDescription(energy));
+            }
+            finally
+            {
+                Sprache.LanguageType = LanguageType.English;
+            }
+        }
+
+        [Fact]
         public void DeviceLoggerInfoWeighsProgressByMemory()
         {
             DeviceLoggerInfo times = new DeviceLoggerInfo(2);
