@@ -788,8 +788,10 @@ namespace RennoMex.TellaRia
             foreach (var childForm in MdiChildren)
             {
                 MdiChild child = childForm as MdiChild;
+                // A child still in MdiChildInit has no tab page yet: Mono raises this event when
+                // that child's page is added.
                 if (child != null)
-                    if (child.TabPag.Equals(tabControl1.SelectedTab))
+                    if (child.TabPag == tabControl1.SelectedTab)
                     {
                         child.Select();
                     }

@@ -143,7 +143,7 @@ static class MainFormProbe
         {
             string dir = AppDomain.CurrentDomain.BaseDirectory;
             CompilerParameters parameters = new CompilerParameters(new[] { "System.dll", "System.Drawing.dll", "System.Windows.Forms.dll",
-                Path.Combine(dir, "RennoMex.CommonLib.dll"), Path.Combine(dir, "RennoMex.Language.dll"), Path.Combine(dir, "RennoMex.Interface.dll"),
+                Path.Combine(dir, "RennoMex.CommonLib.dll"), Path.Combine(dir, "RennoMex.Language.dll"), Path.Combine(dir, "RennoMex.Interface.dll"), Path.Combine(dir, "RennoMex.AlsaRa.dll"),
                 Path.Combine(dir, "RennoMex.TellaRia.exe") }, Path.Combine(dir, "MainFormProbe.exe"));
             parameters.GenerateExecutable = true;
             CompilerResults results = new CSharpCodeProvider().CompileAssemblyFromSource(parameters, ProbeSource);
