@@ -176,8 +176,8 @@ namespace RennoMex.TellaRia
             request.UseBinary = true;
             request.Credentials = new NetworkCredential(MainUtils.applicationSettings.UpdateUser, MainUtils.applicationSettings.UpdatePassword);
 
-            FileStream file = new FileStream(downloadPath, FileMode.Create);
             FtpWebResponse response = (FtpWebResponse)request.GetResponse();
+            FileStream file = new FileStream(downloadPath, FileMode.Create);
             Stream stream = response.GetResponseStream();
 
 
@@ -269,6 +269,7 @@ namespace RennoMex.TellaRia
 
             //---------- version Info -----
             line = reader.ReadLine();
+            reader.Close();
 
             string[] strv = line.Split('.');
 

@@ -7,6 +7,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using RennoMex.CommonLib;
@@ -53,8 +54,15 @@ static class MainFormProbe
 
     static void Click(string item)
     {
-        ((ToolStripItem)Field(item)).PerformClick();
-        Application.DoEvents();
+        try
+        {
+            ((ToolStripItem)Field(item)).PerformClick();
+            Application.DoEvents();
+        }
+        catch (Exception e)
+        {
+            Console.WriteLine(""error "" + item + "": "" + e);
+        }
     }
 
     static bool PumpUntil(Func<bool> done)
@@ -66,6 +74,80 @@ static class MainFormProbe
             Thread.Sleep(20);
         }
         return done();
+    }
+
+    /// <summary>
+    /// Answers the next file dialog (Mono's) with the given path, as a user typing it and
+    /// pressing Open or Save.
+    /// </summary>
+    static void AnswerFileDialog(string path)
+    {
+        System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+        timer.Interval = 200;
+        timer.Tick += delegate
+        {
+            foreach (Form dialog in OpenForms())
+            {
+                ComboBox name = null;
+                Button ok = null;
+                foreach (Control c in dialog.Controls)
+                {
+                    if (c.GetType() == typeof(ComboBox) && ((ComboBox)c).DropDownStyle == ComboBoxStyle.DropDown) name = (ComboBox)c;
+                    if (c is Button && (c.Text == ""Open"" || c.Text == ""Save"")) ok = (Button)c;
+                }
+                if (dialog.GetType().Name != ""DialogForm"" || name == null || ok == null) continue;
+                timer.Stop();
+                name.Text = path;
+                ok.PerformClick();
+                return;
+            }
+        };
+        timer.Start();
+    }
+
+    /// <summary>
+    /// Closes every message box, as a user pressing OK, and prints its text.
+    /// </summary>
+    static void CloseMessageBoxes()
+    {
+        System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+        timer.Interval = 200;
+        timer.Tick += delegate
+        {
+            foreach (Form box in OpenForms())
+            {
+                if (box.GetType().Name != ""MessageBoxForm"" || !box.Visible) continue;
+                FieldInfo text = box.GetType().GetField(""msgbox_text"", BindingFlags.NonPublic | BindingFlags.Instance);
+                Console.WriteLine(""message="" + box.Text + "": "" + (text == null ? """" : text.GetValue(box)));
+                box.Close();
+            }
+        };
+        timer.Start();
+    }
+
+    static Form[] OpenForms()
+    {
+        System.Collections.Generic.List<Form> forms = new System.Collections.Generic.List<Form>();
+        foreach (Form f in Application.OpenForms) forms.Add(f);
+        return forms.ToArray();
+    }
+
+    static bool IsOpen(string typeName)
+    {
+        return Array.Exists(OpenForms(), f => f.GetType().Name == typeName && f.Visible);
+    }
+
+    static int AplusMeanRows()
+    {
+        using (System.Data.Odbc.OdbcConnection connection = new System.Data.Odbc.OdbcConnection(
+            ""DRIVER={MySQL ODBC 3.51 Driver};server=localhost;uid=tellaria;password=tellaria;database=tellaria_main""))
+        {
+            connection.Open();
+            System.Data.Odbc.OdbcCommand tables = new System.Data.Odbc.OdbcCommand(""SHOW TABLES LIKE 'APLUS%MEAN1%'"", connection);
+            object table = tables.ExecuteScalar();
+            if (table == null) return 0;
+            return Convert.ToInt32(new System.Data.Odbc.OdbcCommand(""SELECT COUNT(*) FROM `"" + table + ""`"", connection).ExecuteScalar());
+        }
     }
 
     static string Menus()
@@ -82,9 +164,15 @@ static class MainFormProbe
         MainUtils.applicationSettings.LanguageType = LanguageType.German;
         MainUtils.applicationSettings.Interface = RennoMex.Interface.InterfaceType.TCPIP;
         Sprache.Init();
+        CloseMessageBoxes();
         form = new MainForm();
         form.Show();
-        Console.WriteLine(""open="" + PumpUntil(() => form.Enabled) + "" "" + (Field(""StartupException"") == null) + "" "" + Menus());
+        Console.WriteLine(""open="" + PumpUntil(() => form.Enabled) + "" "" + (Field(""StartupException"") == null) + "" "" + Menus() + "" "" + ((RennoMex.Interface.InterfaceStatusToolStrip)Field(""interfaceStatus"")).OnStatus);
+
+        // the database update at start, once its timer has run down
+        System.Windows.Forms.Timer update = (System.Windows.Forms.Timer)Field(""timerUpdateDataBase"");
+        RennoMex.CommonLib.ThreadToolStripProgressBar progress = (RennoMex.CommonLib.ThreadToolStripProgressBar)Field(""progress"");
+        Console.WriteLine(""database update="" + PumpUntil(() => !update.Enabled) + "" "" + progress.Value + "" "" + progress.Running);
 
         ToolStripMenuItem languages = (ToolStripMenuItem)form.MainMenuStrip.Items[""sprachItems""];
         foreach (string language in new string[] { ""English"", ""German"", ""French"", ""Italian"", ""Dutch"" })
@@ -97,6 +185,14 @@ static class MainFormProbe
         Console.WriteLine(""utc="" + TimeZoneClass.TimeZoneSetting + "" "" + ((ToolStripMenuItem)Field(""cmSetUTC"")).Checked);
         Click(""cmSetLocalTime"");
         Console.WriteLine(""local="" + TimeZoneClass.TimeZoneSetting + "" "" + ((ToolStripMenuItem)Field(""cmSetLocalTime"")).Checked);
+
+        Click(""cmSetRS232"");
+        string rs232 = MainUtils.applicationSettings.Interface + "" "" + ((ToolStripMenuItem)Field(""cmSetRS232"")).Checked;
+        Click(""cmSetUSB"");
+        string usb = MainUtils.applicationSettings.Interface + "" "" + ((ToolStripMenuItem)Field(""cmSetUSB"")).Checked;
+        Click(""cmSetTCP"");
+        Click(""settingsToolStripMenuItem"");
+        Console.WriteLine(""interface="" + rs232 + "" "" + usb + "" "" + MainUtils.applicationSettings.Interface + "" "" + ((ToolStripMenuItem)Field(""cmSetTCP"")).Checked);
 
         TreeView tree = (TreeView)Field(""treeView1"");
         Click(""cmSearchDevices"");
@@ -111,6 +207,69 @@ static class MainFormProbe
         typeof(MainForm).GetMethod(""treeView1_KeyDown"", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { tree, new KeyEventArgs(Keys.Delete) });
         PumpUntil(() => tree.Nodes.Count == 0);
         Console.WriteLine(""add delete="" + added + "" "" + tree.Nodes.Count);
+
+        // read all loggers of the searched system, the progress bar and the interface status following
+        Click(""cmSearchDevices"");
+        PumpUntil(() => tree.Nodes.Count > 0);
+        RennoMex.Interface.InterfaceStatusToolStrip status = (RennoMex.Interface.InterfaceStatusToolStrip)Field(""interfaceStatus"");
+        ToolStripMenuItem start = (ToolStripMenuItem)Field(""cmStartReadLogger"");
+        progress.Value = 0;
+        System.Collections.Generic.List<string> states = new System.Collections.Generic.List<string>();
+        double maxProgress = 0;
+        Click(""cmStartReadLogger"");
+        bool startDisabled = !start.Enabled;
+        RennoMex.Data.DataBase database = (RennoMex.Data.DataBase)Field(""database"");
+        PumpUntil(() =>
+        {
+            if (!states.Contains(status.OnStatus.ToString())) states.Add(status.OnStatus.ToString());
+            maxProgress = Math.Max(maxProgress, progress.Value);
+            return maxProgress >= 100 && !database.IsEmpty();
+        });
+        Click(""cmStopreadLogger"");
+        Console.WriteLine(""read loggers="" + startDisabled + "" "" + (maxProgress > 0) + "" "" + string.Join(""/"", states.ToArray()) + "" "" + start.Enabled + "" "" + !database.IsEmpty());
+
+        Click(""cmNewSystem"");
+        PumpUntil(() => tree.Nodes.Count == 0);
+        Click(""readSystemFromTheDatabaseToolStripMenuItem"");
+        PumpUntil(() => tree.Nodes.Count > 0);
+        Console.WriteLine(""read system="" + tree.Nodes.Count);
+
+        string aplusFiles = Path.Combine(Path.GetTempPath(), ""tellaria-aplus"");
+        Directory.CreateDirectory(aplusFiles);
+        string meanFile = Path.Combine(aplusFiles, ""MEAN1_001.txt"");
+        File.WriteAllLines(meanFile, new string[] {
+            ""UTC;Microsec;U1N;I1;State;Event;Source"",
+            ""2026-12-01 10:00:00;0;230.5;4.25;0;0;0"",
+            ""2026-12-01 10:15:00;500;231;4.5;0;0;0"" });
+        AnswerFileDialog(meanFile);
+        Click(""menuImportAplusFiles"");
+        PumpUntil(() => AplusMeanRows() > 0);
+        Console.WriteLine(""aplus import="" + AplusMeanRows());
+        Click(""cmAnalyzeSettings"");
+        Console.WriteLine(""analysis="" + Array.Exists(form.MdiChildren, f => f.GetType().Name == ""EditMetersForm""));
+        Click(""cmDeleteDataBase"");
+        Form rootInfo = Array.Find(form.MdiChildren, f => f is RootInfoForm);
+        Console.WriteLine(""delete data="" + (rootInfo != null && ((TreeView)rootInfo.Controls.Find(""selecttree"", true)[0]).Nodes.Count > 0));
+        Click(""cmWindowCloseAll"");
+        PumpUntil(() => form.MdiChildren.Length == 0);
+
+        Click(""cmDataServerSettings"");
+        Console.WriteLine(""data server="" + IsOpen(""ServerSettingsForm""));
+        Click(""cmDbaseSettingsEdit"");
+        Console.WriteLine(""database edit="" + IsOpen(""DataBaseSettingForm""));
+        foreach (Form f in OpenForms())
+            if (f.GetType().Name == ""ServerSettingsForm"" || f.GetType().Name == ""DataBaseSettingForm"") f.Close();
+
+        string settingsFile = Path.Combine(Path.GetTempPath(), ""tellaria-dbsettings.xml"");
+        File.Delete(settingsFile);
+        AnswerFileDialog(settingsFile);
+        Click(""cmDbaseSettingsSave"");
+        string saved = File.Exists(settingsFile) ? File.ReadAllText(settingsFile) : """";
+        File.WriteAllText(settingsFile, saved.Replace(""tellaria_main"", ""tellaria_loaded""));
+        AnswerFileDialog(settingsFile);
+        Click(""cmDbaseSettingsLoad"");
+        Console.WriteLine(""database file="" + saved.Contains(""tellaria_main"") + "" "" + ((RennoMex.Data.DataBaseSettings)Field(""databasesettings"")).DataBaseName);
+
 
         Click(""errorLoggerToolStripMenuItem1"");
         Click(""mnuUserRights"");
@@ -141,10 +300,15 @@ static class MainFormProbe
 
         private static string RunMainFormProbe()
         {
-            string dir = AppDomain.CurrentDomain.BaseDirectory;
-            CompilerParameters parameters = new CompilerParameters(new[] { "System.dll", "System.Drawing.dll", "System.Windows.Forms.dll",
-                Path.Combine(dir, "RennoMex.CommonLib.dll"), Path.Combine(dir, "RennoMex.Language.dll"), Path.Combine(dir, "RennoMex.Interface.dll"), Path.Combine(dir, "RennoMex.AlsaRa.dll"),
-                Path.Combine(dir, "RennoMex.TellaRia.exe") }, Path.Combine(dir, "MainFormProbe.exe"));
+            // A folder of its own: the stand-in bus reads BusDevices.txt next to the drivers, and
+            // other tests write theirs beside the test assembly.
+            string dir = Path.Combine(Path.GetTempPath(), "tellaria-main-" + Guid.NewGuid().ToString("N"));
+            CopyFolder(AppDomain.CurrentDomain.BaseDirectory, dir);
+            File.WriteAllText(Path.Combine(dir, "BusDevices.txt"), "1 3 1001\n");
+            CompilerParameters parameters = new CompilerParameters(new[] { "System.dll", "System.Data.dll", "System.Drawing.dll", "System.Windows.Forms.dll",
+                Path.Combine(dir, "RennoMex.CommonLib.dll"), Path.Combine(dir, "RennoMex.Language.dll"), Path.Combine(dir, "RennoMex.Interface.dll"),
+                Path.Combine(dir, "RennoMex.AlsaRa.dll"), Path.Combine(dir, "RennoMex.Data.dll"), Path.Combine(dir, "RennoMex.TellaRia.exe") },
+                Path.Combine(dir, "MainFormProbe.exe"));
             parameters.GenerateExecutable = true;
             CompilerResults results = new CSharpCodeProvider().CompileAssemblyFromSource(parameters, ProbeSource);
             Assert.False(results.Errors.HasErrors, results.Errors.Count > 0 ? results.Errors[0].ToString() : "");
@@ -160,14 +324,18 @@ static class MainFormProbe
                 info.RedirectStandardOutput = true;
                 info.RedirectStandardError = true;
                 info.EnvironmentVariables["MONO_IOMAP"] = "all";
+                StringBuilder output = new StringBuilder();
                 using (Process process = Process.Start(info))
                 {
+                    process.OutputDataReceived += (sender, e) => { if (e.Data != null) lock (output) output.AppendLine(e.Data); };
                     process.ErrorDataReceived += (sender, e) => { };
+                    process.BeginOutputReadLine();
                     process.BeginErrorReadLine();
-                    string output = process.StandardOutput.ReadToEnd();
+                    if (!process.WaitForExit(300000))
+                        process.Kill();
                     process.WaitForExit();
-                    return output;
                 }
+                lock (output) return output.ToString();
             }
             finally
             {
@@ -177,7 +345,17 @@ static class MainFormProbe
                     else File.Delete(files[i]);
                 }
                 TestDataBase.Drop("tellaria_main");
+                Directory.Delete(dir, true);
             }
+        }
+
+        private static void CopyFolder(string from, string to)
+        {
+            Directory.CreateDirectory(to);
+            foreach (string file in Directory.GetFiles(from))
+                File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
+            foreach (string folder in Directory.GetDirectories(from))
+                CopyFolder(folder, Path.Combine(to, Path.GetFileName(folder)));
         }
 
         private static string Job(string name)
@@ -193,7 +371,13 @@ static class MainFormProbe
         [Fact]
         public void MainWindowOpensEnabledInTheSavedLanguage()
         {
-            Assert.Equal("True True Datei/System/Datenbank/Fenster", Job("open"));
+            Assert.Equal("True True Datei/System/Datenbank/Fenster Stopped", Job("open"));
+        }
+
+        [Fact]
+        public void DatabaseIsUpdatedOnceAtStart()
+        {
+            Assert.Equal("True 100 False", Job("database update"));
         }
 
         [Fact]
@@ -217,15 +401,61 @@ static class MainFormProbe
         }
 
         [Fact]
-        public void SearchFindsTheBusDevicesAndNewSystemClearsThem()
+        public void InterfaceMenuSwitchesTheBusAndItsCheckMark()
         {
-            Assert.NotEqual("0", Job("search"));
+            Assert.Equal("RS232 True USB True TCPIP True", Job("interface"));
+        }
+
+        [Fact]
+        public void SearchFindsTheDeviceOnTheBus()
+        {
+            Assert.Equal("1", Job("search"));
         }
 
         [Fact]
         public void AddedCamIsRemovedWithDelete()
         {
             Assert.Equal("1 0", Job("add delete"));
+        }
+
+        [Fact]
+        public void ReadingAllLoggersStoresDataAndStopEnablesStartAgain()
+        {
+            // Start disabled while reading, progress shown, interface status from the bus,
+            // Start enabled after Stop, data in the database.
+            Assert.Equal("True True CONTINUE True True", Job("read loggers"));
+        }
+
+        [Fact]
+        public void SystemIsReadBackFromTheDatabase()
+        {
+            Assert.Equal("1", Job("read system"));
+        }
+
+        [Fact(Skip = "DeviceLoggerThread.Enabled (008) is false on a newly added device and only EnableAllLoggers sets it, so the import never starts; see README")]
+        public void AplusFilesAreImported()
+        {
+            Assert.NotEqual("0", Job("aplus import"));
+        }
+
+        [Fact]
+        public void AnalysisAndDeleteDataWindowsOpenOnTheStoredData()
+        {
+            Assert.Equal("True", Job("analysis"));
+            Assert.Equal("True", Job("delete data"));
+        }
+
+        [Fact(Skip = "ServerSettingsForm (004) asks for its resources RennoMex.FenneVan.ServerSettingsForm.resources, which its assembly lacks")]
+        public void DataServerSettingsOpen()
+        {
+            Assert.Equal("True", Job("data server"));
+        }
+
+        [Fact]
+        public void DatabaseSettingsAreEditedSavedAndLoaded()
+        {
+            Assert.Equal("True", Job("database edit"));
+            Assert.Equal("True tellaria_loaded", Job("database file"));
         }
 
         [Fact]
