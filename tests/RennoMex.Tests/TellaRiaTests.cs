@@ -137,6 +137,17 @@ static class MainFormProbe
         return Array.Exists(OpenForms(), f => f.GetType().Name == typeName && f.Visible);
     }
 
+    static int LoggerTables()
+    {
+        using (System.Data.Odbc.OdbcConnection connection = new System.Data.Odbc.OdbcConnection(
+            ""DRIVER={MySQL ODBC 3.51 Driver};server=localhost;uid=tellaria;password=tellaria;database=tellaria_main""))
+        {
+            connection.Open();
+            return Convert.ToInt32(new System.Data.Odbc.OdbcCommand(
+                ""SELECT COUNT(*) FROM information_schema.tables WHERE table_schema = 'tellaria_main' AND table_name LIKE '%\\_LOG\\_%'"", connection).ExecuteScalar());
+        }
+    }
+
     static int AplusMeanRows()
     {
         using (System.Data.Odbc.OdbcConnection connection = new System.Data.Odbc.OdbcConnection(
@@ -249,7 +260,12 @@ static class MainFormProbe
         Console.WriteLine(""analysis="" + Array.Exists(form.MdiChildren, f => f.GetType().Name == ""EditMetersForm""));
         Click(""cmDeleteDataBase"");
         Form rootInfo = Array.Find(form.MdiChildren, f => f is RootInfoForm);
-        Console.WriteLine(""delete data="" + (rootInfo != null && ((TreeView)rootInfo.Controls.Find(""selecttree"", true)[0]).Nodes.Count > 0));
+        TreeView selectTree = rootInfo == null ? null : (TreeView)rootInfo.Controls.Find(""selecttree"", true)[0];
+        Console.WriteLine(""delete data="" + (selectTree != null && selectTree.Nodes.Count > 0));
+        int tables = LoggerTables();
+        foreach (TreeNode node in selectTree.Nodes) node.Checked = true;
+        ((Button)rootInfo.Controls.Find(""cmDeleteTables"", true)[0]).PerformClick();
+        Console.WriteLine(""delete tables="" + (tables > 0) + "" "" + LoggerTables());
         Click(""cmWindowCloseAll"");
         PumpUntil(() => form.MdiChildren.Length == 0);
 
@@ -271,7 +287,16 @@ static class MainFormProbe
         Console.WriteLine(""database file="" + saved.Contains(""tellaria_main"") + "" "" + ((RennoMex.Data.DataBaseSettings)Field(""databasesettings"")).DataBaseName);
 
 
+        ErrorLogger.AppendErrorInfo(ErrorAction.Communication, new ErrorExeption { ErrorCode = ErrorCode.ErrIntTimeout }, DeviceTypeEnum.CAM, ""TellaRia probe"");
         Click(""errorLoggerToolStripMenuItem1"");
+        Form errors = Array.Find(form.MdiChildren, f => f is ErrorsForm);
+        ((Button)errors.Controls.Find(""cmReadErrors"", true)[0]).PerformClick();
+        DataGridView errorGrid = (DataGridView)errors.Controls.Find(""dataGridView1"", true)[0];
+        bool listed = false;
+        foreach (DataGridViewRow row in errorGrid.Rows)
+            foreach (DataGridViewCell cell in row.Cells)
+                listed |= ""TellaRia probe"".Equals(cell.Value);
+        Console.WriteLine(""error list="" + listed);
         Click(""mnuUserRights"");
         string opened = form.MdiChildren.Length.ToString();
         Click(""cmWindowCascade"");
@@ -443,6 +468,18 @@ static class MainFormProbe
         {
             Assert.Equal("True", Job("analysis"));
             Assert.Equal("True", Job("delete data"));
+        }
+
+        [Fact]
+        public void DeleteDataDropsTheCheckedLoggerTables()
+        {
+            Assert.Equal("True 0", Job("delete tables"));
+        }
+
+        [Fact]
+        public void ErrorLoggerListsTheLoggedErrors()
+        {
+            Assert.Equal("True", Job("error list"));
         }
 
         [Fact(Skip = "ServerSettingsForm (004) asks for its resources RennoMex.FenneVan.ServerSettingsForm.resources, which its assembly lacks")]
