@@ -47,6 +47,7 @@ namespace RennoMex.CommonLib
         ErrNoFtpServer = -104, ErrFileName = -105,
         ErrSecurity = -106,
         ErrNullValue = -107,
+        ErrFtp = -113,
         ExecuteQuery = -108, DataBaseError = -109, DataBaseUpdateError = -110, InvalidTable = -111,
         ErrMySqlNotPresent = -112
     }
@@ -321,6 +322,10 @@ namespace RennoMex.CommonLib
                 case ErrorCode.ErrNullValue:
                 {
                     return "Wert ist Null";
+                }
+                case ErrorCode.ErrFtp:
+                {
+                    return "FTP-Fehler";
                 }
                 case ErrorCode.ExecuteQuery:
                 {
@@ -605,6 +610,10 @@ namespace RennoMex.CommonLib
                     {
                         return "Value is null";
                     }
+                    case ErrorCode.ErrFtp:
+                    {
+                        return "FTP error";
+                    }
                     case ErrorCode.ExecuteQuery:
                     {
                         return "Error while executing the database query";
@@ -880,6 +889,10 @@ namespace RennoMex.CommonLib
                     case ErrorCode.ErrNullValue:
                     {
                         return "La valeur est nulle";
+                    }
+                    case ErrorCode.ErrFtp:
+                    {
+                        return "Erreur FTP";
                     }
                     case ErrorCode.ExecuteQuery:
                     {
@@ -1157,6 +1170,10 @@ namespace RennoMex.CommonLib
                     case ErrorCode.ErrNullValue:
                     {
                       return "Waarde null";
+                    }
+                    case ErrorCode.ErrFtp:
+                    {
+                        return "FTP-fout";
                     }
                     case ErrorCode.ExecuteQuery:
                     {
