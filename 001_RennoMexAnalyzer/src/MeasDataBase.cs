@@ -20,10 +20,10 @@ namespace RennoMex.Analyzer
 		}
 
 		/// <summary>
-		/// Start (UTC) and end (TimeEnd) of configuration ConfigIndex, the row at that position in
-		/// the config table named by ti. A configuration that is still running has no end yet and
-		/// gets the open end of the year 3000; a device that keeps no config table has one
-		/// configuration over all time.
+		/// Start (UTC) and end (TimeEnd) of configuration ConfigIndex, the row of the config table
+		/// named by ti whose ID it is (as the devices' GetConfigList number them). A configuration
+		/// that is still running has no end yet and gets the open end of the year 3000; a device
+		/// that keeps no config table has one configuration over all time.
 		/// </summary>
 		public static DateTimeRange GetConfigTimeRange(TableInfo ti, DataBase database, int ConfigIndex)
 		{
@@ -34,7 +34,7 @@ namespace RennoMex.Analyzer
 			{
 				return range;
 			}
-			DataRow row = database.ReadTable(ti, -1).Rows[ConfigIndex];
+			DataRow row = database.ReadTable(ti, -1).Select("ID = " + ConfigIndex.ToString())[0];
 			range.Start = (DateTime)row["UTC"];
 			if (!row.IsNull("TimeEnd"))
 			{

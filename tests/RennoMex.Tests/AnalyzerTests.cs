@@ -1,11 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Diagnostics;
 using System.IO;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using Microsoft.Reporting.WinForms;
+using RennoMex.AlsaRa;
 using RennoMex.Analyzer;
+using RennoMex.Aplus;
 using RennoMex.Cam;
 using RennoMex.CommonLib;
 using RennoMex.Data;
@@ -16,28 +20,67 @@ using Xunit;
 namespace RennoMex.Tests
 {
     /// <summary>
-    /// Part Analyzer (001) on logger data of a CAM (two meters) and an APLUS (one meter) stored in
-    /// MariaDB as DeviceBase stores a logger block: a row every 15 minutes for four hours.
+    /// A CAM (4711) whose logger is read from the stand-in bus and an APLUS (815) whose logger
+    /// files are imported, both by their devices into one database.
     /// </summary>
-    public class AnalyzerTests : IDisposable
+    public sealed class AnalyzerFixture : IDisposable
     {
-        private const uint CamId = 1001;
-        private const uint AplusId = 2002;
-        private static readonly DateTime T0 = new DateTime(2024, 3, 5, 9, 0, 0);
-        private readonly List<string> databases = new List<string>();
+        public readonly CamAplusBench Bench = new CamAplusBench("analyzer_data", "1 3 4711" + Environment.NewLine + "2 4 815");
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "analyzer_aplus_" + Guid.NewGuid().ToString("N"));
 
-        public AnalyzerTests()
+        public AnalyzerFixture()
+        {
+            Bench.ReadLogger(false);
+            Directory.CreateDirectory(folder);
+            // Eight mean values at eight of the CAM's record times.
+            DataTable camMeters = Bench.Rows(DeviceTypeEnum.CAM, ParameterGroupEnum.METERS);
+            List<string> lines = new List<string> { "UTC;Microsec;U1N;I1;State;Event;Source" };
+            for (int i = 0; i < 8; i++)
+                lines.Add(((DateTime)camMeters.Rows[100 + i]["UTC"]).ToString("yyyy-MM-dd HH:mm:ss") + ";0;" + (230 + i) + ";4.5;0;0;0");
+            File.WriteAllLines(Path.Combine(folder, "MEAN1_001.txt"), lines);
+            DeviceAplus aplus = new DeviceAplus(Bench.Form, Bench.DataBase, Bench.Bus.DeviceInfoList[1], Bench.Bus);
+            aplus.ReadDeviceIdFromDevice(Bench.Bus);
+            aplus.LogFiles.ImportFiles(Directory.GetFiles(folder));
+            aplus.FirstAccess = true;
+            aplus.LoggerThread.ServerMode = ServerReadMode.STOP_ON_FIRST_READ;
+            aplus.LoggerThread.ImportFiles = true;
+            aplus.LoggerThread.StartLoggerThread();
+            Stopwatch watch = Stopwatch.StartNew();
+            while (aplus.LoggerThread.IsRunning && watch.Elapsed.TotalSeconds < 60)
+                Thread.Sleep(50);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(folder, true);
+            Bench.Dispose();
+        }
+    }
+
+    /// <summary>
+    /// Part Analyzer (001) on what the CAM and the APLUS stored.
+    /// </summary>
+    [Collection("Bus")]
+    public class AnalyzerTests : IClassFixture<AnalyzerFixture>, IDisposable
+    {
+        private const uint CamId = 4711;
+        private const uint AplusId = 815;
+        private readonly DataBase db;
+        private readonly DataTable camMeters;
+
+        public AnalyzerTests(AnalyzerFixture fixture)
         {
             // As EditMetersForm sets it for the whole process.
             MeasuredQuantityType.Create = AnalyzeMeter.CreateMeasuredQuantityType;
+            db = fixture.Bench.DataBase;
+            camMeters = fixture.Bench.Rows(DeviceTypeEnum.CAM, ParameterGroupEnum.METERS);
         }
 
         public void Dispose()
         {
             foreach (Form form in new List<Form>(OpenForms()))
-                form.Dispose();
-            foreach (string name in databases)
-                TestDataBase.Drop(name);
+                if (form is MdiChild)
+                    form.Dispose();
         }
 
         private static IEnumerable<Form> OpenForms()
@@ -47,83 +90,33 @@ namespace RennoMex.Tests
         }
 
         /// <summary>
-        /// The meter tables of both devices: CAM columns Meter1…, APLUS columns Value1….
+        /// A meter as the editor's menus set it: device, group, quantity and the device's stored
+        /// configuration.
         /// </summary>
-        private static DataTable MeterTable(TableInfo tblInfo)
+        private MeasNode Meter(int rowId, DeviceTypeEnum deviceType, uint id, ParameterGroupEnum group, MeasValueInfo quantity)
         {
-            string prefix = tblInfo.DeviceType == DeviceTypeEnum.CAM ? "Meter" : "Value";
-            DataTable table = new DataTable(tblInfo.GetTableNameFromInfo());
-            DataColumn id = new DataColumn("ID", typeof(int));
-            id.Unique = true;
-            id.AllowDBNull = false;
-            table.Columns.Add(id);
-            table.Columns.Add(new DataColumn("UTC", typeof(DateTime)));
-            for (int i = 1; i <= 2; i++)
-                table.Columns.Add(new DataColumn(prefix + i, typeof(double)));
-            return table;
-        }
-
-        private static TableInfo LoggerInfo(DeviceTypeEnum deviceType, uint id)
-        {
-            TableInfo tblInfo = new TableInfo();
-            tblInfo.DeviceType = deviceType;
-            tblInfo.ParameterType = DatenTypeEnum.LOG;
-            tblInfo.DeviceSpecific = ParameterGroupEnum.METERS;
-            tblInfo.Identification = id;
-            tblInfo.Name = "LoggerData";
-            tblInfo.DeviceDescription = deviceType + " " + id;
-            return tblInfo;
-        }
-
-        /// <summary>
-        /// Meter k of a device reads k * 100 + the minutes since T0 (CAM) or 500 + minutes (APLUS).
-        /// </summary>
-        private DataBase StoredData(string name)
-        {
-            databases.Add(name);
-            DataBase db = new DataBase(TestDataBase.Create(name), MeterTable);
-            foreach (DeviceTypeEnum deviceType in new[] { DeviceTypeEnum.CAM, DeviceTypeEnum.APLUS })
-            {
-                TableInfo tblInfo = LoggerInfo(deviceType, deviceType == DeviceTypeEnum.CAM ? CamId : AplusId);
-                DataTable rows = MeterTable(tblInfo);
-                for (int i = 0; i < 17; i++)
-                {
-                    double minutes = 15 * i;
-                    if (deviceType == DeviceTypeEnum.CAM)
-                        rows.Rows.Add(i + 1, T0.AddMinutes(minutes), 100 + minutes, 200 + minutes);
-                    else
-                        rows.Rows.Add(i + 1, T0.AddMinutes(minutes), 500 + minutes, 0.0);
-                }
-                db.CreateTable(tblInfo);
-                db.ClearFirstIdRow(tblInfo, rows);
-                db.WriteTable(tblInfo, rows);
-                db.RootInfo.UpdateUtcInformation(tblInfo, rows);
-            }
-            return db;
-        }
-
-        private static MeasNode Meter(int rowId, DeviceTypeEnum deviceType, uint id, uint code)
-        {
-            MeasNode node = new MeasNode(ParameterGroupEnum.METERS);
+            MeasNode node = new MeasNode(group);
             node.RowID = rowId;
             node.Description = "Meter " + rowId;
             node.DeviceType = deviceType;
             node.UniqueId = id;
-            node.MeasType = code;
-            node.UtcConfigRange = new ConfigRange(0, TimeZoneClass.DateTime1970, TimeZoneClass.DateTime3000);
+            node.MeasType = quantity.MeasuredQuantityType.MeasuredQuantityCode;
+            node.UtcConfigRange = deviceType == DeviceTypeEnum.CAM
+                ? DataBaseCam.GetConfigList(db, id, group)[0] : DataBaseAplus.GetConfigList(db, id, group)[0];
             return node;
         }
 
         /// <summary>
-        /// Two meters of the CAM (quantity codes 1 and 2) and one of the APLUS, as EditMetersForm
-        /// puts them under its root.
+        /// The CAM's first two meters and the APLUS's first mean value under the editor's root.
         /// </summary>
-        private static MeasNode Tree()
+        private MeasNode Tree()
         {
+            List<MeasValueInfo> camTypes = DataBaseCam.GetAvailableEnergyTypes(db, CamId, 0);
+            List<MeasValueInfo> aplusTypes = DataBaseAplus.GetAvailableMeanTypes(db, AplusId, ParameterGroupEnum.MEAN1, 0);
             MeasNode root = MeasNode.CreateRoot(typeof(MeasNode), ParameterGroupEnum.METERS);
-            root.Insert(Meter(1, DeviceTypeEnum.CAM, CamId, 1));
-            root.Insert(Meter(2, DeviceTypeEnum.CAM, CamId, 2));
-            root.Insert(Meter(3, DeviceTypeEnum.APLUS, AplusId, 1));
+            root.Insert(Meter(1, DeviceTypeEnum.CAM, CamId, ParameterGroupEnum.METERS, camTypes[0]));
+            root.Insert(Meter(2, DeviceTypeEnum.CAM, CamId, ParameterGroupEnum.METERS, camTypes[1]));
+            root.Insert(Meter(3, DeviceTypeEnum.APLUS, AplusId, ParameterGroupEnum.MEAN1, aplusTypes[0]));
             return root;
         }
 
@@ -132,21 +125,29 @@ namespace RennoMex.Tests
             return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
         }
 
-        private GraphForm OpenGraph(DataBase db, MeasNode root)
+        /// <summary>
+        /// The editor with the tree in place, as after building it there; its Graph button opens
+        /// the graph over the stored range.
+        /// </summary>
+        private GraphForm OpenGraph(MeasNode root)
         {
+            EditMetersForm editor = new EditMetersForm(db, null, ParameterGroupEnum.METERS);
+            editor.Show();
+            typeof(EditMetersForm).GetField("rootnode", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(editor, root);
+            typeof(EditMetersForm).GetField("GroupTable", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(editor, MeasNode.GetTable(root));
             MeasNode.CheckValidity(root, db);
-            GraphForm graph = new GraphForm(null, T0, T0.AddHours(4), MeasNode.GetTable(root), db, ParameterGroupEnum.METERS, root);
-            graph.MinUtcDateTime = T0;
-            graph.MaxUtcDateTime = T0.AddHours(4);
-            graph.Show();
+            typeof(EditMetersForm).GetMethod("cmGraph_Click", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(editor, new object[] { null, EventArgs.Empty });
+            GraphForm graph = null;
+            foreach (Form form in OpenForms())
+                if (form is GraphForm)
+                    graph = (GraphForm)form;
             return graph;
         }
 
         [Fact]
         public void DeviceListComesFromTheStoredTables()
         {
-            DataBase db = StoredData("analyzer_devices");
-
             DeviceInfoList devices = AnalyzeUtils.GetDeviceListFromDataBase(db);
 
             Assert.Equal(2, devices.Count);
@@ -159,7 +160,6 @@ namespace RennoMex.Tests
         [Fact]
         public void EditorOpensWithItsImagesAndOffersTheStoredDevices()
         {
-            DataBase db = StoredData("analyzer_editor");
             EditMetersForm editor = new EditMetersForm(db, null, ParameterGroupEnum.METERS);
             editor.Show();
 
@@ -174,7 +174,6 @@ namespace RennoMex.Tests
         [Fact]
         public void MeterTreeIsValidAndComesBackFromXml()
         {
-            DataBase db = StoredData("analyzer_tree");
             MeasNode root = Tree();
             MeasNode.CheckValidity(root, db);
             Assert.True(MeasNode.IsValid(root));
@@ -182,8 +181,7 @@ namespace RennoMex.Tests
 
             // As cmSave_Click and cmLoad_Click write and read the tree.
             string file = Path.Combine(Path.GetTempPath(), "analyzer_tree.xml");
-            MeasGroupSet.ValueTreeDataTable saved = MeasNode.GetTable(root);
-            saved.WriteXml(file);
+            MeasNode.GetTable(root).WriteXml(file);
             MeasGroupSet.ValueTreeDataTable loaded = new MeasGroupSet.ValueTreeDataTable();
             loaded.ReadXml(file);
             File.Delete(file);
@@ -192,14 +190,14 @@ namespace RennoMex.Tests
             Assert.True(MeasNode.IsTableValid(loaded, typeof(MeasNode)));
             Assert.Equal(new[] { "CAM Meter 1", "CAM Meter 2", "APLUS Meter 3" },
                 back.ChildNodes.ConvertAll(n => n.ToString()).ToArray());
-            Assert.Equal(ParameterGroupEnum.METERS, back.ChildNodes[2].SubType);
-            Assert.Equal(2u, back.ChildNodes[1].MeasType);
+            Assert.Equal(ParameterGroupEnum.MEAN1, back.ChildNodes[2].SubType);
+            Assert.Equal(root.ChildNodes[1].MeasType, back.ChildNodes[1].MeasType);
+            Assert.True(root.ChildNodes[2].UtcConfigRange.EqualRange(back.ChildNodes[2].UtcConfigRange));
         }
 
         [Fact]
         public void MeterOfAnUnknownDeviceMakesTheTreeInvalid()
         {
-            DataBase db = StoredData("analyzer_invalid");
             MeasNode root = Tree();
             root.ChildNodes[2].UniqueId = 3003;
 
@@ -211,26 +209,25 @@ namespace RennoMex.Tests
         [Fact]
         public void GraphShowsOneCurvePerMeterAndTheValueTable()
         {
-            DataBase db = StoredData("analyzer_graph");
-            GraphForm graph = OpenGraph(db, Tree());
+            GraphForm graph = OpenGraph(Tree());
 
             Assert.Equal(3, Field<RennoMex.AlsaRa.TablePlot>(graph, "tableplot").CurvesNum);
             Assert.Equal(3, Field<RennoMex.AlsaRa.CbColorListControl>(graph, "colorList").Count);
 
+            // The range is where all three meters have data: the APLUS's eight values.
             Field<Button>(graph, "cmTable").PerformClick();
-            MeasGroupSet.ValuesParallelDataTable values =
-                (MeasGroupSet.ValuesParallelDataTable)Field<DataGridView>(graph, "valuesGrid").DataSource;
-            Assert.Equal(17, values.Rows.Count);
-            DataRow at30 = values.Rows[2];
-            Assert.Equal(T0.AddMinutes(30), (DateTime)at30["UTC"]);
-            Assert.Equal(new object[] { 130.0, 230.0, 530.0 }, new[] { at30["Value1"], at30["Value2"], at30["Value3"] });
+            DataTable values = (DataTable)Field<DataGridView>(graph, "valuesGrid").DataSource;
+            Assert.Equal(8, values.Rows.Count);
+            DataRow cam = camMeters.Rows[101];
+            DataRow row = values.Rows[1];
+            Assert.Equal((DateTime)cam["UTC"], (DateTime)row["UTC"]);
+            Assert.Equal(new object[] { cam["Meter1"], cam["Meter2"], 231.0 }, new[] { row["Value1"], row["Value2"], row["Value3"] });
         }
 
         [Fact]
         public void ReportShowsMinMaxTablesAndParametersOfTheTree()
         {
-            DataBase db = StoredData("analyzer_report");
-            GraphForm graph = OpenGraph(db, Tree());
+            GraphForm graph = OpenGraph(Tree());
 
             Field<Button>(graph, "cmReport").PerformClick();
             ReportMeterForm report = null;
@@ -239,17 +236,20 @@ namespace RennoMex.Tests
                     report = (ReportMeterForm)form;
             TabControl pages = (TabControl)Field<ReportViewer>(report, "reportViewer1").Controls[0];
 
+            // Meter 2 rises, so its maximum is its last value, shown in thousands.
             BindingSource maxValues = (BindingSource)((DataGridView)pages.TabPages["MeasGroupSet_MaxValues"].Controls[0]).DataSource;
             DataRowView meter2 = (DataRowView)maxValues[1];
+            DataRow last = camMeters.Rows[107];
             Assert.Equal("Meter 2", meter2["Description"]);
-            Assert.Equal(440.0, meter2["Value"]);
-            Assert.Equal(T0.AddHours(4), meter2["UTC"]);
+            Assert.Equal(Math.Truncate((double)last["Meter2"]) / 1000, (double)meter2["Value"], 3);
+            Assert.Equal(last["UTC"], meter2["UTC"]);
+            Assert.StartsWith("k", (string)meter2["Unit"]);
 
             DataTable parameters = (DataTable)((DataGridView)pages.TabPages["Parameters"].Controls[0]).DataSource;
             Dictionary<string, string> byName = new Dictionary<string, string>();
             foreach (DataRow row in parameters.Rows)
                 byName[(string)row["Name"]] = (string)row["Value"];
-            Assert.Equal("17", byName["RowCount"]);
+            Assert.Equal("8", byName["RowCount"]);
             Assert.Equal("Meter 3", byName["ColumnName3"]);
         }
 
