@@ -47,9 +47,9 @@ namespace RennoMex.CommonLib
         ErrNoFtpServer = -104, ErrFileName = -105,
         ErrSecurity = -106,
         ErrNullValue = -107,
-        ErrFtp = -113,
         ExecuteQuery = -108, DataBaseError = -109, DataBaseUpdateError = -110, InvalidTable = -111,
-        ErrMySqlNotPresent = -112
+        ErrMySqlNotPresent = -112,
+        ErrFtp = -113
     }
 
    
@@ -323,10 +323,6 @@ namespace RennoMex.CommonLib
                 {
                     return "Wert ist Null";
                 }
-                case ErrorCode.ErrFtp:
-                {
-                    return "FTP-Fehler";
-                }
                 case ErrorCode.ExecuteQuery:
                 {
                     return "Fehler beim Ausfuehren der Datenbankabfrage";
@@ -346,6 +342,10 @@ namespace RennoMex.CommonLib
                 case ErrorCode.ErrMySqlNotPresent:
                 {
                     return "Der MySql Treiber ist nicht vorhanden";
+                }
+                case ErrorCode.ErrFtp:
+                {
+                    return "FTP-Fehler";
                 }
                 // The fallback for codes without a case, so adding an ErrorCode without adding a
                 // case here gives this text instead of a compile error.
@@ -610,10 +610,6 @@ namespace RennoMex.CommonLib
                     {
                         return "Value is null";
                     }
-                    case ErrorCode.ErrFtp:
-                    {
-                        return "FTP error";
-                    }
                     case ErrorCode.ExecuteQuery:
                     {
                         return "Error while executing the database query";
@@ -633,6 +629,10 @@ namespace RennoMex.CommonLib
                     case ErrorCode.ErrMySqlNotPresent:
                     {
                         return "The MySql driver is not present";
+                    }
+                    case ErrorCode.ErrFtp:
+                    {
+                        return "FTP error";
                     }
                 default:
                     {
@@ -890,10 +890,6 @@ namespace RennoMex.CommonLib
                     {
                         return "La valeur est nulle";
                     }
-                    case ErrorCode.ErrFtp:
-                    {
-                        return "Erreur FTP";
-                    }
                     case ErrorCode.ExecuteQuery:
                     {
                         return "Erreur lors de l'execution de la requete";
@@ -913,6 +909,10 @@ namespace RennoMex.CommonLib
                     case ErrorCode.ErrMySqlNotPresent:
                     {
                         return "Le pilote MySql est absent";
+                    }
+                    case ErrorCode.ErrFtp:
+                    {
+                        return "Erreur FTP";
                     }
                     default:
                     {
@@ -1171,10 +1171,6 @@ namespace RennoMex.CommonLib
                     {
                       return "Waarde null";
                     }
-                    case ErrorCode.ErrFtp:
-                    {
-                        return "FTP-fout";
-                    }
                     case ErrorCode.ExecuteQuery:
                     {
                       return "Fout bij het uitvoeren van de databankopdracht";
@@ -1194,6 +1190,10 @@ namespace RennoMex.CommonLib
                     case ErrorCode.ErrMySqlNotPresent:
                     {
                       return "Het MySql stuurprogramma ontbreekt";
+                    }
+                    case ErrorCode.ErrFtp:
+                    {
+                        return "FTP-fout";
                     }
                     default:
                     {

@@ -18,10 +18,9 @@ namespace RennoMex.CommonLib
         CAM_61850 = 259,
         APLUS = 4,
         V604S = 5,
-        METER = 6,
-        PcDevice = 7,
-        Thermometer = 8,
-        DoubleThermometer = 9,
+        TimCenW40x = 6,
+        WPD300XREC = 7,
+        DataBase = 8,
         MASTER = 10,
         INTERFACE = 11,
         CFI = 12,
@@ -30,9 +29,10 @@ namespace RennoMex.CommonLib
         CS_1S = 15,
         FLOW_SENSOR = 16,
         FTC201 = 17,
-        TimCenW40x = 18,
-        WPD300XREC = 19,
-        DataBase = 20,
+        METER = 18,
+        PcDevice = 19,
+        Thermometer = 20,
+        DoubleThermometer = 21,
 
     }
 
