@@ -372,12 +372,13 @@ namespace RennoMex.Interface
         }
         
         /// <summary>
-        /// DeviceAddr is not stored on the request. The worker takes the address from the request's
-        /// DeviceInfo.
+        /// The worker takes the address from the request's DeviceInfo, so DeviceAddr is stored
+        /// there.
         /// </summary>
         public void GetSlaveIDs(int DeviceAddr, ref InterfaceDevices SlaveIDs)
         {
             CommunicationInfo Info = new CommunicationInfo();
+            Info.DeviceInfo.Addr = DeviceAddr;
             Info.ComType = CommunicationType.READ_SLAVEIDS_CVI;
             NewCommunication(Info);
             while (!Info.IsFinished) ;
