@@ -18,6 +18,9 @@ namespace RennoMex.CommonLib
         CAM_61850 = 259,
         APLUS = 4,
         V604S = 5,
+        TimCenW40x = 6,
+        WPD300XREC = 7,
+        DataBase = 8,
         MASTER = 10,
         INTERFACE = 11,
         CFI = 12,
@@ -26,6 +29,10 @@ namespace RennoMex.CommonLib
         CS_1S = 15,
         FLOW_SENSOR = 16,
         FTC201 = 17,
+        METER = 18,
+        PcDevice = 19,
+        Thermometer = 20,
+        DoubleThermometer = 21,
 
     }
 

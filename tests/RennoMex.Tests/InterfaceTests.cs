@@ -10,16 +10,6 @@ using Xunit;
 
 namespace RennoMex.Tests
 {
-    /// <summary>
-    /// Every test class that puts devices on the simulated bus (BusDevices.txt next to the stand-in
-    /// drivers) joins this collection, so they don't run at the same time.
-    /// </summary>
-    [CollectionDefinition("Bus")]
-    public class BusCollection
-    {
-    }
-
-    [Collection("Bus")]
     public class InterfaceTests : IDisposable
     {
         private readonly Form form = new Form();
