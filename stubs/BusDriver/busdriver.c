@@ -137,9 +137,11 @@ int interfaceOpen(int ParentPanel, int ParentHwnd, InterfaceImports *Imports, un
     return 0;
 }
 
+/* The callbacks are dropped with the link: the object that gave them may be gone by the next open. */
 void interfaceClose(void)
 {
     opened = 0;
+    memset(&imports, 0, sizeof imports);
 }
 
 int interfaceWriteData(int DeviceAddr, int CommType, int Addr, int Anzahl, unsigned char *Buffer)
