@@ -91,8 +91,10 @@ namespace RennoMex.Aplus
         private void tableItem_Click(object sender, EventArgs e)
         {
             TableInfo tblInfo = device.GetTableInfo((ParameterGroupEnum)((ToolStripItem)sender).Tag, device.TableName);
-            TableSelectionForm form = new TableSelectionForm(device.DataBase, tblInfo, new WhereClause(), ParentForm as MdiParent);
-            form.DisplayReport = delegate(WhereClause whereClause) { ShowTable(tblInfo, whereClause); };
+            WhereClause whereClause = new WhereClause();
+            whereClause.ProviderType = device.DataBase.ProviderType;
+            TableSelectionForm form = new TableSelectionForm(device.DataBase, tblInfo, whereClause, ParentForm as MdiParent);
+            form.DisplayReport = delegate(WhereClause selection) { ShowTable(tblInfo, selection); };
             form.EditSelectionParameters();
         }
 

@@ -123,7 +123,8 @@ namespace RennoMex.Aplus
 
         /// <summary>
         /// Stores the records of the imported files, or else of the files on the device's FTP
-        /// server, that are newer than the stored ones. One call reads everything: it returns 100.
+        /// server, that are newer than the stored ones and not before startTime. One call reads
+        /// everything: it returns 100.
         /// </summary>
         public override Double ReadNextLoggerData(BusSystem BusSystem, DataBase DataBase, String TableName, ExceptionInfo exceptionInfo, Boolean roundMeanIntervals, DateTime startTime)
         {
@@ -159,12 +160,17 @@ namespace RennoMex.Aplus
                 {
                     DataBase.CreateTable(cfgInfo);
                 }
-                DateTime after = DateTime.MinValue;
+                // Records before the data server's start time are not read.
+                DateTime after = startTime.AddTicks(-1);
                 int nextId = 1;
                 DataRow lastRow = DataBase.ReadLastRow(tblInfo);
                 if (lastRow != null)
                 {
-                    after = ((DateTime)lastRow["UTC"]).AddTicks(Convert.ToInt32(lastRow["Microsec"]) * 10L);
+                    DateTime lastStored = ((DateTime)lastRow["UTC"]).AddTicks(Convert.ToInt32(lastRow["Microsec"]) * 10L);
+                    if (lastStored > after)
+                    {
+                        after = lastStored;
+                    }
                     nextId = (int)lastRow["ID"] + 1;
                 }
                 DataTable table = deviceTable.CreateDeviceTable(DatenTypeEnum.LOG, group);

@@ -201,6 +201,28 @@ namespace RennoMex.Tests
                 events.Select(e => e.MeasuredQuantityType.FullDescription));
             Assert.Empty(DataBaseCam.GetConfigList(bench.DataBase, 4712, ParameterGroupEnum.METERS));
         }
+
+        [Fact]
+        public void MenuReadsTheLoggerAndShowsATableAsTableSelectionFormHandsIt()
+        {
+            DeviceBase called = null;
+            bench.Device.ReadLoggerData = (device, importData) => called = importData ? null : device;
+            bench.Device.DeviceMenu.Items[0].PerformClick();
+            Assert.Same(bench.Device, called);
+
+            TableInfo tblInfo = bench.Info(DeviceTypeEnum.CAM, DatenTypeEnum.LOG, ParameterGroupEnum.MEAN1);
+            // As the menu's table item and TableSelectionForm fill the where clause.
+            WhereClause where = new WhereClause { ProviderType = bench.DataBase.ProviderType };
+            bench.DataBase.GetTableInfoForSelection(tblInfo, ref where);
+            DataTable shown = new DataTable();
+            bench.Device.ReadTableWithRestrictions(tblInfo, ref where, shown);
+            DataTable means = bench.Rows(DeviceTypeEnum.CAM, ParameterGroupEnum.MEAN1);
+            // The logger rows and the one config row (its interval and the quantities of Mean1..12).
+            Assert.Equal(means.Rows.Count + 1, shown.Rows.Count);
+            DataRow config = shown.Rows.Cast<DataRow>().Single(r => !r.IsNull("Interv"));
+            Assert.Equal(900, Convert.ToInt32(config["Interv"]));
+            Assert.Equal((int)MeasVals.U1N, Convert.ToInt32(config["Type1"]));
+        }
     }
 
     [Collection("Bus")]
