@@ -111,6 +111,7 @@ namespace RennoMex.Cam
         {
             ParameterGroupEnum[] groups = DeviceTableCam.LoggerGroups;
             this.TableName = TableName;
+            ((DeviceTableCam)this.DeviceTable).RoundMeanIntervals = roundMeanIntervals;
             DeviceLoggerInfo loggerinfo = loggerinfos[0];
             if (FirstAccess)
             {

@@ -22,6 +22,12 @@ namespace RennoMex.Cam
         public static Boolean ThrowWrongData = true;
 
         /// <summary>
+        /// Mean records are stored at the start of their interval (the data server's "round
+        /// timestamp to interval"). Rounded down, so the next read still starts at the last record.
+        /// </summary>
+        public Boolean RoundMeanIntervals;
+
+        /// <summary>
         /// The logger groups a CAM has, in the order they are read.
         /// </summary>
         public static readonly ParameterGroupEnum[] LoggerGroups =
@@ -194,6 +200,11 @@ namespace RennoMex.Cam
                 }
                 DataRow row = DatTable.NewRow();
                 row["ID"] = (int)id;
+                int interval = BitConverter.ToInt32(Buffer, 12);
+                if (RoundMeanIntervals && ParamGroup == ParameterGroupEnum.MEAN1 && interval > 0)
+                {
+                    utc = utc.AddSeconds(-((long)(utc - TimeZoneClass.DateTime1970).TotalSeconds % interval));
+                }
                 row["UTC"] = utc;
                 row["Centi"] = centi;
                 int pos = offset + RecordHeaderSize;

@@ -226,6 +226,46 @@ namespace RennoMex.Tests
     }
 
     [Collection("Bus")]
+    public class CamBlockTests
+    {
+        [Fact]
+        public void RecordGoingBackInTimeIsRefusedWithThrowWrongDataAndSkippedWithout()
+        {
+            DeviceTableCam table = new DeviceTableCam();
+            byte[] block = new byte[table.GetBufferSize(DatenTypeEnum.LOG, ParameterGroupEnum.MEAN1)];
+            int recordSize = 9 + 8 * 12, first = 16 + 4 * 12;
+            BitConverter.GetBytes(2).CopyTo(block, 0);
+            BitConverter.GetBytes(900).CopyTo(block, 12);
+            BitConverter.GetBytes(10u).CopyTo(block, first);
+            BitConverter.GetBytes(9000u).CopyTo(block, first + 4);
+            BitConverter.GetBytes(11u).CopyTo(block, first + recordSize);
+            BitConverter.GetBytes(8100u).CopyTo(block, first + recordSize + 4);
+            DeviceTable.NextInfo start = new DeviceTable.NextInfo();
+            ExceptionInfo info = new ExceptionInfo("CAM", ErrorAction.ReadLogger, string.Empty);
+            bool saved = DeviceTableCam.ThrowWrongData;
+            try
+            {
+                DeviceTableCam.ThrowWrongData = true;
+                DataTable rows = table.CreateDeviceTable(DatenTypeEnum.LOG, ParameterGroupEnum.MEAN1);
+                LoggerException refused = Assert.Throws<LoggerException>(() =>
+                    table.GetLoggerTableFromBuffer(start, DatenTypeEnum.LOG, ParameterGroupEnum.MEAN1, rows, block, info));
+                Assert.Equal(ErrorCode.ErrWrongLoggerData, refused.ErrorCode);
+
+                DeviceTableCam.ThrowWrongData = false;
+                rows = table.CreateDeviceTable(DatenTypeEnum.LOG, ParameterGroupEnum.MEAN1);
+                DeviceTable.NextInfo next = table.GetLoggerTableFromBuffer(start, DatenTypeEnum.LOG, ParameterGroupEnum.MEAN1, rows, block, info);
+                Assert.Equal(10, (int)Assert.Single(rows.Rows.Cast<DataRow>())["ID"]);
+                Assert.Equal(TimeZoneClass.DateTime1970.AddSeconds(9000), next.StartTime);
+                Assert.Equal(11u, next.DataId);
+            }
+            finally
+            {
+                DeviceTableCam.ThrowWrongData = saved;
+            }
+        }
+    }
+
+    [Collection("Bus")]
     public class CamThreadTests
     {
         [Fact]

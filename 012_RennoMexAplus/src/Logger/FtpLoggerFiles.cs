@@ -29,7 +29,7 @@ namespace RennoMex.Aplus.Logger
 
         /// <summary>
         /// Downloads every file the FTP server on HostName ("host" or "host:port") lists into a
-        /// folder of the device under the temp folder, and adds them to Files.
+        /// folder of the device under the temp folder, and adds those not yet listed to Files.
         /// </summary>
         public List<String> DownloadFiles(String HostName, ExceptionInfo exceptionInfo)
         {
@@ -70,7 +70,10 @@ namespace RennoMex.Aplus.Logger
                     {
                         stream.CopyTo(file);
                     }
-                    files.Add(localFile);
+                    if (!files.Contains(localFile))
+                    {
+                        files.Add(localFile);
+                    }
                 }
             }
             catch (WebException webEx)
