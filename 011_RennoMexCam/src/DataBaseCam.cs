@@ -88,6 +88,8 @@ namespace RennoMex.Cam
             MeasValueInfo info = new MeasValueInfo(ParameterGroup);
             info.MeasuredQuantityType = new CamMeasuredQuantityType();
             info.MeasuredQuantityType.MeasuredQuantityCode = Code;
+            // The low tariff meters' names start with "Lt".
+            info.Tariff = ((MeasVals)Code).ToString().StartsWith("Lt") ? TariffType.LO : TariffType.HI;
             return info;
         }
 

@@ -117,11 +117,13 @@ namespace RennoMex.Cam
             {
                 loggerinfo = new DeviceLoggerInfo(groups.Length);
                 loggerinfo.UniqueId = (int)this.DeviceId;
-                loggerinfo.MemoryUsed = new int[] { 1, 1, 1, 1 };
+                int[] memory = new int[groups.Length];
                 for (int i = 0; i < groups.Length; i++)
                 {
+                    memory[i] = 1;
                     loggerinfo.SetLastLoggedTime(i, DateTime.UtcNow);
                 }
+                loggerinfo.MemoryUsed = memory;
                 loggerinfos[0] = loggerinfo;
                 FirstAccess = false;
             }
