@@ -34,7 +34,7 @@ namespace RennoMex.Tests
         public CamAplusBench(string dbName, string busDevice)
         {
             this.dbName = dbName;
-            File.WriteAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BusDevices.txt"), new[] { busDevice });
+            InterfaceTests.SetBusDevices(busDevice);
             Bus = BusSystem.CreateBusSystem(Form, InterfaceType.TCPIP, Thread.CurrentThread);
             Bus.GetSlaveIDs();
             DeviceInfo info = Bus.DeviceInfoList[0];
@@ -109,7 +109,6 @@ namespace RennoMex.Tests
         }
     }
 
-    [Collection("Bus")]
     public class CamTests : IClassFixture<CamFixture>
     {
         private const uint Epoch = 1577836800;      // the stand-in's config start, 2020-01-01
@@ -225,7 +224,6 @@ namespace RennoMex.Tests
         }
     }
 
-    [Collection("Bus")]
     public class CamBlockTests
     {
         [Fact]
@@ -265,7 +263,6 @@ namespace RennoMex.Tests
         }
     }
 
-    [Collection("Bus")]
     public class CamThreadTests
     {
         [Fact]
@@ -290,7 +287,6 @@ namespace RennoMex.Tests
         }
     }
 
-    [Collection("Bus")]
     public class AplusTests : IDisposable
     {
         private readonly string folder = Path.Combine(Path.GetTempPath(), "camaplus_aplus_" + Guid.NewGuid().ToString("N"));
