@@ -60,7 +60,6 @@ namespace RennoMex.Tests
     /// <summary>
     /// Part Analyzer (001) on what the CAM and the APLUS stored.
     /// </summary>
-    [Collection("Bus")]
     public class AnalyzerTests : IClassFixture<AnalyzerFixture>, IDisposable
     {
         private const uint CamId = 4711;
