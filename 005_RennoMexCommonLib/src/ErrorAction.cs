@@ -30,6 +30,8 @@ namespace RennoMex.CommonLib
         [EnumMember]
         PollAbort = 9,
         [EnumMember]
-        ProgramAction = 10
+        ProgramAction = 10,
+        [EnumMember]
+        NoConnection = 11
     }
 }

@@ -67,6 +67,9 @@ namespace RennoMex.Device
     public DeviceLoggerThread (DeviceBase Device)
       {
       this.device = Device;
+      // A device's logger may be read on its own (its menu, an import) until the user stops
+      // reading all loggers.
+      this.Enabled = true;
       }
 
     /// <summary>

@@ -13,13 +13,14 @@ using RennoMex.Cam;
 using RennoMex.CommonLib;
 using RennoMex.Data;
 using RennoMex.Device;
+using RennoMex.FenneVan;
 using RennoMex.Interface;
 using Xunit;
 
 namespace RennoMex.Tests
 {
     /// <summary>
-    /// A device on the stand-in bus (TCP/IP), created as DeviceFactories creates it, with a
+    /// A device on the stand-in bus (TCP/IP), created by DeviceFactories, with a
     /// database of its own; its logger thread is run as SystemLoggerThread runs it.
     /// </summary>
     public sealed class CamAplusBench : IDisposable
@@ -38,22 +39,12 @@ namespace RennoMex.Tests
             Bus = BusSystem.CreateBusSystem(Form, InterfaceType.TCPIP, Thread.CurrentThread);
             Bus.GetSlaveIDs();
             DeviceInfo info = Bus.DeviceInfoList[0];
-            DataBase = new DataBase(TestDataBase.Create(dbName), NewDeviceDataTable);
-            if (info.DeviceId == DeviceTypeEnum.CAM)
-                Device = new DeviceCam(Form, DataBase, info, Bus);
-            else
-                Device = new DeviceAplus(Form, DataBase, info, Bus);
+            DataBase = new DataBase(TestDataBase.Create(dbName), DeviceFactories.NewDeviceDataTable);
+            Device = DeviceFactories.NewDevice(info.DeviceId, Form, DataBase, info, Bus);
             Device.ReadDeviceIdFromDevice(Bus);
             Device.LoggerThread.ServerMode = ServerReadMode.STOP_ON_FIRST_READ;
             Device.LoggerThread.StopOnError = true;
             Device.LoggerThread.NotifyException = ex => { lock (Errors) Errors.Add(ex); };
-        }
-
-        /// <summary>The NewDeviceDataTable the program hands its DataBase (DeviceFactories).</summary>
-        private static DataTable NewDeviceDataTable(TableInfo tblInfo)
-        {
-            DeviceTable table = tblInfo.DeviceType == DeviceTypeEnum.CAM ? (DeviceTable)new DeviceTableCam() : new DeviceTableAplus();
-            return table.CreateDeviceTable(tblInfo.ParameterType, tblInfo.DeviceSpecific);
         }
 
         /// <summary>Starts the device's logger thread and waits until it has ended.</summary>
