@@ -14,6 +14,7 @@ using RennoMex.Cam;
 using RennoMex.CommonLib;
 using RennoMex.Data;
 using RennoMex.Device;
+using RennoMex.FenneVan;
 using RennoMex.Interface;
 using Xunit;
 
@@ -38,7 +39,8 @@ namespace RennoMex.Tests
             for (int i = 0; i < 8; i++)
                 lines.Add(((DateTime)camMeters.Rows[100 + i]["UTC"]).ToString("yyyy-MM-dd HH:mm:ss") + ";0;" + (230 + i) + ";4.5;0;0;0");
             File.WriteAllLines(Path.Combine(folder, "MEAN1_001.txt"), lines);
-            DeviceAplus aplus = new DeviceAplus(Bench.Form, Bench.DataBase, Bench.Bus.DeviceInfoList[1], Bench.Bus);
+            DeviceInfo info = Bench.Bus.DeviceInfoList[1];
+            DeviceAplus aplus = (DeviceAplus)DeviceFactories.NewDevice(info.DeviceId, Bench.Form, Bench.DataBase, info, Bench.Bus);
             aplus.ReadDeviceIdFromDevice(Bench.Bus);
             aplus.LogFiles.ImportFiles(Directory.GetFiles(folder));
             aplus.FirstAccess = true;
