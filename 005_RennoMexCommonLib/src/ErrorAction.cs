@@ -22,7 +22,7 @@ namespace RennoMex.CommonLib
         [EnumMember]
         ImportFile = 5,
         [EnumMember]
-        ProgramAction = 6,
+        ExitApplication = 6,
         [EnumMember]
         ABORT_RETRY_IGNORE = 7,
         [EnumMember]
@@ -30,6 +30,8 @@ namespace RennoMex.CommonLib
         [EnumMember]
         PollAbort = 9,
         [EnumMember]
-        ExitApplication = 10
+        ProgramAction = 10,
+        [EnumMember]
+        NoConnection = 11
     }
 }

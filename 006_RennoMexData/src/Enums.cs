@@ -236,6 +236,7 @@ namespace RennoMex.Data
 		/// Remote U3
 		/// </summary>
 		RemoteU3 = 36,
+		/// <summary>
 		/// Temperature t1 (analyzer)
 		/// </summary>
 		TEMP1 = 37,

@@ -111,16 +111,19 @@ namespace RennoMex.Cam
         {
             ParameterGroupEnum[] groups = DeviceTableCam.LoggerGroups;
             this.TableName = TableName;
+            ((DeviceTableCam)this.DeviceTable).RoundMeanIntervals = roundMeanIntervals;
             DeviceLoggerInfo loggerinfo = loggerinfos[0];
             if (FirstAccess)
             {
                 loggerinfo = new DeviceLoggerInfo(groups.Length);
                 loggerinfo.UniqueId = (int)this.DeviceId;
-                loggerinfo.MemoryUsed = new int[] { 1, 1, 1, 1 };
+                int[] memory = new int[groups.Length];
                 for (int i = 0; i < groups.Length; i++)
                 {
+                    memory[i] = 1;
                     loggerinfo.SetLastLoggedTime(i, DateTime.UtcNow);
                 }
+                loggerinfo.MemoryUsed = memory;
                 loggerinfos[0] = loggerinfo;
                 FirstAccess = false;
             }

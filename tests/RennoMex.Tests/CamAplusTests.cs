@@ -13,13 +13,14 @@ using RennoMex.Cam;
 using RennoMex.CommonLib;
 using RennoMex.Data;
 using RennoMex.Device;
+using RennoMex.FenneVan;
 using RennoMex.Interface;
 using Xunit;
 
 namespace RennoMex.Tests
 {
     /// <summary>
-    /// A device on the stand-in bus (TCP/IP), created as DeviceFactories creates it, with a
+    /// A device on the stand-in bus (TCP/IP), created by DeviceFactories, with a
     /// database of its own; its logger thread is run as SystemLoggerThread runs it.
     /// </summary>
     public sealed class CamAplusBench : IDisposable
@@ -34,26 +35,16 @@ namespace RennoMex.Tests
         public CamAplusBench(string dbName, string busDevice)
         {
             this.dbName = dbName;
-            File.WriteAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BusDevices.txt"), new[] { busDevice });
+            InterfaceTests.SetBusDevices(busDevice);
             Bus = BusSystem.CreateBusSystem(Form, InterfaceType.TCPIP, Thread.CurrentThread);
             Bus.GetSlaveIDs();
             DeviceInfo info = Bus.DeviceInfoList[0];
-            DataBase = new DataBase(TestDataBase.Create(dbName), NewDeviceDataTable);
-            if (info.DeviceId == DeviceTypeEnum.CAM)
-                Device = new DeviceCam(Form, DataBase, info, Bus);
-            else
-                Device = new DeviceAplus(Form, DataBase, info, Bus);
+            DataBase = new DataBase(TestDataBase.Create(dbName), DeviceFactories.NewDeviceDataTable);
+            Device = DeviceFactories.NewDevice(info.DeviceId, Form, DataBase, info, Bus);
             Device.ReadDeviceIdFromDevice(Bus);
             Device.LoggerThread.ServerMode = ServerReadMode.STOP_ON_FIRST_READ;
             Device.LoggerThread.StopOnError = true;
             Device.LoggerThread.NotifyException = ex => { lock (Errors) Errors.Add(ex); };
-        }
-
-        /// <summary>The NewDeviceDataTable the program hands its DataBase (DeviceFactories).</summary>
-        private static DataTable NewDeviceDataTable(TableInfo tblInfo)
-        {
-            DeviceTable table = tblInfo.DeviceType == DeviceTypeEnum.CAM ? (DeviceTable)new DeviceTableCam() : new DeviceTableAplus();
-            return table.CreateDeviceTable(tblInfo.ParameterType, tblInfo.DeviceSpecific);
         }
 
         /// <summary>Starts the device's logger thread and waits until it has ended.</summary>
@@ -109,7 +100,6 @@ namespace RennoMex.Tests
         }
     }
 
-    [Collection("Bus")]
     public class CamTests : IClassFixture<CamFixture>
     {
         private const uint Epoch = 1577836800;      // the stand-in's config start, 2020-01-01
@@ -201,9 +191,69 @@ namespace RennoMex.Tests
                 events.Select(e => e.MeasuredQuantityType.FullDescription));
             Assert.Empty(DataBaseCam.GetConfigList(bench.DataBase, 4712, ParameterGroupEnum.METERS));
         }
+
+        [Fact]
+        public void MenuReadsTheLoggerAndShowsATableAsTableSelectionFormHandsIt()
+        {
+            DeviceBase called = null;
+            bench.Device.ReadLoggerData = (device, importData) => called = importData ? null : device;
+            bench.Device.DeviceMenu.Items[0].PerformClick();
+            Assert.Same(bench.Device, called);
+
+            TableInfo tblInfo = bench.Info(DeviceTypeEnum.CAM, DatenTypeEnum.LOG, ParameterGroupEnum.MEAN1);
+            // As the menu's table item and TableSelectionForm fill the where clause.
+            WhereClause where = new WhereClause { ProviderType = bench.DataBase.ProviderType };
+            bench.DataBase.GetTableInfoForSelection(tblInfo, ref where);
+            DataTable shown = new DataTable();
+            bench.Device.ReadTableWithRestrictions(tblInfo, ref where, shown);
+            DataTable means = bench.Rows(DeviceTypeEnum.CAM, ParameterGroupEnum.MEAN1);
+            // The logger rows and the one config row (its interval and the quantities of Mean1..12).
+            Assert.Equal(means.Rows.Count + 1, shown.Rows.Count);
+            DataRow config = shown.Rows.Cast<DataRow>().Single(r => !r.IsNull("Interv"));
+            Assert.Equal(900, Convert.ToInt32(config["Interv"]));
+            Assert.Equal((int)MeasVals.U1N, Convert.ToInt32(config["Type1"]));
+        }
     }
 
-    [Collection("Bus")]
+    public class CamBlockTests
+    {
+        [Fact]
+        public void RecordGoingBackInTimeIsRefusedWithThrowWrongDataAndSkippedWithout()
+        {
+            DeviceTableCam table = new DeviceTableCam();
+            byte[] block = new byte[table.GetBufferSize(DatenTypeEnum.LOG, ParameterGroupEnum.MEAN1)];
+            int recordSize = 9 + 8 * 12, first = 16 + 4 * 12;
+            BitConverter.GetBytes(2).CopyTo(block, 0);
+            BitConverter.GetBytes(900).CopyTo(block, 12);
+            BitConverter.GetBytes(10u).CopyTo(block, first);
+            BitConverter.GetBytes(9000u).CopyTo(block, first + 4);
+            BitConverter.GetBytes(11u).CopyTo(block, first + recordSize);
+            BitConverter.GetBytes(8100u).CopyTo(block, first + recordSize + 4);
+            DeviceTable.NextInfo start = new DeviceTable.NextInfo();
+            ExceptionInfo info = new ExceptionInfo("CAM", ErrorAction.ReadLogger, string.Empty);
+            bool saved = DeviceTableCam.ThrowWrongData;
+            try
+            {
+                DeviceTableCam.ThrowWrongData = true;
+                DataTable rows = table.CreateDeviceTable(DatenTypeEnum.LOG, ParameterGroupEnum.MEAN1);
+                LoggerException refused = Assert.Throws<LoggerException>(() =>
+                    table.GetLoggerTableFromBuffer(start, DatenTypeEnum.LOG, ParameterGroupEnum.MEAN1, rows, block, info));
+                Assert.Equal(ErrorCode.ErrWrongLoggerData, refused.ErrorCode);
+
+                DeviceTableCam.ThrowWrongData = false;
+                rows = table.CreateDeviceTable(DatenTypeEnum.LOG, ParameterGroupEnum.MEAN1);
+                DeviceTable.NextInfo next = table.GetLoggerTableFromBuffer(start, DatenTypeEnum.LOG, ParameterGroupEnum.MEAN1, rows, block, info);
+                Assert.Equal(10, (int)Assert.Single(rows.Rows.Cast<DataRow>())["ID"]);
+                Assert.Equal(TimeZoneClass.DateTime1970.AddSeconds(9000), next.StartTime);
+                Assert.Equal(11u, next.DataId);
+            }
+            finally
+            {
+                DeviceTableCam.ThrowWrongData = saved;
+            }
+        }
+    }
+
     public class CamThreadTests
     {
         [Fact]
@@ -228,7 +278,6 @@ namespace RennoMex.Tests
         }
     }
 
-    [Collection("Bus")]
     public class AplusTests : IDisposable
     {
         private readonly string folder = Path.Combine(Path.GetTempPath(), "camaplus_aplus_" + Guid.NewGuid().ToString("N"));
