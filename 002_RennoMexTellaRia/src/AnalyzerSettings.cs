@@ -85,7 +85,7 @@ namespace RennoMex.TellaRia
 		/// <summary>
 		/// These defaults apply on first start and for any element missing from the XML, because
 		/// the serializer runs this constructor before filling in values. Cycle is 5 minutes, port
-		/// 4711.
+		/// 4711, start time 1 January 1970.
 		/// </summary>
 		public AnalyzerSettings()
 		{
@@ -99,6 +99,7 @@ namespace RennoMex.TellaRia
             ServerSettingPort = 4711;
             LanguageType = LanguageType.German;
             TimeZone = TimeZoneType.LocalTime;
+            StartTime = new DateTime(1970, 1, 1);
             UpdateServer = "ftp://127.0.0.1/TellaRia/";
             UpdateUser = "anonymous";
             UpdatePassword = string.Empty;

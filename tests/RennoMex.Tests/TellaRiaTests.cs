@@ -275,6 +275,7 @@ static class MainFormProbe
         Console.WriteLine(""database edit="" + IsOpen(""DataBaseSettingForm""));
         foreach (Form f in OpenForms())
             if (f.GetType().Name == ""ServerSettingsForm"" || f.GetType().Name == ""DataBaseSettingForm"") f.Close();
+        PumpUntil(() => !IsOpen(""ServerSettingsForm"") && !IsOpen(""DataBaseSettingForm"") && form.MdiChildren.Length == 0);
 
         string settingsFile = Path.Combine(Path.GetTempPath(), ""tellaria-dbsettings.xml"");
         File.Delete(settingsFile);
@@ -457,7 +458,7 @@ static class MainFormProbe
             Assert.Equal("1", Job("read system"));
         }
 
-        [Fact(Skip = "DeviceLoggerThread.Enabled (008) is false on a newly added device and only EnableAllLoggers sets it, so the import never starts; see README")]
+        [Fact]
         public void AplusFilesAreImported()
         {
             Assert.NotEqual("0", Job("aplus import"));
@@ -482,7 +483,7 @@ static class MainFormProbe
             Assert.Equal("True", Job("error list"));
         }
 
-        [Fact(Skip = "ServerSettingsForm (004) asks for its resources RennoMex.FenneVan.ServerSettingsForm.resources, which its assembly lacks")]
+        [Fact]
         public void DataServerSettingsOpen()
         {
             Assert.Equal("True", Job("data server"));
