@@ -52,6 +52,8 @@ namespace RennoMex.Tests
         public void Dispose()
         {
             SystemLoggerThread.ThreadRunning = false;
+            // SystemLoggerThread.Init hooked the drivers' errors to its message box.
+            Communication.NotifyException = null;
             if (DeviceSystem.LoggerThread.IsAlive)
                 SystemLoggerThread.AbortLoggerThread();
             DeviceSystem.CloseInterface();
