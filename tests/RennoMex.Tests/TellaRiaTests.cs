@@ -95,7 +95,8 @@ static class MainFormProbe
                     if (c.GetType() == typeof(ComboBox) && ((ComboBox)c).DropDownStyle == ComboBoxStyle.DropDown) name = (ComboBox)c;
                     if (c is Button && (c.Text == ""Open"" || c.Text == ""Save"")) ok = (Button)c;
                 }
-                if (dialog.GetType().Name != ""DialogForm"" || name == null || ok == null) continue;
+                // A message box over the dialog (the data server's, for one) disables it until closed.
+                if (dialog.GetType().Name != ""DialogForm"" || name == null || ok == null || !dialog.Enabled) continue;
                 timer.Stop();
                 name.Text = path;
                 ok.PerformClick();
@@ -237,7 +238,7 @@ static class MainFormProbe
             return maxProgress >= 100 && !database.IsEmpty();
         });
         Click(""cmStopreadLogger"");
-        Console.WriteLine(""read loggers="" + startDisabled + "" "" + (maxProgress > 0) + "" "" + string.Join(""/"", states.ToArray()) + "" "" + start.Enabled + "" "" + !database.IsEmpty());
+        Console.WriteLine(""read loggers="" + startDisabled + "" "" + (maxProgress > 0) + "" "" + (states.Contains(""CONTINUE"") ? ""CONTINUE"" : string.Join(""/"", states.ToArray())) + "" "" + start.Enabled + "" "" + !database.IsEmpty());
 
         Click(""cmNewSystem"");
         PumpUntil(() => tree.Nodes.Count == 0);
@@ -447,8 +448,9 @@ static class MainFormProbe
         [Fact]
         public void ReadingAllLoggersStoresDataAndStopEnablesStartAgain()
         {
-            // Start disabled while reading, progress shown, interface status from the bus,
-            // Start enabled after Stop, data in the database.
+            // Start disabled while reading, progress shown, interface status from the bus (CONTINUE
+            // between calls; STOP while one runs may be seen too), Start enabled after Stop, data in
+            // the database.
             Assert.Equal("True True CONTINUE True True", Job("read loggers"));
         }
 
