@@ -67,5 +67,28 @@ namespace RennoMex.Device
         /// </summary>
         public virtual UnitType GetMeasUnit() { return UnitType.None; }
 
+        /// <summary>
+        /// The unit of an electrical value by the name the devices give it (U1N, I1, PF, THDU1, ...).
+        /// </summary>
+        protected static UnitType GetElectricalUnit(string name)
+        {
+            if (name.StartsWith("THD") || name.StartsWith("Unb"))
+                return UnitType.NoUnit | UnitType.NonePercent;
+            if (name.StartsWith("Ain"))
+                return UnitType.NoUnit;
+            if (name.StartsWith("PF") || name.StartsWith("QF") || name.StartsWith("LF"))
+                return UnitType.PowerFactor;
+            switch (name[0])
+            {
+                case 'U': return UnitType.Voltage;
+                case 'I': return UnitType.Current;
+                case 'P': return UnitType.RealPower;
+                case 'Q': return UnitType.ReactivePower;
+                case 'S': return UnitType.ApparentPower;
+                case 'F': return UnitType.Frequency;
+                default: return UnitType.Unknown;
+            }
+        }
+
     }
 }

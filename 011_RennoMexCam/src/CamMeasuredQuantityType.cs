@@ -121,22 +121,7 @@ namespace RennoMex.Cam
                     return UnitType.NoUnit;
                 return quantity.StartsWith("P") ? UnitType.kWh : UnitType.kVarh;
             }
-            if (name.StartsWith("THD") || name.StartsWith("Unb"))
-                return UnitType.NoUnit | UnitType.NonePercent;
-            if (name.StartsWith("Ain"))
-                return UnitType.NoUnit;
-            if (name.StartsWith("PF") || name.StartsWith("QF") || name.StartsWith("LF"))
-                return UnitType.PowerFactor;
-            switch (name[0])
-            {
-                case 'U': return UnitType.Voltage;
-                case 'I': return UnitType.Current;
-                case 'P': return UnitType.RealPower;
-                case 'Q': return UnitType.ReactivePower;
-                case 'S': return UnitType.ApparentPower;
-                case 'F': return UnitType.Frequency;
-                default: return UnitType.Unknown;
-            }
+            return GetElectricalUnit(name);
         }
     }
 }

@@ -14,73 +14,20 @@ namespace RennoMex.Cam
     public static class DataBaseCam
     {
         /// <summary>
-        /// The name the logger data is stored and analysed under.
-        /// </summary>
-        public const String LoggerTableName = "LoggerData";
-
-        /// <summary>
         /// Codes of the event types: the low byte is the output number minus one.
         /// </summary>
         public const uint EventTypeBase = 0x100;
 
-        private static TableInfo GetTableInfo(uint UniqueId, DatenTypeEnum ParType, ParameterGroupEnum ParameterGroup)
-        {
-            TableInfo tblInfo = new TableInfo();
-            tblInfo.DeviceType = DeviceTypeEnum.CAM;
-            tblInfo.ParameterType = ParType;
-            tblInfo.DeviceSpecific = ParameterGroup;
-            tblInfo.Identification = UniqueId;
-            tblInfo.Name = LoggerTableName;
-            return tblInfo;
-        }
+        private static readonly LoggerDataBase loggerData = new LoggerDataBase(DeviceTypeEnum.CAM, new DeviceTableCam(), DeviceTableCam.LoggerGroups);
 
-        /// <summary>
-        /// The groups of which the device's logger data is stored.
-        /// </summary>
         public static List<ParameterGroupEnum> GetParameterGroupList(DataBase DataBase, uint UniqueId)
         {
-            List<ParameterGroupEnum> list = new List<ParameterGroupEnum>();
-            foreach (ParameterGroupEnum group in DeviceTableCam.LoggerGroups)
-            {
-                if (DataBase.TableExists(GetTableInfo(UniqueId, DatenTypeEnum.LOG, group)))
-                {
-                    list.Add(group);
-                }
-            }
-            return list;
+            return loggerData.GetParameterGroupList(DataBase, UniqueId);
         }
 
-        /// <summary>
-        /// The group's config table; empty when none is stored.
-        /// </summary>
-        private static DataTable ReadConfigTable(DataBase DataBase, uint UniqueId, ParameterGroupEnum ParameterGroup)
-        {
-            TableInfo tblInfo = GetTableInfo(UniqueId, DatenTypeEnum.CFG, ParameterGroup);
-            DataTable table = new DeviceTableCam().CreateDeviceTable(DatenTypeEnum.CFG, ParameterGroup);
-            if (!DataBase.TableExists(tblInfo))
-            {
-                return table;
-            }
-            return DataBase.ReadTable(tblInfo, table);
-        }
-
-        /// <summary>
-        /// One range per stored config, the config id as index, so list[id] is config id.
-        /// </summary>
         public static List<ConfigRange> GetConfigList(DataBase DataBase, uint UniqueId, ParameterGroupEnum ParameterGroup)
         {
-            List<ConfigRange> list = new List<ConfigRange>();
-            foreach (DataRow row in ReadConfigTable(DataBase, UniqueId, ParameterGroup).Select(String.Empty, "ID"))
-            {
-                list.Add(new ConfigRange((int)row["ID"], (DateTime)row["UTC"], (DateTime)row["TimeEnd"]));
-            }
-            return list;
-        }
-
-        private static DataRow GetConfigRow(DataBase DataBase, uint UniqueId, ParameterGroupEnum ParameterGroup, int ConfigIndex)
-        {
-            DataRow[] rows = ReadConfigTable(DataBase, UniqueId, ParameterGroup).Select("ID = " + ConfigIndex.ToString());
-            return rows.Length > 0 ? rows[0] : null;
+            return loggerData.GetConfigList(DataBase, UniqueId, ParameterGroup);
         }
 
         private static MeasValueInfo NewMeasValueInfo(ParameterGroupEnum ParameterGroup, uint Code)
@@ -100,7 +47,7 @@ namespace RennoMex.Cam
         private static List<MeasValueInfo> GetSlotTypes(DataBase DataBase, uint UniqueId, ParameterGroupEnum ParameterGroup, int ConfigIndex, Boolean skipUnused)
         {
             List<MeasValueInfo> list = new List<MeasValueInfo>();
-            DataRow row = GetConfigRow(DataBase, UniqueId, ParameterGroup, ConfigIndex);
+            DataRow row = loggerData.GetConfigRow(DataBase, UniqueId, ParameterGroup, ConfigIndex);
             if (row == null)
             {
                 return list;
@@ -141,7 +88,7 @@ namespace RennoMex.Cam
         public static List<MeasValueInfo> GetAvailableEventTypes(DataBase DataBase, uint UniqueId, ParameterGroupEnum ParameterGroup, int ConfigIndex)
         {
             List<MeasValueInfo> list = new List<MeasValueInfo>();
-            DataRow row = GetConfigRow(DataBase, UniqueId, ParameterGroup, ConfigIndex);
+            DataRow row = loggerData.GetConfigRow(DataBase, UniqueId, ParameterGroup, ConfigIndex);
             if (row == null)
             {
                 return list;

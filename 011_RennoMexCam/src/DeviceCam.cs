@@ -13,93 +13,19 @@ namespace RennoMex.Cam
     /// The CAM logger device. Each logger group is read block by block into its own table; the
     /// config of the blocks goes to the group's config table.
     /// </summary>
-    public class DeviceCam : DeviceBase
+    public class DeviceCam : LoggerDevice
     {
-        /// <summary>
-        /// Registers of the CAM: its unique id (32 bit) and the logger masks (one bit per group).
-        /// </summary>
-        private const int UniqueIdRegister = 1999;
-        private const int LoggerEnabledRegister = 2001;
-        private const int LoggerResetRegister = 2002;
-        private const int LoggerStopRegister = 2003;
-
         /// <summary>
         /// Rows read per group and call, so the thread can show progress and stop in between.
         /// </summary>
         public static int MaxRowsPerRead = 500;
 
-        /// <summary>
-        /// The table name the logger thread reads into, kept for the menu's tables.
-        /// </summary>
-        public String TableName { get; private set; }
-
         public DeviceCam(Form Parent, DataBase DataBase, DeviceInfo devInfo, BusSystem BusSystem)
-            : base(Parent, DataBase, devInfo)
+            : base(Parent, DataBase, devInfo, BusSystem, DeviceTypeEnum.CAM)
         {
-            this.DeviceInfo = devInfo;
-            this.TableName = String.Empty;
-            this.BusSystem = BusSystem;
             this.DeviceTable = new DeviceTableCam();
-            this.TableConverter = new TableConverter();
-            this.LoggerThread = new DeviceLoggerThread(this);
-            this.DeviceMenu = new CamDeviceMenu(this);
+            this.DeviceMenu = new LoggerDeviceMenu(this, DeviceTableCam.LoggerGroups);
             loggerinfos.Add(new DeviceLoggerInfo(DeviceTableCam.LoggerGroups.Length));
-        }
-
-        public override Boolean HasLogger()
-        {
-            return true;
-        }
-
-        public override void ReadDeviceIdFromDevice(BusSystem BusSystem)
-        {
-            UInt32 id = 0;
-            BusSystem.ReadData(this.DeviceInfo, ComFunction.REGISTER, UniqueIdRegister, ref id);
-            this.DeviceInfo.UniqueID = (int)id;
-            this.DeviceId = id;
-        }
-
-        public override void WriteLoggerEnabledMask(int LoggerMask)
-        {
-            BusSystem.WriteData(this.DeviceInfo, ComFunction.REGISTER, LoggerEnabledRegister, (ushort)LoggerMask);
-        }
-
-        public override void WriteLoggerResetMask(int LoggerMask)
-        {
-            BusSystem.WriteData(this.DeviceInfo, ComFunction.REGISTER, LoggerResetRegister, (ushort)LoggerMask);
-        }
-
-        public override void WriteLoggerStopMask(int LoggerMask)
-        {
-            BusSystem.WriteData(this.DeviceInfo, ComFunction.REGISTER, LoggerStopRegister, (ushort)LoggerMask);
-        }
-
-        public override int ReadLoggerEnabledMask()
-        {
-            UInt16 mask = 0;
-            BusSystem.ReadData(this.DeviceInfo, ComFunction.REGISTER, LoggerEnabledRegister, ref mask);
-            return mask;
-        }
-
-        public override void UpdateLanguage(LanguageType LangType)
-        {
-            base.UpdateLanguage(LangType);
-            ((CamDeviceMenu)this.DeviceMenu).UpdateLanguage();
-        }
-
-        /// <summary>
-        /// The table of one logger group of this device.
-        /// </summary>
-        public TableInfo GetTableInfo(ParameterGroupEnum ParameterGroup, String TableName)
-        {
-            TableInfo tblInfo = new TableInfo();
-            tblInfo.DeviceType = DeviceTypeEnum.CAM;
-            tblInfo.ParameterType = DatenTypeEnum.LOG;
-            tblInfo.DeviceSpecific = ParameterGroup;
-            tblInfo.Identification = this.DeviceId;
-            tblInfo.Name = TableName;
-            tblInfo.DeviceDescription = this.DeviceInfo.DeviceDescription;
-            return tblInfo;
         }
 
         /// <summary>

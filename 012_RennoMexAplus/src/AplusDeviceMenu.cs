@@ -1,8 +1,5 @@
 using System;
-using System.Data;
 using System.Windows.Forms;
-using RennoMex.AlsaRa;
-using RennoMex.Data;
 using RennoMex.Device;
 using RennoMex.Language;
 
@@ -11,40 +8,26 @@ namespace RennoMex.Aplus
     /// <summary>
     /// Context menu of an APLUS: read its logger files, import files, show one of its tables.
     /// </summary>
-    public class AplusDeviceMenu : DeviceMenu
+    public class AplusDeviceMenu : LoggerDeviceMenu
     {
         private DeviceAplus device;
-        private ToolStripMenuItem readLoggerItem;
-        private ToolStripMenuItem importFilesItem;
-        private ToolStripMenuItem tablesItem;
-        private Double percent;
+        /// <summary>
+        /// Created before the base constructor runs, which sets the texts through UpdateLanguage.
+        /// </summary>
+        private ToolStripMenuItem importFilesItem = new ToolStripMenuItem();
 
         public AplusDeviceMenu(DeviceAplus Device)
+            : base(Device, DeviceTableAplus.LoggerGroups)
         {
             this.device = Device;
-            readLoggerItem = new ToolStripMenuItem();
-            readLoggerItem.Click += new EventHandler(readLoggerItem_Click);
-            importFilesItem = new ToolStripMenuItem();
             importFilesItem.Click += new EventHandler(importFilesItem_Click);
-            tablesItem = new ToolStripMenuItem();
-            foreach (ParameterGroupEnum group in DeviceTableAplus.LoggerGroups)
-            {
-                ToolStripMenuItem item = new ToolStripMenuItem(group.ToString());
-                item.Tag = group;
-                item.Click += new EventHandler(tableItem_Click);
-                tablesItem.DropDownItems.Add(item);
-            }
-            Items.Add(readLoggerItem);
-            Items.Add(importFilesItem);
-            Items.Add(tablesItem);
-            UpdateLanguage();
+            Items.Insert(1, importFilesItem);
         }
 
-        public void UpdateLanguage()
+        public override void UpdateLanguage()
         {
-            readLoggerItem.Text = Sprache.GetWord(LanguageIds.DataLogger);
+            base.UpdateLanguage();
             importFilesItem.Text = Sprache.GetWord(LanguageIds.WORD_IMPORTFILES);
-            tablesItem.Text = Sprache.GetWord(LanguageIds.Tables);
         }
 
         protected override void SetReadLoggerCheckedItems()
@@ -55,14 +38,12 @@ namespace RennoMex.Aplus
 
         protected override void SetChecked(Boolean readingChecked, Boolean importFiles)
         {
-            readLoggerItem.Checked = readingChecked;
+            base.SetChecked(readingChecked, importFiles);
             importFilesItem.Checked = importFiles;
-            readLoggerItem.Text = Sprache.GetWord(LanguageIds.DataLogger);
             importFilesItem.Text = Sprache.GetWord(LanguageIds.WORD_IMPORTFILES);
-            ToolStripMenuItem item = readingChecked ? readLoggerItem : importFilesItem;
-            if (readingChecked || importFiles)
+            if (importFiles && !readingChecked)
             {
-                item.Text += " (" + percent.ToString("0") + " %)";
+                importFilesItem.Text += " (" + percent.ToString("0") + " %)";
             }
         }
 
@@ -72,48 +53,12 @@ namespace RennoMex.Aplus
             SetChecked(readLoggerItem.Checked, importFilesItem.Checked);
         }
 
-        private void readLoggerItem_Click(object sender, EventArgs e)
-        {
-            if (!device.LoggerThread.IsRunning && device.ReadLoggerData != null)
-            {
-                device.ReadLoggerData(device, false);
-            }
-        }
-
         private void importFilesItem_Click(object sender, EventArgs e)
         {
             if (!device.LoggerThread.IsRunning)
             {
                 device.ImportLoggerFiles();
             }
-        }
-
-        private void tableItem_Click(object sender, EventArgs e)
-        {
-            TableInfo tblInfo = device.GetTableInfo((ParameterGroupEnum)((ToolStripItem)sender).Tag, device.TableName);
-            WhereClause whereClause = new WhereClause();
-            whereClause.ProviderType = device.DataBase.ProviderType;
-            TableSelectionForm form = new TableSelectionForm(device.DataBase, tblInfo, whereClause, ParentForm as MdiParent);
-            form.DisplayReport = delegate(WhereClause selection) { ShowTable(tblInfo, selection); };
-            form.EditSelectionParameters();
-        }
-
-        /// <summary>
-        /// Shows the rows of the chosen range in a grid window.
-        /// </summary>
-        private void ShowTable(TableInfo tblInfo, WhereClause whereClause)
-        {
-            DataTable table = new DataTable();
-            device.ReadTableWithRestrictions(tblInfo, ref whereClause, table);
-            MdiChild child = new MdiChild();
-            CbDataGridView grid = new CbDataGridView();
-            grid.Dock = DockStyle.Fill;
-            grid.DrawRowNumbers = true;
-            grid.DataSource = table;
-            child.Controls.Add(grid);
-            child.MdiChildInit(ParentForm as MdiParent);
-            child.Text = tblInfo.GetTableNameFromInfo();
-            child.Show();
         }
     }
 }

@@ -15,88 +15,17 @@ namespace RennoMex.Aplus
     /// The APLUS logger device. It logs into files, which are fetched from its FTP server (or
     /// imported by the user) and stored group by group.
     /// </summary>
-    public class DeviceAplus : DeviceBase
+    public class DeviceAplus : LoggerDevice
     {
-        /// <summary>
-        /// Registers of the APLUS: its unique id (32 bit) and the logger masks (one bit per group).
-        /// </summary>
-        private const int UniqueIdRegister = 1999;
-        private const int LoggerEnabledRegister = 2001;
-        private const int LoggerResetRegister = 2002;
-        private const int LoggerStopRegister = 2003;
-
         public FtpLoggerFiles LogFiles { get; set; }
 
-        /// <summary>
-        /// The table name the logger thread reads into, kept for the menu's tables.
-        /// </summary>
-        public String TableName { get; private set; }
-
         public DeviceAplus(Form Parent, DataBase DataBase, DeviceInfo devInfo, BusSystem BusSystem)
-            : base(Parent, DataBase, devInfo)
+            : base(Parent, DataBase, devInfo, BusSystem, DeviceTypeEnum.APLUS)
         {
-            this.DeviceInfo = devInfo;
-            this.TableName = String.Empty;
-            this.BusSystem = BusSystem;
             this.DeviceTable = new DeviceTableAplus();
-            this.TableConverter = new TableConverter();
-            this.LoggerThread = new DeviceLoggerThread(this);
             this.DeviceMenu = new AplusDeviceMenu(this);
             this.LogFiles = new FtpLoggerFiles();
             this.LogFiles.DeviceDescription = devInfo.DeviceDescription;
-        }
-
-        public override Boolean HasLogger()
-        {
-            return true;
-        }
-
-        public override void ReadDeviceIdFromDevice(BusSystem BusSystem)
-        {
-            UInt32 id = 0;
-            BusSystem.ReadData(this.DeviceInfo, ComFunction.REGISTER, UniqueIdRegister, ref id);
-            this.DeviceInfo.UniqueID = (int)id;
-            this.DeviceId = id;
-        }
-
-        public override void WriteLoggerEnabledMask(int LoggerMask)
-        {
-            BusSystem.WriteData(this.DeviceInfo, ComFunction.REGISTER, LoggerEnabledRegister, (ushort)LoggerMask);
-        }
-
-        public override void WriteLoggerResetMask(int LoggerMask)
-        {
-            BusSystem.WriteData(this.DeviceInfo, ComFunction.REGISTER, LoggerResetRegister, (ushort)LoggerMask);
-        }
-
-        public override void WriteLoggerStopMask(int LoggerMask)
-        {
-            BusSystem.WriteData(this.DeviceInfo, ComFunction.REGISTER, LoggerStopRegister, (ushort)LoggerMask);
-        }
-
-        public override int ReadLoggerEnabledMask()
-        {
-            UInt16 mask = 0;
-            BusSystem.ReadData(this.DeviceInfo, ComFunction.REGISTER, LoggerEnabledRegister, ref mask);
-            return mask;
-        }
-
-        public override void UpdateLanguage(LanguageType LangType)
-        {
-            base.UpdateLanguage(LangType);
-            ((AplusDeviceMenu)this.DeviceMenu).UpdateLanguage();
-        }
-
-        public TableInfo GetTableInfo(ParameterGroupEnum ParameterGroup, String TableName)
-        {
-            TableInfo tblInfo = new TableInfo();
-            tblInfo.DeviceType = DeviceTypeEnum.APLUS;
-            tblInfo.ParameterType = DatenTypeEnum.LOG;
-            tblInfo.DeviceSpecific = ParameterGroup;
-            tblInfo.Identification = this.DeviceId;
-            tblInfo.Name = TableName;
-            tblInfo.DeviceDescription = this.DeviceInfo.DeviceDescription;
-            return tblInfo;
         }
 
         /// <summary>

@@ -3,28 +3,27 @@ using System.Data;
 using System.Windows.Forms;
 using RennoMex.AlsaRa;
 using RennoMex.Data;
-using RennoMex.Device;
 using RennoMex.Language;
 
-namespace RennoMex.Cam
+namespace RennoMex.Device
 {
     /// <summary>
-    /// Context menu of a CAM: read its logger, show one of its tables.
+    /// Context menu of a logger device: read its logger, show one of its tables.
     /// </summary>
-    public class CamDeviceMenu : DeviceMenu
+    public class LoggerDeviceMenu : DeviceMenu
     {
-        private DeviceCam device;
-        private ToolStripMenuItem readLoggerItem;
+        private LoggerDevice device;
+        protected ToolStripMenuItem readLoggerItem;
         private ToolStripMenuItem tablesItem;
-        private Double percent;
+        protected Double percent;
 
-        public CamDeviceMenu(DeviceCam Device)
+        public LoggerDeviceMenu(LoggerDevice Device, ParameterGroupEnum[] LoggerGroups)
         {
             this.device = Device;
             readLoggerItem = new ToolStripMenuItem();
             readLoggerItem.Click += new EventHandler(readLoggerItem_Click);
             tablesItem = new ToolStripMenuItem();
-            foreach (ParameterGroupEnum group in DeviceTableCam.LoggerGroups)
+            foreach (ParameterGroupEnum group in LoggerGroups)
             {
                 ToolStripMenuItem item = new ToolStripMenuItem(group.ToString());
                 item.Tag = group;
@@ -36,7 +35,7 @@ namespace RennoMex.Cam
             UpdateLanguage();
         }
 
-        public void UpdateLanguage()
+        public virtual void UpdateLanguage()
         {
             readLoggerItem.Text = Sprache.GetWord(LanguageIds.DataLogger);
             tablesItem.Text = Sprache.GetWord(LanguageIds.Tables);
