@@ -127,8 +127,6 @@ namespace RennoMex.FenneVan
 
         public static void StartLoggerThread(DeviceBase SingleDevice, bool importData)
         {
-            ThreadRunning = true;
-
             // initialize database caching
             DeviceSystem.DataBase.CachingEnabled = false;
             // Switching caching off before on resets it even when a previous run left it enabled.
@@ -198,6 +196,10 @@ namespace RennoMex.FenneVan
                     }
                 }
             }
+
+            // Set once the loggers run, so the supervising thread's first pass does not find them
+            // all stopped before they start and report the read as ended.
+            ThreadRunning = true;
 
             if (DeviceSystem.Progress != null)
             {
