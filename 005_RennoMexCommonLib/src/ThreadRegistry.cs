@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using Microsoft.Win32;
 
 namespace RennoMex.CommonLib
@@ -79,6 +80,10 @@ namespace RennoMex.CommonLib
         /// the configured threads. As result a ThreadRegister listing is determined.
         /// </summary>
         /// <returns>A liste with all configured threads in it</returns>
+        /// <remarks>Mono's registry is not safe for two threads at once (the bus worker registers
+        /// while the window does): one thread's Close drops the key the other still uses. So the
+        /// three methods run one at a time, locked on this type.</remarks>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public static List<ThreadRegistry> DetermineThreadListFromRegistry()
         {
 
@@ -117,6 +122,7 @@ namespace RennoMex.CommonLib
         /// first remove all registered threads. This prevents unnecessary blocked registry
         /// entries.
         /// </summary>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public static void RemoveThreadListFromRegistry()
         {
             try
@@ -152,6 +158,7 @@ namespace RennoMex.CommonLib
         public void SaveToRegistry()
         {
 
+            lock (typeof(ThreadRegistry))
             try
             {
 

@@ -84,6 +84,36 @@ namespace RennoMex.Tests
         }
 
         [Fact]
+        public void ThreadRegistryServesTwoThreadsAtOnce()
+        {
+            // The bus worker registers itself while the window thread does (MainForm's load).
+            Exception failure = null;
+            ThreadStart register = () =>
+            {
+                try
+                {
+                    for (int i = 0; i < 500; i++)
+                    {
+                        new ThreadRegistry(i, Thread.CurrentThread.Name).SaveToRegistry();
+                        ThreadRegistry.DetermineThreadListFromRegistry();
+                    }
+                }
+                catch (Exception e)
+                {
+                    failure = e;
+                }
+            };
+            Thread worker = new Thread(register) { Name = "ComThread" };
+            Thread window = new Thread(register) { Name = "AppThread" };
+            worker.Start();
+            window.Start();
+            worker.Join();
+            window.Join();
+            Assert.Null(failure);
+            Assert.Equal(new[] { "AppThread", "ComThread" }, ThreadRegistry.DetermineThreadListFromRegistry().Select(t => t.Name).Intersect(new[] { "AppThread", "ComThread" }).OrderBy(n => n));
+        }
+
+        [Fact]
         public void TimeZoneConversionFollowsSetting()
         {
             DateTime utc = new DateTime(2024, 7, 1, 12, 0, 0, DateTimeKind.Utc);
