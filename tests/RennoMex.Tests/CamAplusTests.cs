@@ -78,7 +78,7 @@ namespace RennoMex.Tests
         public void Dispose()
         {
             Bus.Close();
-            Bus.AbortThread();
+            InterfaceTests.AbortWhenIdle(Bus);
             Form.Dispose();
             TestDataBase.Drop(dbName);
         }

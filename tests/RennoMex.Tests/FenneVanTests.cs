@@ -57,7 +57,7 @@ namespace RennoMex.Tests
             if (DeviceSystem.LoggerThread.IsAlive)
                 SystemLoggerThread.AbortLoggerThread();
             DeviceSystem.CloseInterface();
-            Bus.AbortThread();
+            InterfaceTests.AbortWhenIdle(Bus);
             Form.Dispose();
             TestDataBase.Drop(dbName);
         }

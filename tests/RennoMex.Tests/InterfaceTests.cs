@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using RennoMex.CommonLib;
@@ -23,8 +24,22 @@ namespace RennoMex.Tests
         public void Dispose()
         {
             bus.Close();
-            bus.AbortThread();
+            AbortWhenIdle(bus);
             form.Dispose();
+        }
+
+        /// <summary>
+        /// Aborts the bus worker, as the program does at its end, once the worker idles: aborted
+        /// while it still registers itself, it can leave the registry's file open, and the next
+        /// worker then dies on a sharing violation.
+        /// </summary>
+        internal static void AbortWhenIdle(BusSystem bus)
+        {
+            FieldInfo sleeping = typeof(BusThread).GetField("ThreadSleeping", BindingFlags.NonPublic | BindingFlags.Instance);
+            Stopwatch watch = Stopwatch.StartNew();
+            while (!(bool)sleeping.GetValue(bus.Busthread) && watch.Elapsed.TotalSeconds < 10)
+                Thread.Sleep(1);
+            bus.AbortThread();
         }
 
         /// <summary>Puts the devices on the bus, one "address device-id unique-id" a line.</summary>
