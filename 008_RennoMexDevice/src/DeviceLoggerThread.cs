@@ -15,11 +15,6 @@ namespace RennoMex.Device
   /// </summary>
   public class DeviceLoggerThread
     {
-    /// <summary>
-    /// Name part of the logger tables (TableInfo.Name), as the analyzer reads them.
-    /// </summary>
-    private const String LoggerTableName = "LoggerData";
-
     private DeviceBase device;
     private Thread thread;
     private volatile Boolean isrunning;
@@ -129,7 +124,7 @@ namespace RennoMex.Device
         {
         while (!device.LoggerThreadIsAborting)
           {
-          progresspercent = device.ReadNextLoggerData (device.BusSystem, device.DataBase, LoggerTableName, exceptionInfo, RoundMeanIntervals, StartTime);
+          progresspercent = device.ReadNextLoggerData (device.BusSystem, device.DataBase, LoggerDataBase.LoggerTableName, exceptionInfo, RoundMeanIntervals, StartTime);
           if (progresspercent >= 100.0)
             {
             break;

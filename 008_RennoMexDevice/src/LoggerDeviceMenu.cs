@@ -12,7 +12,7 @@ namespace RennoMex.Device
     /// </summary>
     public class LoggerDeviceMenu : DeviceMenu
     {
-        private LoggerDevice device;
+        protected LoggerDevice device;
         protected ToolStripMenuItem readLoggerItem;
         private ToolStripMenuItem tablesItem;
         protected Double percent;

@@ -10,7 +10,6 @@ namespace RennoMex.Aplus
     /// </summary>
     public class AplusDeviceMenu : LoggerDeviceMenu
     {
-        private DeviceAplus device;
         /// <summary>
         /// Created before the base constructor runs, which sets the texts through UpdateLanguage.
         /// </summary>
@@ -19,7 +18,6 @@ namespace RennoMex.Aplus
         public AplusDeviceMenu(DeviceAplus Device)
             : base(Device, DeviceTableAplus.LoggerGroups)
         {
-            this.device = Device;
             importFilesItem.Click += new EventHandler(importFilesItem_Click);
             Items.Insert(1, importFilesItem);
         }
