@@ -639,6 +639,15 @@ namespace RennoMex.TellaRia
         }
 
         /// <summary>
+        /// The form stays disabled from its first display until the timers' count runs out.
+        /// Disabled before it is shown, Mono's window would never take mouse input again.
+        /// </summary>
+        private void MainForm_Shown(object sender, EventArgs e)
+        {
+            this.Enabled = false;
+        }
+
+        /// <summary>
         /// Main Winodw FormLoad event
         /// </summary>
         /// <param name="sender"></param>

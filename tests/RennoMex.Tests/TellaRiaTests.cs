@@ -178,8 +178,25 @@ static class MainFormProbe
         Sprache.Init();
         CloseMessageBoxes();
         form = new MainForm();
-        form.Show();
-        Console.WriteLine(""open="" + PumpUntil(() => form.Enabled) + "" "" + (Field(""StartupException"") == null) + "" "" + Menus() + "" "" + ((RennoMex.Interface.InterfaceStatusToolStrip)Field(""interfaceStatus"")).OnStatus);
+        // the jobs run once the form is in its message loop, as the program runs it
+        System.Windows.Forms.Timer jobs = new System.Windows.Forms.Timer();
+        jobs.Tick += delegate { jobs.Stop(); Jobs(); };
+        jobs.Start();
+        Application.Run(form);
+    }
+
+    static void Jobs()
+    {
+        bool enabled = PumpUntil(() => form.Enabled);
+        // a click through the X server, as a user's mouse, at the File menu opens its drop-down
+        ToolStripMenuItem file = (ToolStripMenuItem)Field(""dateiToolStripMenuItem"");
+        Point at = form.MainMenuStrip.PointToScreen(new Point(file.Bounds.X + file.Width / 2, file.Bounds.Y + file.Height / 2));
+        System.Diagnostics.ProcessStartInfo xdotool = new System.Diagnostics.ProcessStartInfo(""xdotool"", ""mousemove "" + at.X + "" "" + at.Y + "" click 1"");
+        xdotool.UseShellExecute = false;
+        System.Diagnostics.Process.Start(xdotool).WaitForExit();
+        bool mouse = PumpUntil(() => file.DropDown.Visible);
+        file.DropDown.Close();
+        Console.WriteLine(""open="" + enabled + "" "" + mouse + "" "" + (Field(""StartupException"") == null) + "" "" + Menus() + "" "" + ((RennoMex.Interface.InterfaceStatusToolStrip)Field(""interfaceStatus"")).OnStatus);
 
         // the database update at start, once its timer has run down
         System.Windows.Forms.Timer update = (System.Windows.Forms.Timer)Field(""timerUpdateDataBase"");
@@ -320,6 +337,8 @@ static class MainFormProbe
         File.Delete(AnalyzerPath.DatabaseSettingFile);
         Click(""programmBeendenToolStripMenuItem"");
         Console.WriteLine(""quit="" + form.IsDisposed + "" "" + File.Exists(AnalyzerPath.DatabaseSettingFile));
+        // Mono's loop does not end on a main form closed inside its own timer's tick
+        Environment.Exit(0);
     }
 }";
 
@@ -398,7 +417,7 @@ static class MainFormProbe
         [Fact]
         public void MainWindowOpensEnabledInTheSavedLanguage()
         {
-            Assert.Equal("True True Datei/System/Datenbank/Fenster Stopped", Job("open"));
+            Assert.Equal("True True True Datei/System/Datenbank/Fenster Stopped", Job("open"));
         }
 
         [Fact]
