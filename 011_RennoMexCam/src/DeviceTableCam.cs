@@ -10,9 +10,10 @@ namespace RennoMex.Cam
     /// <summary>
     /// The logger tables of a CAM and the layout of its logger blocks. A block starts with the
     /// record count (0: no more data), the config id, the config's start (seconds since 1970), its
-    /// interval in seconds and one quantity code per value slot; then follow up to MaxRecords
-    /// records of id, UTC (seconds since 1970), hundredths and the group's values. All numbers are
-    /// little endian.
+    /// interval in seconds and one quantity code per value slot (none for the meters, whose slots
+    /// are CamMeasuredQuantityType's meters in column order); then follow as many records of id,
+    /// UTC (seconds since 1970), hundredths and the group's values (single floats) as the block
+    /// holds. All numbers are little endian.
     /// </summary>
     public class DeviceTableCam : DeviceTable
     {
@@ -33,7 +34,11 @@ namespace RennoMex.Cam
         public static readonly ParameterGroupEnum[] LoggerGroups =
             { ParameterGroupEnum.METERS, ParameterGroupEnum.MEAN1, ParameterGroupEnum.MINMAX, ParameterGroupEnum.EVENTS };
 
-        public const int MaxRecords = 16;
+        /// <summary>
+        /// The interface copies each block into its 300-byte Communication.DebugBuffer, so no
+        /// block is longer.
+        /// </summary>
+        public const int BlockSize = 300;
         public const int NumMeters = 36;
         public const int NumMeans = 12;
         public const int NumMinMax = 6;
@@ -69,15 +74,28 @@ namespace RennoMex.Cam
             }
         }
 
+        private static int GetBlockHeaderSize(ParameterGroupEnum ParameterGroup)
+        {
+            return ParameterGroup == ParameterGroupEnum.METERS ? HeaderSize : HeaderSize + 4 * GetNumSlots(ParameterGroup);
+        }
+
+        /// <summary>
+        /// Records a block of the group holds at most.
+        /// </summary>
+        private static int GetMaxRecords(ParameterGroupEnum ParameterGroup)
+        {
+            return (BlockSize - GetBlockHeaderSize(ParameterGroup)) / GetRecordSize(ParameterGroup);
+        }
+
         private static int GetRecordSize(ParameterGroupEnum ParameterGroup)
         {
             switch (ParameterGroup)
             {
                 case ParameterGroupEnum.METERS:
                 case ParameterGroupEnum.MEAN1:
-                    return RecordHeaderSize + 8 * GetNumSlots(ParameterGroup);
+                    return RecordHeaderSize + 4 * GetNumSlots(ParameterGroup);
                 case ParameterGroupEnum.MINMAX:
-                    return RecordHeaderSize + 24 * NumMinMax;
+                    return RecordHeaderSize + 16 * NumMinMax;
                 case ParameterGroupEnum.EVENTS:
                     return RecordHeaderSize + 2 + EventTextLength;
                 default:
@@ -87,7 +105,7 @@ namespace RennoMex.Cam
 
         public override int GetBufferSize(DatenTypeEnum ParType, ParameterGroupEnum ParameterGroup)
         {
-            return HeaderSize + 4 * GetNumSlots(ParameterGroup) + MaxRecords * GetRecordSize(ParameterGroup);
+            return BlockSize;
         }
 
         public override Boolean HasConfigTable(ParameterGroupEnum ParameterGroup)
@@ -174,14 +192,14 @@ namespace RennoMex.Cam
                 return next;
             }
             int num = GetNumSlots(ParamGroup);
-            if (count > MaxRecords)
+            if (count > GetMaxRecords(ParamGroup))
             {
                 WrongData(ParamGroup, "record count " + count.ToString(), exceptionInfo);
                 return next;
             }
             AddConfigRow(ParamGroup, Buffer, num);
 
-            int offset = HeaderSize + 4 * num;
+            int offset = GetBlockHeaderSize(ParamGroup);
             int recordSize = GetRecordSize(ParamGroup);
             DateTime lastTime = StartInfo.StartTime;
             UInt32 lastId = 0;
@@ -214,16 +232,16 @@ namespace RennoMex.Cam
                     case ParameterGroupEnum.MEAN1:
                         String name = ParamGroup == ParameterGroupEnum.METERS ? "Meter" : "Mean";
                         for (int i = 0; i < num; i++)
-                            row[name + (i + 1).ToString()] = BitConverter.ToDouble(Buffer, pos + 8 * i);
+                            row[name + (i + 1).ToString()] = (double)BitConverter.ToSingle(Buffer, pos + 4 * i);
                         row["Valid"] = true;
                         break;
                     case ParameterGroupEnum.MINMAX:
-                        for (int i = 0; i < num; i++, pos += 24)
+                        for (int i = 0; i < num; i++, pos += 16)
                         {
-                            row["Min" + (i + 1).ToString()] = BitConverter.ToDouble(Buffer, pos);
-                            row["UtcMin" + (i + 1).ToString()] = FromUnix(BitConverter.ToUInt32(Buffer, pos + 8));
-                            row["Max" + (i + 1).ToString()] = BitConverter.ToDouble(Buffer, pos + 12);
-                            row["UtcMax" + (i + 1).ToString()] = FromUnix(BitConverter.ToUInt32(Buffer, pos + 20));
+                            row["Min" + (i + 1).ToString()] = (double)BitConverter.ToSingle(Buffer, pos);
+                            row["UtcMin" + (i + 1).ToString()] = FromUnix(BitConverter.ToUInt32(Buffer, pos + 4));
+                            row["Max" + (i + 1).ToString()] = (double)BitConverter.ToSingle(Buffer, pos + 8);
+                            row["UtcMax" + (i + 1).ToString()] = FromUnix(BitConverter.ToUInt32(Buffer, pos + 12));
                         }
                         row["Valid"] = true;
                         break;
@@ -285,8 +303,9 @@ namespace RennoMex.Cam
             row["FileId"] = 0;
             row["Interv"] = BitConverter.ToInt32(Buffer, 12);
             row["Async"] = false;
+            Array meters = Enum.GetValues(typeof(CamMeasuredQuantityType.MeasuredQuantityCodeEnum));
             for (int i = 0; i < num; i++)
-                row["Type" + (i + 1).ToString()] = BitConverter.ToInt32(Buffer, HeaderSize + 4 * i);
+                row["Type" + (i + 1).ToString()] = ParamGroup == ParameterGroupEnum.METERS ? (int)(uint)meters.GetValue(i) : BitConverter.ToInt32(Buffer, HeaderSize + 4 * i);
             table.Rows.Add(row);
         }
 

@@ -227,13 +227,14 @@ int interfaceChangeAddr(int NewAddr, int OldAddr)
 /* The simulated CAM logger (DeviceTableCam reads its blocks). Each group logs one record every
    interval, at whole multiples of the interval since 1970, the record's id being that multiple;
    the logger holds the records of the last LOGGER_SPAN seconds up to now. A block holds the
-   records from the requested time on (at most LOGGER_BLOCK), after a header of record count,
-   config id (0), config start (LOGGER_EPOCH), interval and the quantity code of each value slot.
+   records from the requested time on (as many as LOGGER_BLOCK bytes hold), after a header of
+   record count, config id (0), config start (LOGGER_EPOCH), interval and the quantity code of each
+   value slot (none for the meters); values are single floats.
    Values: meters count up from LOGGER_EPOCH by (slot + 1) kWh per hour (the 12 tariff meters,
    the free meters stay 0); means, minima and maxima follow the record id; events switch the
    inputs 1-4 on and off in turn. No records: count 0, "no more data". */
 #define DEVICE_CAM       3
-#define LOGGER_BLOCK     16
+#define LOGGER_BLOCK     300                /* bytes: the interface's DebugBuffer */
 #define LOGGER_SPAN      (2 * 86400)
 #define LOGGER_EPOCH     1577836800u        /* 2020-01-01 00:00:00 */
 #define SOURCE_EVENTS    0                  /* ReadTableBlock's end index of each group */
@@ -245,13 +246,13 @@ static const unsigned int meanCodes[12] = { 65538, 65540, 65542, 65554, 65556, 6
                                             65570, 65578, 65586, 65594, 65596, 2162744 }; /* P Q S F PF THDU */
 
 static void put32(unsigned char *p, unsigned int v) { memcpy(p, &v, 4); }
-static void putDouble(unsigned char *p, double v) { memcpy(p, &v, 8); }
+static void putFloat(unsigned char *p, float v) { memcpy(p, &v, 4); }
 
 int interfaceReadLogger(int DeviceAddr, int Function, int Source, int DataId, int TimeStamp, int Time100,
                         unsigned char *Buffer)
 {
     int addr = busAddr(DeviceAddr), error = reach(addr);
-    int slots, recordSize, interval, i, n, count;
+    int slots, codes, recordSize, interval, i, n, count, max;
     long long now = (long long)time(NULL), k, first, last;
     unsigned char *p;
     if (error < 0)
@@ -260,9 +261,9 @@ int interfaceReadLogger(int DeviceAddr, int Function, int Source, int DataId, in
         return 0;
     switch (Source)
     {
-        case SOURCE_METERS: slots = 36; recordSize = 9 + 8 * 36; interval = 900; break;
-        case SOURCE_MEAN1:  slots = 12; recordSize = 9 + 8 * 12; interval = 900; break;
-        case SOURCE_MINMAX: slots = 6;  recordSize = 9 + 24 * 6; interval = 900; break;
+        case SOURCE_METERS: slots = 36; recordSize = 9 + 4 * 36; interval = 900; break;
+        case SOURCE_MEAN1:  slots = 12; recordSize = 9 + 4 * 12; interval = 900; break;
+        case SOURCE_MINMAX: slots = 6;  recordSize = 9 + 16 * 6; interval = 900; break;
         case SOURCE_EVENTS: slots = 0;  recordSize = 9 + 2 + 20; interval = 3600; break;
         default: return 0;
     }
@@ -271,20 +272,22 @@ int interfaceReadLogger(int DeviceAddr, int Function, int Source, int DataId, in
     if (first < (now - LOGGER_SPAN) / interval + 1)
         first = (now - LOGGER_SPAN) / interval + 1;
     last = now / interval;
-    count = last < first ? 0 : (int)(last - first + 1 > LOGGER_BLOCK ? LOGGER_BLOCK : last - first + 1);
-    memset(Buffer, 0, 16 + 4 * slots + LOGGER_BLOCK * recordSize);
+    codes = Source == SOURCE_METERS ? 0 : slots;
+    max = (LOGGER_BLOCK - 16 - 4 * codes) / recordSize;
+    count = last < first ? 0 : (int)(last - first + 1 > max ? max : last - first + 1);
+    memset(Buffer, 0, LOGGER_BLOCK);
     put32(Buffer, count);
     put32(Buffer + 4, 0);
     put32(Buffer + 8, LOGGER_EPOCH);
     put32(Buffer + 12, interval);
-    for (i = 0; i < slots; i++)
-        put32(Buffer + 16 + 4 * i, Source == SOURCE_METERS ? (i < 12 ? 458752 + 2 * i : 0) : meanCodes[i]);
+    for (i = 0; i < codes; i++)
+        put32(Buffer + 16 + 4 * i, meanCodes[i]);
     for (n = 0; n < count; n++)
     {
         unsigned int t;
         k = first + n;
         t = (unsigned int)(k * interval);
-        p = Buffer + 16 + 4 * slots + n * recordSize;
+        p = Buffer + 16 + 4 * codes + n * recordSize;
         put32(p, (unsigned int)k);
         put32(p + 4, t);
         p[8] = 0;
@@ -294,16 +297,16 @@ int interfaceReadLogger(int DeviceAddr, int Function, int Source, int DataId, in
             switch (Source)
             {
                 case SOURCE_METERS:
-                    putDouble(p + 8 * i, i < 12 ? (double)(t - LOGGER_EPOCH) / 3600.0 * (i + 1) : 0.0);
+                    putFloat(p + 4 * i, i < 12 ? (float)((t - LOGGER_EPOCH) / 3600.0 * (i + 1)) : 0.0f);
                     break;
                 case SOURCE_MEAN1:
-                    putDouble(p + 8 * i, 230.0 + i + (k % 10) * 0.1);
+                    putFloat(p + 4 * i, (float)(230.0 + i + (k % 10) * 0.1));
                     break;
                 case SOURCE_MINMAX:
-                    putDouble(p + 24 * i, 100.0 + i - (k % 5));
-                    put32(p + 24 * i + 8, t - interval + 60 * (i + 1));
-                    putDouble(p + 24 * i + 12, 200.0 + i + (k % 7));
-                    put32(p + 24 * i + 20, t - interval / 2 + 30 * i);
+                    putFloat(p + 16 * i, (float)(100.0 + i - (k % 5)));
+                    put32(p + 16 * i + 4, t - interval + 60 * (i + 1));
+                    putFloat(p + 16 * i + 8, (float)(200.0 + i + (k % 7)));
+                    put32(p + 16 * i + 12, t - interval / 2 + 30 * i);
                     break;
             }
         }

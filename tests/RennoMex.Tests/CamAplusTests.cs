@@ -20,7 +20,7 @@ using Xunit;
 namespace RennoMex.Tests
 {
     /// <summary>
-    /// A device on the stand-in bus (TCP/IP), created by DeviceFactories, with a
+    /// A device on the stand-in bus (MODBUS unless told; only TCP/IP names the FTP host), created by DeviceFactories, with a
     /// database of its own; its logger thread is run as SystemLoggerThread runs it.
     /// </summary>
     public sealed class CamAplusBench : IDisposable
@@ -32,11 +32,11 @@ namespace RennoMex.Tests
         public readonly List<Exception> Errors = new List<Exception>();
         private readonly string dbName;
 
-        public CamAplusBench(string dbName, string busDevice)
+        public CamAplusBench(string dbName, string busDevice, InterfaceType busType = InterfaceType.RS232)
         {
             this.dbName = dbName;
             InterfaceTests.SetBusDevices(busDevice);
-            Bus = BusSystem.CreateBusSystem(Form, InterfaceType.TCPIP, Thread.CurrentThread);
+            Bus = BusSystem.CreateBusSystem(Form, busType, Thread.CurrentThread);
             Bus.GetSlaveIDs();
             DeviceInfo info = Bus.DeviceInfoList[0];
             DataBase = new DataBase(TestDataBase.Create(dbName), DeviceFactories.NewDeviceDataTable);
@@ -174,7 +174,7 @@ namespace RennoMex.Tests
             Assert.Equal(bench.Rows(DeviceTypeEnum.CAM, ParameterGroupEnum.METERS).Rows.Cast<DataRow>().Max(r => (DateTime)r["UTC"]), configs[0].End);
 
             List<MeasValueInfo> meters = DataBaseCam.GetAvailableEnergyTypes(bench.DataBase, 4711, 0);
-            Assert.Equal(12, meters.Count);
+            Assert.Equal(36, meters.Count);
             Assert.Equal((uint)MeasVals.HtPin, meters[0].MeasuredQuantityType.MeasuredQuantityCode);
             Assert.Equal(UnitType.kWh, meters[0].MeasuredQuantityType.UnitCode);
             Assert.Equal(UnitType.kVarh, meters[2].MeasuredQuantityType.UnitCode);
@@ -343,7 +343,7 @@ namespace RennoMex.Tests
             try
             {
                 WaitForPort(port);
-                using (CamAplusBench bench = new CamAplusBench("camaplus_aplus_ftp", "2 4 815 127.0.0.1:" + port))
+                using (CamAplusBench bench = new CamAplusBench("camaplus_aplus_ftp", "2 4 815 127.0.0.1:" + port, InterfaceType.TCPIP))
                 {
                     bench.ReadLogger(false);
                     Assert.Empty(bench.Errors);
