@@ -665,6 +665,9 @@ namespace RennoMex.FenneVan
                 {
                     ClearDevicelist();
                     bussystem.GetSlaveIDs();
+                    // The devices found give their unique ids before their tables are named.
+                    GetNewDeviceList();
+                    SynchronizeDevices();
                 }
                 catch (InterfaceExeption)
                 {

@@ -138,14 +138,14 @@ static class MainFormProbe
         return Array.Exists(OpenForms(), f => f.GetType().Name == typeName && f.Visible);
     }
 
-    static int LoggerTables()
+    static int LoggerTables(string name)
     {
         using (System.Data.Odbc.OdbcConnection connection = new System.Data.Odbc.OdbcConnection(
             ""DRIVER={MySQL ODBC 3.51 Driver};server=localhost;uid=tellaria;password=tellaria;database=tellaria_main""))
         {
             connection.Open();
             return Convert.ToInt32(new System.Data.Odbc.OdbcCommand(
-                ""SELECT COUNT(*) FROM information_schema.tables WHERE table_schema = 'tellaria_main' AND table_name LIKE '%\\_LOG\\_%'"", connection).ExecuteScalar());
+                ""SELECT COUNT(*) FROM information_schema.tables WHERE table_schema = 'tellaria_main' AND table_name LIKE '"" + name + ""'"", connection).ExecuteScalar());
         }
     }
 
@@ -226,7 +226,7 @@ static class MainFormProbe
         TreeView tree = (TreeView)Field(""treeView1"");
         Click(""cmSearchDevices"");
         PumpUntil(() => tree.Nodes.Count > 0);
-        Console.WriteLine(""search="" + tree.Nodes.Count);
+        Console.WriteLine(""search="" + tree.Nodes.Count + "" "" + (tree.Nodes.Count > 0 ? tree.Nodes[0].Text : """"));
         Click(""cmNewSystem"");
         PumpUntil(() => tree.Nodes.Count == 0);
         Click(""cmAddnewCam"");
@@ -255,13 +255,13 @@ static class MainFormProbe
             return maxProgress >= 100 && !database.IsEmpty();
         });
         Click(""cmStopreadLogger"");
-        Console.WriteLine(""read loggers="" + startDisabled + "" "" + (maxProgress > 0) + "" "" + (states.Contains(""CONTINUE"") ? ""CONTINUE"" : string.Join(""/"", states.ToArray())) + "" "" + start.Enabled + "" "" + !database.IsEmpty());
+        Console.WriteLine(""read loggers="" + startDisabled + "" "" + (maxProgress > 0) + "" "" + (states.Contains(""CONTINUE"") ? ""CONTINUE"" : string.Join(""/"", states.ToArray())) + "" "" + start.Enabled + "" "" + !database.IsEmpty() + "" "" + LoggerTables(""CAM\\_LOG\\_%\\_1001\\_LoggerData""));
 
         Click(""cmNewSystem"");
         PumpUntil(() => tree.Nodes.Count == 0);
         Click(""readSystemFromTheDatabaseToolStripMenuItem"");
         PumpUntil(() => tree.Nodes.Count > 0);
-        Console.WriteLine(""read system="" + tree.Nodes.Count);
+        Console.WriteLine(""read system="" + tree.Nodes.Count + "" "" + (tree.Nodes.Count > 0 ? tree.Nodes[0].Text : """"));
 
         string aplusFiles = Path.Combine(Path.GetTempPath(), ""tellaria-aplus"");
         Directory.CreateDirectory(aplusFiles);
@@ -280,10 +280,10 @@ static class MainFormProbe
         Form rootInfo = Array.Find(form.MdiChildren, f => f is RootInfoForm);
         TreeView selectTree = rootInfo == null ? null : (TreeView)rootInfo.Controls.Find(""selecttree"", true)[0];
         Console.WriteLine(""delete data="" + (selectTree != null && selectTree.Nodes.Count > 0));
-        int tables = LoggerTables();
+        int tables = LoggerTables(""%\\_LOG\\_%"");
         foreach (TreeNode node in selectTree.Nodes) node.Checked = true;
         ((Button)rootInfo.Controls.Find(""cmDeleteTables"", true)[0]).PerformClick();
-        Console.WriteLine(""delete tables="" + (tables > 0) + "" "" + LoggerTables());
+        Console.WriteLine(""delete tables="" + (tables > 0) + "" "" + LoggerTables(""%\\_LOG\\_%""));
         Click(""cmWindowCloseAll"");
         PumpUntil(() => form.MdiChildren.Length == 0);
 
@@ -455,7 +455,7 @@ static class MainFormProbe
         [Fact]
         public void SearchFindsTheDeviceOnTheBus()
         {
-            Assert.Equal("1", Job("search"));
+            Assert.Equal("1 CAM 1 (1001)", Job("search"));
         }
 
         [Fact]
@@ -470,13 +470,13 @@ static class MainFormProbe
             // Start disabled while reading, progress shown, interface status from the bus (CONTINUE
             // between calls; STOP while one runs may be seen too), Start enabled after Stop, data in
             // the database.
-            Assert.Equal("True True CONTINUE True True", Job("read loggers"));
+            Assert.Equal("True True CONTINUE True True 4", Job("read loggers"));
         }
 
         [Fact]
         public void SystemIsReadBackFromTheDatabase()
         {
-            Assert.Equal("1", Job("read system"));
+            Assert.Equal("1 CAM (1001)", Job("read system"));
         }
 
         [Fact]
