@@ -57,6 +57,8 @@ namespace RennoMex.Analyzer
 
             tableplot = new TablePlot(graphControl.Graph, new GraphInvalidate(graphControl.ControlInvalidateFunction));
             graphControl.Graph.GraphObjectList.Add(tableplot);
+            // The graph control draws on its first Load, so the plot has its curves before.
+            UpdateData();
 
             MdiChildInit(ParentForm);
         }
@@ -183,7 +185,6 @@ namespace RennoMex.Analyzer
         {
             ShowTimeRange();
             viewSpan.SelectedIndex = 0;
-            UpdateData();
         }
 
         private void cmUpdate_Click(object sender, EventArgs e)

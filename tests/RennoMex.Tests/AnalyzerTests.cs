@@ -127,12 +127,15 @@ namespace RennoMex.Tests
         }
 
         /// <summary>
-        /// The editor with the tree in place, as after building it there; its Graph button opens
-        /// the graph over the stored range.
+        /// The editor with the tree in place, as after building it there, in a shown MDI window as
+        /// in the program; its Graph button opens the graph over the stored range.
         /// </summary>
         private GraphForm OpenGraph(MeasNode root)
         {
-            EditMetersForm editor = new EditMetersForm(db, null, ParameterGroupEnum.METERS);
+            MdiParent parent = new MdiParent();
+            parent.Tabcontrol = new TabControl();
+            parent.Show();
+            EditMetersForm editor = new EditMetersForm(db, parent, ParameterGroupEnum.METERS);
             editor.Show();
             typeof(EditMetersForm).GetField("rootnode", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(editor, root);
             typeof(EditMetersForm).GetField("GroupTable", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(editor, MeasNode.GetTable(root));
