@@ -36,10 +36,6 @@ namespace RennoMex.Device
     /// start reads the imported files.
     /// </summary>
     public Boolean ImportFiles { get; set; }
-    /// <summary>
-    /// ImportFiles as the run now going (or last gone) was started with.
-    /// </summary>
-    public Boolean Importing { get; private set; }
 
     public Boolean IsRunning
       {
@@ -83,7 +79,6 @@ namespace RennoMex.Device
       errormessage = String.Empty;
       progresspercent = 0.0;
       device.ImportLoggerData = ImportFiles;
-      Importing = ImportFiles;
       ImportFiles = false;
       device.LoggerThreadIsAborting = false;
       isrunning = true;

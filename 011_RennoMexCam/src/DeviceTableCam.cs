@@ -174,6 +174,15 @@ namespace RennoMex.Cam
             return table;
         }
 
+        /// <summary>
+        /// A single float as the device means it: its seven digits, 230.7 rather than
+        /// 230.699996948242.
+        /// </summary>
+        private static double ToDouble(byte[] Buffer, int offset)
+        {
+            return (double)(decimal)BitConverter.ToSingle(Buffer, offset);
+        }
+
         private static DateTime FromUnix(uint seconds)
         {
             return TimeZoneClass.DateTime1970.AddSeconds(seconds);
@@ -232,15 +241,15 @@ namespace RennoMex.Cam
                     case ParameterGroupEnum.MEAN1:
                         String name = ParamGroup == ParameterGroupEnum.METERS ? "Meter" : "Mean";
                         for (int i = 0; i < num; i++)
-                            row[name + (i + 1).ToString()] = (double)BitConverter.ToSingle(Buffer, pos + 4 * i);
+                            row[name + (i + 1).ToString()] = ToDouble(Buffer, pos + 4 * i);
                         row["Valid"] = true;
                         break;
                     case ParameterGroupEnum.MINMAX:
                         for (int i = 0; i < num; i++, pos += 16)
                         {
-                            row["Min" + (i + 1).ToString()] = (double)BitConverter.ToSingle(Buffer, pos);
+                            row["Min" + (i + 1).ToString()] = ToDouble(Buffer, pos);
                             row["UtcMin" + (i + 1).ToString()] = FromUnix(BitConverter.ToUInt32(Buffer, pos + 4));
-                            row["Max" + (i + 1).ToString()] = (double)BitConverter.ToSingle(Buffer, pos + 8);
+                            row["Max" + (i + 1).ToString()] = ToDouble(Buffer, pos + 8);
                             row["UtcMax" + (i + 1).ToString()] = FromUnix(BitConverter.ToUInt32(Buffer, pos + 12));
                         }
                         row["Valid"] = true;

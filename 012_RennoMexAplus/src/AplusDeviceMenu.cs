@@ -31,7 +31,7 @@ namespace RennoMex.Aplus
         protected override void SetReadLoggerCheckedItems()
         {
             Boolean running = device.LoggerThread.IsRunning;
-            SetChecked(running && !device.LoggerThread.Importing, running && device.LoggerThread.Importing);
+            SetChecked(running && !device.ImportLoggerData, running && device.ImportLoggerData);
         }
 
         protected override void SetChecked(Boolean readingChecked, Boolean importFiles)

@@ -63,7 +63,6 @@ namespace RennoMex.Aplus
             {
                 files = this.LogFiles.DownloadFiles(BusSystem.Interface.GetDeviceHostName(this.DeviceInfo.IdAddr), exceptionInfo);
             }
-            this.ImportLoggerData = false;
             files.Sort(StringComparer.Ordinal);
 
             DeviceTableAplus deviceTable = (DeviceTableAplus)this.DeviceTable;
@@ -137,6 +136,9 @@ namespace RennoMex.Aplus
                 DataRow lastLogged = table.Rows[table.Rows.Count - 1];
                 DataBase.UpdateConfigTable(cfgInfo, (DateTime)lastLogged["UTC"], (int)lastLogged["ID"]);
             }
+            // Set while the imported files are read (the menu shows it); a next pass reads the FTP
+            // server.
+            this.ImportLoggerData = false;
             return 100.0;
         }
 
