@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Windows.Forms;
 using RennoMex.AlsaRa;
+using RennoMex.CommonLib;
 using RennoMex.Data;
 using RennoMex.Language;
 
@@ -72,7 +73,13 @@ namespace RennoMex.Device
 
         private void tableItem_Click(object sender, EventArgs e)
         {
-            TableInfo tblInfo = device.GetTableInfo((ParameterGroupEnum)((ToolStripItem)sender).Tag, device.TableName);
+            TableInfo tblInfo = device.GetTableInfo((ParameterGroupEnum)((ToolStripItem)sender).Tag, LoggerDataBase.LoggerTableName);
+            if (!device.DataBase.TableExists(tblInfo))
+            {
+                // A group not read yet has no table.
+                MessageBox.Show(new DataBaseException(ErrorCode.InvalidTable, tblInfo.GetTableNameFromInfo()).Message, "Error");
+                return;
+            }
             WhereClause whereClause = new WhereClause();
             whereClause.ProviderType = device.DataBase.ProviderType;
             TableSelectionForm form = new TableSelectionForm(device.DataBase, tblInfo, whereClause, ParentForm as MdiParent);

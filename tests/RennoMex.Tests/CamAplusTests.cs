@@ -200,12 +200,16 @@ namespace RennoMex.Tests
             bench.Device.DeviceMenu.Items[0].PerformClick();
             Assert.Same(bench.Device, called);
 
-            TableInfo tblInfo = bench.Info(DeviceTypeEnum.CAM, DatenTypeEnum.LOG, ParameterGroupEnum.MEAN1);
-            // As the menu's table item and TableSelectionForm fill the where clause.
-            WhereClause where = new WhereClause { ProviderType = bench.DataBase.ProviderType };
-            bench.DataBase.GetTableInfoForSelection(tblInfo, ref where);
-            DataTable shown = new DataTable();
-            bench.Device.ReadTableWithRestrictions(tblInfo, ref where, shown);
+            // Tables → MEAN1 of the device as a new search finds it, then OK in the selection form
+            // over the table's whole range.
+            DeviceBase found = DeviceFactories.NewDevice(DeviceTypeEnum.CAM, bench.Form, bench.DataBase, bench.Device.DeviceInfo, bench.Bus);
+            ToolStripMenuItem tables = (ToolStripMenuItem)found.DeviceMenu.Items[1];
+            tables.DropDownItems.Cast<ToolStripItem>().Single(i => ParameterGroupEnum.MEAN1.Equals(i.Tag)).PerformClick();
+            Form selection = Application.OpenForms.OfType<TableSelectionForm>().Single();
+            ((Button)selection.Controls.Find("cmOk", true)[0]).PerformClick();
+            Form grid = Application.OpenForms.Cast<Form>().Single(f => f.Controls.Count == 1 && f.Controls[0] is DataGridView);
+            DataTable shown = (DataTable)((DataGridView)grid.Controls[0]).DataSource;
+            grid.Dispose();
             DataTable means = bench.Rows(DeviceTypeEnum.CAM, ParameterGroupEnum.MEAN1);
             // The logger rows and the one config row (its interval and the quantities of Mean1..12).
             Assert.Equal(means.Rows.Count + 1, shown.Rows.Count);
@@ -222,7 +226,7 @@ namespace RennoMex.Tests
         {
             DeviceTableCam table = new DeviceTableCam();
             byte[] block = new byte[table.GetBufferSize(DatenTypeEnum.LOG, ParameterGroupEnum.MEAN1)];
-            int recordSize = 9 + 8 * 12, first = 16 + 4 * 12;
+            int recordSize = 9 + 4 * 12, first = 16 + 4 * 12;
             BitConverter.GetBytes(2).CopyTo(block, 0);
             BitConverter.GetBytes(900).CopyTo(block, 12);
             BitConverter.GetBytes(10u).CopyTo(block, first);
