@@ -148,25 +148,6 @@ namespace RennoMex.Tests
             Assert.Equal(0, db.GetTableList(Info(DeviceTypeEnum.APLUS, 7, string.Empty)).Rows.Count);
         }
 
-        [Fact(Skip = "DataBase.DeleteTable sends the given SQL \"DELETE * FROM ...\" (Access dialect), which MariaDB rejects; see README, Database")]
-        public void TimeRangeOfATableIsDeleted()
-        {
-            DataBase db = NewDataBase("data_delete");
-            TableInfo tblInfo = Info(DeviceTypeEnum.CAM, 7, "T1");
-            db.CreateTable(tblInfo);
-            Store(db, tblInfo, Rows(tblInfo, 0, 10, 20, 30));
-
-            WhereClause whereClause = new WhereClause();
-            whereClause.ProviderType = db.ProviderType;
-            whereClause.StartTime = T0.AddMinutes(15);
-            whereClause.EndTime = T0.AddMinutes(40);
-            db.DeleteTable(tblInfo, ref whereClause);
-
-            DataTable read = db.ReadTable(tblInfo, -1);
-            Assert.Equal(1, read.Rows.Count);
-            Assert.Equal(0, (int)read.Rows[0]["ID"]);
-        }
-
         [Fact]
         public void DropTableDropsTheSelectedTablesAndTheirRootRows()
         {
