@@ -298,7 +298,8 @@ namespace RennoMex.Data
 
         /// <summary>
         /// Drops every table whose root row tblInfo selects (all LoggerData tables for EveryThing
-        /// with that name) and removes those rows from the root table.
+        /// with that name) and removes those rows from the root table. Unless EveryThing, the
+        /// identification is taken as it is: id 0 (a device added by hand) drops only id 0's tables.
         /// </summary>
         public void DropTable(TableInfo tblInfo)
         {
@@ -307,7 +308,10 @@ namespace RennoMex.Data
                 DataTable rootTable = this.ReadRootTable(tblInfo);
                 foreach (DataRow row in rootTable.Rows)
                 {
-                    string tableName = this.GetTableName(GetInfoFromRootRow(row));
+                    TableInfo rowInfo = GetInfoFromRootRow(row);
+                    if (!tblInfo.EveryThing && rowInfo.Identification != tblInfo.Identification)
+                        continue;
+                    string tableName = this.GetTableName(rowInfo);
                     if (this.TableExists(tableName))
                     {
                         if (this.databasefactory.ProviderType == ProviderTypeEnum.CSV)

@@ -156,8 +156,15 @@ namespace RennoMex.Tests
             TableInfo aplus9 = Info(DeviceTypeEnum.APLUS, 9, "LoggerData");
             TableInfo other = Info(DeviceTypeEnum.CAM, 7, "Other");
             TableInfo cam8 = Info(DeviceTypeEnum.CAM, 8, "Other");
-            foreach (TableInfo tblInfo in new[] { cam7, aplus9, other, cam8 })
+            TableInfo cam0 = Info(DeviceTypeEnum.CAM, 0, "Other");
+            foreach (TableInfo tblInfo in new[] { cam7, aplus9, other, cam8, cam0 })
                 db.CreateTable(tblInfo);
+
+            // A device added by hand keeps id 0: its group's drop leaves the other ids' tables.
+            db.DropTable(cam0);
+            Assert.False(db.TableExists(cam0));
+            Assert.True(db.TableExists(cam8));
+            Assert.Equal(4, db.GetTableList(new TableInfo()).Rows.Count);
 
             db.DropTable(cam8);
             Assert.False(db.TableExists(cam8));
