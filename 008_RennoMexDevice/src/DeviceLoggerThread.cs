@@ -142,6 +142,12 @@ namespace RennoMex.Device
 
     private void ReportError (Exception ex)
       {
+      // A worker asked to stop reports nothing more: as the program ends, Mono aborts it after the
+      // main window, which would show the error, is gone.
+      if (device.LoggerThreadIsAborting)
+        {
+        return;
+        }
       if (NotifyException != null)
         {
         NotifyException (ex);
