@@ -55,9 +55,8 @@ namespace RennoMex.Tests
             {
                 // The program creates its folders at its start (Program.Main); the tests rely on them.
                 AnalyzerPath.CreateAplicationDirectories();
-                if (Directory.Exists(AnalyzerPath.SettingsPath))
-                    foreach (string file in Directory.GetFiles(AnalyzerPath.SettingsPath))
-                        saved[file] = File.ReadAllBytes(file);
+                foreach (string file in Directory.GetFiles(AnalyzerPath.SettingsPath))
+                    saved[file] = File.ReadAllBytes(file);
                 return base.AfterTestAssemblyStartingAsync();
             }
 
