@@ -743,9 +743,9 @@ namespace RennoMex.Analyzer
         }
 
         /// <summary>
-        /// Overview version for pure difference nodes, using the same four-row mid/min/max/mid
-        /// bands as CalcSumOverview. Nodes that are both sum and difference are left to
-        /// CalcSumOverview's rule, which skips them, so here they are excluded explicitly.
+        /// Overview version for difference nodes, using the same four-row mid/min/max/mid
+        /// bands as CalcSumOverview. Nodes that are both sum and difference are skipped by
+        /// CalcSumOverview, so they are handled here, as in CalcDifference.
         /// </summary>
         private static void CalcDifferenceOverview(MeasNode Root, DataTable Table, DateTime StartDate, TimeSpan DeltaView, 
             TimeSpan dataInterval)
@@ -770,7 +770,7 @@ namespace RennoMex.Analyzer
             {
                 if (node != Root)
                 {
-                    if (node.IsValidDifference() && !node.IsValidSum())
+                    if (node.IsValidDifference())
                     {
                         CurrentDateTime = StartDate;
                         node.ResetAllUtcIndex();
@@ -1005,8 +1005,8 @@ namespace RennoMex.Analyzer
         /// Statistic mode. For each MinMax-ordered node except event histories, it overwrites each
         /// row's Value with the change from that node's previous non-null value. Example: 10, 14,
         /// 19 becomes 4, 5, 19. The last row keeps its raw value and is then deleted. rowsToDelete
-        /// holds one entry per node, which is that node's final row index, or 0 if the node had
-        /// only one row.
+        /// holds one entry per node, which is that node's final row index, or its start row if the
+        /// node had only one row.
         /// </summary>
         private static void CalcDifferenceBetweenValues(MeasNode Root,
             MeasGroupSet.LoggerValuesDataTable Table)
@@ -1022,7 +1022,7 @@ namespace RennoMex.Analyzer
                         (node.SubType != ParameterGroupEnum.ALARMS))
                     {
                         nodeCount++;
-                        rowsToDelete.Add(0);
+                        rowsToDelete.Add(node.StartIndexInTable);
 
                         int index = node.StartIndexInTable;
                         MeasGroupSet.LoggerValuesRow LastRow =
@@ -1611,8 +1611,8 @@ namespace RennoMex.Analyzer
 
         /// <summary>
         /// MinMax version of ConvertMatrixToTable. It writes MaxN, MinN, UnitN, UtcMaxN and UtcMinN
-        /// for each reported MinMax node. It has no check for an empty period, so with an empty
-        /// table the loop depends on the Delta it receives.
+        /// for each reported MinMax node. When the period is not valid, as with an empty table, it
+        /// returns the cleared table.
         /// </summary>
         public static DataTable ConvertMatrixToMinMaxTable(MeasGroupSet.LoggerValuesDataTable MatrixTable,
             DataTable ResultTable, MeasNode Root, TimeSpan SelectedDelta,
@@ -1640,6 +1640,12 @@ namespace RennoMex.Analyzer
 
             List<string> columnNames = MeasNode.GetColumnNames(Root, ContentType);
             int newColumnIndex = 0;
+
+            // check for valid period
+            if (UtcMax == TimeZoneClass.DateTime1970)
+            {
+                return values;
+            }
 
             DateTime CurrentDateTime = UtcMin;
 
