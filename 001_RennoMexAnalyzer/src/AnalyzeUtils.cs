@@ -273,13 +273,13 @@ namespace RennoMex.Analyzer
             {
                 ToolStripMenuItem itemType = new ToolStripMenuItem(dt.ToString());
                 itemType.Tag = dt;
+                itemType.Click += DeviceClick;
                 devicemenu.Items.Add(itemType);
 
                 if (dt != DeviceTypeEnum.NONE)
                 {
                     ToolStripMenuItem[] items = CreateUniqueIdListitems(dt, database, menuClick);
-                    // The id items get menuClick. DeviceClick is never attached, so clicking a
-                    // type entry raises no handler.
+                    // The id items get menuClick. The type entries get DeviceClick.
                     itemType.DropDownItems.AddRange(items);
                 }
             }
@@ -450,8 +450,10 @@ namespace RennoMex.Analyzer
             {
                 if (mNode != Root && mNode.DeviceType != DeviceTypeEnum.NONE)
                 {
-                    // The cam lookup is used for every node, including aplus nodes.
-                    List<ConfigRange> rangeList = DataBaseCam.GetConfigList(database, mNode.UniqueId, mNode.SubType);
+                    // Aplus nodes use the aplus lookup; all other nodes use the cam lookup.
+                    List<ConfigRange> rangeList = mNode.DeviceType == DeviceTypeEnum.APLUS
+                        ? DataBaseAplus.GetConfigList(database, mNode.UniqueId, mNode.SubType)
+                        : DataBaseCam.GetConfigList(database, mNode.UniqueId, mNode.SubType);
                     int index = mNode.UtcConfigRange.Index;
                     mNode.UtcConfigRange = rangeList[index];
                 }
