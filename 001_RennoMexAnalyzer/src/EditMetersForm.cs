@@ -188,10 +188,9 @@ namespace RennoMex.Analyzer
             mNode.MeasValueType.SubType = ParameterGroupEnum.NONE;
 
             mNode.DeviceDescription = typeAndId.DeviceDescription;
-            // IsDescriptionUnique checks the whole tree, so this loop keeps incrementing the new
-            // description until no two nodes share one; it only ends once IncrementDescription
-            // produces a free name.
-            while (!MeasNode.IsDescriptionUnique(rootnode))
+            // This loop keeps incrementing the new description until no node of another device or
+            // quantity shares it; it only ends once IncrementDescription produces a free name.
+            while (rootnode.GetNumOfIdenticalDescriptions(mNode) > 0)
             {
                 mNode.IncrementDescription();
             }
@@ -858,7 +857,7 @@ namespace RennoMex.Analyzer
                 // Same uniqueness rule as in device selection: a typed description that clashes
                 // with another node is incremented until it is unique before it is written to the
                 // table.
-                while (!MeasNode.IsDescriptionUnique(rootnode))
+                while (rootnode.GetNumOfIdenticalDescriptions(mNode) > 0)
                 {
                     mNode.IncrementDescription();
                 }

@@ -1622,7 +1622,7 @@ namespace RennoMex.Analyzer
 		/// Counts the nodes in this subtree that share Node's description but differ in device, id,
 		/// sub type or quantity. Node itself is never counted.
 		/// </summary>
-		private int GetNumOfIdenticalDescriptions(MeasNode Node)
+		internal int GetNumOfIdenticalDescriptions(MeasNode Node)
 		{
 			int numItems = 0;
 			foreach(MeasNode node in ChildNodes)
