@@ -745,7 +745,7 @@ namespace RennoMex.Analyzer
 			try
 			{
 				// In this call utcEnd receives the earliest time and utc0 the latest, despite the
-				// names. A read failure leaves ok as it was and is ignored.
+				// names. A read failure leaves ok as it was and skips the rest for this node.
 				database.ReadUtcRange(ti, ref utcEnd, ref utc0);
 				if (utcEnd < MinDateTime)
 				{
@@ -759,7 +759,7 @@ namespace RennoMex.Analyzer
 			}
 			catch
 			{
-				;
+				return ok;
 			}
 
 			switch (this.MeasValueType.SubType)
@@ -1281,8 +1281,8 @@ namespace RennoMex.Analyzer
 					else
 					{
 						minmaxnode.StartIndexInTable = lookupStart[index];
-						// The start here is recomputed from the Max node, not from the Min node.
-						minmaxnode.StartIndexInTable = node.GetConfigurationStartIndex(Table);
+						// The start here is recomputed from the Min node.
+						minmaxnode.StartIndexInTable = minmaxnode.GetConfigurationStartIndex(Table);
 						minmaxnode.NumValues = lookupEnd[index] - minmaxnode.StartIndexInTable + 1;
 						minmaxnode.unit = minmaxnode.GetUnit(0, Table);
 					}
@@ -1545,9 +1545,12 @@ namespace RennoMex.Analyzer
 							}
 							else
 							{
-								// This overwrites the running minimum instead of comparing against
-								// it.
-								result = GetDeltaTimeSpan(Table);
+								// The node's own step is compared against the running minimum.
+								TimeSpan ownDelta = GetDeltaTimeSpan(Table);
+								if (ownDelta.Ticks != 0 && ownDelta < result)
+								{
+									result = ownDelta;
+								}
 							}
 						}
 					}
@@ -1608,8 +1611,16 @@ namespace RennoMex.Analyzer
 			if (foundindx > 0)
 			{
 				string lastdigit = description.Substring(foundindx+1);
-				lastdigitint = Convert.ToInt32(lastdigit)+1;
-				this.description = this.description.Remove(foundindx+1);
+				if (int.TryParse(lastdigit, out lastdigitint))
+				{
+					lastdigitint++;
+					this.description = this.description.Remove(foundindx+1);
+				}
+				else
+				{
+					lastdigitint = 1;
+					this.description += '_';
+				}
 			}
 			else
 			{
