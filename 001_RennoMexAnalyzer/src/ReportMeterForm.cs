@@ -274,7 +274,7 @@ namespace RennoMex.Analyzer
             // pivoted ValuesParallel rows, so the count comes from the table that is actually
             // displayed.
             int count = (this.ContentType == MeasNode.ContentType.EVENTS) ? ds.LoggerValues.Rows.Count : ds.ValuesParallel.Rows.Count;
-            DateTime yesterday = new DateTime(2009, 1, 2);
+            DateTime yesterday = DateTime.UtcNow.AddDays(-1);
             List<ReportParameter> list5 = new List<ReportParameter>();
             list5.Add(new ReportParameter("ParamType", Sprache.GetWord(LanguageIds.LangMessWerte)));
             list5.Add(new ReportParameter("Minimum", Sprache.GetWord(LanguageIds.LangMinimum)));
