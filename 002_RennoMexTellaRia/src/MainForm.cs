@@ -42,6 +42,8 @@ namespace RennoMex.TellaRia
 
         int cviCounter = 10;           // Intitialisation Counter
 
+        bool loggerThreadStarted = false;  // Logger thread started once by timer1_Tick
+
         int timerCounterUpdateDatabase = 30;  // Wait till ildc settings form is shown
 
         StopWatch LoggerWatch = new StopWatch();
@@ -820,11 +822,12 @@ namespace RennoMex.TellaRia
             }
 
             TreeView tree = (TreeView)sender;
-            TreeNode node = tree.SelectedNode;
+            TreeNode node = tree.GetNodeAt(e.X, e.Y);
             if (node == null)
             {
                 return;
             }
+            tree.SelectedNode = node;
 
             // Every tree node is expected to carry a DeviceInfo in its Tag. Any other Tag type
             // throws InvalidCastException.
@@ -900,10 +903,11 @@ namespace RennoMex.TellaRia
                 return;
             }
 
-            // The logger thread is started once, on the tick where the shared counter equals 5.
+            // The logger thread is started once, on the first tick where the shared counter is 5 or less.
             // That happens after at least five ticks have passed since startup.
-            if (cviCounter == 5)
+            if (!loggerThreadStarted && cviCounter <= 5)
             {
+                loggerThreadStarted = true;
                 try
                 {
                     if (DeviceSystem.LoggerThread != null)
