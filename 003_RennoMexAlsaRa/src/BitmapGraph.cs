@@ -434,6 +434,9 @@ namespace RennoMex.AlsaRa {
       }
       if ((yaxis.GraphFormat.AutoScale) && (!(yaxis.EditMode))) {
         if (yaxis.GraphFormat.GetType() == typeof(GraphDateTimeFormat)) {
+          graphobjectlist.GetYRange(ref ymin, ref ymax);
+          ymind = yaxis.GraphFormat.GetDateTimeFromMilliSeconds(ymin);
+          ymaxd = yaxis.GraphFormat.GetDateTimeFromMilliSeconds(ymax);
           yaxis.SetRange(ymind, ymaxd, true);
         } else {
           graphobjectlist.GetYRange(ref ymin, ref ymax);
@@ -518,6 +521,7 @@ namespace RennoMex.AlsaRa {
       ydeltamin *= yFactor;
       ydeltamax *= yFactor;
 
+      EditMode = true;
       xaxis.GraphFormat.RangeMin = xcoordinate - xdeltamin;
       xaxis.GraphFormat.RangeMax = xcoordinate + xdeltamax;
       yaxis.GraphFormat.RangeMin = ycoordinate - ydeltamin;
