@@ -98,7 +98,7 @@ namespace RennoMex.AlsaRa
             int vshift = 0;
             if (s.Height>this.Height)
             {
-                double frac = (double)vScrollBar1.Value / vScrollBar1.Maximum;
+                double frac = vScrollBar1.Maximum > 0 ? (double)vScrollBar1.Value / vScrollBar1.Maximum : 0;
                 double df = s.Height - this.Height;
                 vshift = -(int)(frac * df);
             }
