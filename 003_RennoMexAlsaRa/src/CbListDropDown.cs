@@ -307,8 +307,8 @@ namespace RennoMex.AlsaRa
             g.FillPolygon(new SolidBrush(Color.FromArgb(77, 97, 133)), pt);
             
             // While an item is selected, every repaint puts that item's text back into the text
-            // box, even when the box is editable.
-            if (selectedindex >= 0 && SelectedText.Text != stritems[selectedindex])
+            // box, unless the box is editable.
+            if (!texteditable && selectedindex >= 0 && SelectedText.Text != stritems[selectedindex])
             {
                 SelectedText.Text = stritems[selectedindex];
             }
