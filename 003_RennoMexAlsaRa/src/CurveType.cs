@@ -148,7 +148,7 @@ namespace RennoMex.AlsaRa
 		private void CbColorControl_Load(object sender, System.EventArgs e)
 		{
 			// Anzeige der aktuellen (initialen) Farbe
-			cmButton.BackColor = this.BackColor;
+			cmButton.Invalidate();
 		}
 
 		private void CbColorControl_SizeChanged(object sender, System.EventArgs e)
