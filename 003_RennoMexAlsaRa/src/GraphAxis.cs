@@ -508,11 +508,10 @@ namespace RennoMex.AlsaRa
             double miliSecondsPerUnit = 0D;
             double unit = AxisDivisions.CalcRoundDateTimeDelta(this.Delta, ref miliSecondsPerUnit, (GraphDateTimeFormat)this.graphformat);
             double howManyUnits;
-            // TimeSpan.Milliseconds is only the millisecond part of the span (0 to 999), not the
-            // total. A unit of 0 from CalcRoundDateTimeDelta would make the division fail, so the
-            // raw count is used instead.
-            if (unit==0D) howManyUnits=delta.Milliseconds;
-            else howManyUnits = Math.Round(delta.Milliseconds / unit);
+            // TimeSpan.TotalMilliseconds is the whole span since midnight. A unit of 0 from
+            // CalcRoundDateTimeDelta would make the division fail, so the raw count is used instead.
+            if (unit==0D) howManyUnits=delta.TotalMilliseconds;
+            else howManyUnits = Math.Round(delta.TotalMilliseconds / unit) * unit;
 
             TimeSpan offSetScalingFactor = new TimeSpan(0, 0, 1);
             // One second is 10,000,000 ticks, so scaleTicks is 10,000 ticks per millisecond. The
