@@ -58,6 +58,8 @@ namespace RennoMex.AlsaRa
             // The brush carries the colour's Alpha, so the line can be partly transparent.
             System.Drawing.Brush brush = color.CreateBrush();
             System.Drawing.Pen pen = new System.Drawing.Pen(brush, width);
+            // The pen keeps its own copy of the brush, so the brush can be released here.
+            brush.Dispose();
             pen.DashStyle = style;
             return pen;
         }
