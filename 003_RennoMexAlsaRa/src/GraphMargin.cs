@@ -97,6 +97,7 @@ namespace RennoMex.AlsaRa
 		    g.FillRectangle(b, r2);
 		    g.FillRectangle(b, r3);
 		    g.FillRectangle(b, r4);
+		    b.Dispose();
 		} // public void Draw() 
 
         /// <summary>
