@@ -52,14 +52,14 @@ namespace RennoMex.AlsaRa
       // The image is taken by row index, not by the item's ImageIndex, so rows must stay in
       // image-list order.
       Image image = imagelist.Images[e.Index];
-      int sheight = Height-4;
+      int sheight = Math.Min(Height, e.Bounds.Height)-4;
       // scrollbar width = 15 at least
       int swidth = Width-15;
       if (swidth<10) swidth = 10;
-      // The picture is squared to fit the control height, leaving at least 15 pixels for the
+      // The picture is squared to fit the control height (or the row height if smaller), leaving at least 15 pixels for the
       // scrollbar; a 100x80 box gives 76x76.
       if (swidth > sheight) swidth = sheight;
-      Rectangle rectScrImage = new Rectangle(0,0,swidth,sheight);
+      Rectangle rectScrImage = new Rectangle(e.Bounds.X,e.Bounds.Y,swidth,sheight);
       e.Graphics.DrawImage(image,rectScrImage);
       }	
       // Drawing a row also selects it, so the last row painted becomes the selection.
