@@ -172,10 +172,10 @@ namespace RennoMex.CommonLib
 	    if (ts != null)
 	    {
 	      Control c = ts.Parent;
-	      // A direct cast assumes the strip sits right on a Form; inside a panel this throws
-	      // InvalidCastException.
-	      if (c != null)
-	        parentform = (Form) c;
+	      // The containing form is searched up the parent chain, so the strip may sit inside a
+	      // panel or other container.
+	      if (c != null && c.FindForm() != null)
+	        parentform = c.FindForm();
 	  }
 	    return parentform;
 	  }
