@@ -141,9 +141,9 @@ namespace RennoMex.AlsaRa
                 if (idx < 0)
                 {
                     curvepoints.Add(1);
-                    // Marked counts start at 1, not 0, so a DISTURB curve's Points array is one
-                    // longer than its marked rows. The last slot stays at its default.
-                    nummarkedpoints.Add(1);
+                    // Marked counts start at 0, so a DISTURB curve's Points array holds one slot
+                    // per marked row.
+                    nummarkedpoints.Add(0);
                     cNames.Add(name);
                     cUnits.Add(unit);
                     idx = curvepoints.Count - 1;
