@@ -81,7 +81,8 @@ namespace RennoMex.FenneVan
             // The list index is cast directly, so the item order Single, Periodically, Endless
             // must match ServerReadMode.
             settings.ServerMode = (ServerReadMode)ServerMode.SelectedIndex;
-            settings.CycleTimeMinutes = TimeList[CycleTime.SelectedIndex];
+            if (CycleTime.SelectedIndex >= 0)
+            { settings.CycleTimeMinutes = TimeList[CycleTime.SelectedIndex]; }
             settings.Port = (int)Port.Value;
             settings.RoundMeanIntervals = chkRoundMeanInterval.Checked;
 
