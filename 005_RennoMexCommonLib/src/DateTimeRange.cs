@@ -127,7 +127,7 @@ namespace RennoMex.CommonLib
         /// <returns>Returns a hashcode of the object.</returns>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked { return (start.GetHashCode() * 397) ^ end.GetHashCode(); }
         }
 
     }
