@@ -895,7 +895,7 @@ namespace RennoMex.CommonLib
                         return TimeSpanType.Month;
 
             if ((startDateTime.DayOfYear == 1) && (endDateTime.DayOfYear == 1))
-                if ((incrementValue.TotalDays > 363) && (incrementValue.TotalDays < 366))
+                if ((incrementValue.TotalDays > 363) && (incrementValue.TotalDays < 367))
                     if (bHour)
                         return TimeSpanType.Year;
 
