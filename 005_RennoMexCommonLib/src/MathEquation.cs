@@ -5,6 +5,7 @@ using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Forms;
 using System.Resources;
+using System.Globalization;
 using System.Collections.ObjectModel;
 
 namespace RennoMex.CommonLib
@@ -409,9 +410,9 @@ namespace RennoMex.CommonLib
                         {
                             Type = TokenType.Number; 
                             string value = GetNumeric(strPos,equationExpression);
-                            // Double.Parse uses the current culture, so the decimal separator it
-                            // accepts depends on the machine settings.
-                            tokenvalue = Double.Parse(value);
+                            // Double.Parse uses the invariant culture, so the decimal separator it
+                            // accepts is always a dot, whatever the machine settings.
+                            tokenvalue = Double.Parse(value, CultureInfo.InvariantCulture);
                             Position = strPos + value.Length; 
                             return;
                         }
