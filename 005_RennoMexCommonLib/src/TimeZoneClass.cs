@@ -220,9 +220,9 @@ namespace RennoMex.CommonLib
             // determine seconds of given datetime value
             TimeSpan ts = timeValue - TimeZoneClass.DateTime1970;
             // calculate number of intervals to 
-            long intervals = (long)Math.Round(ts.TotalSeconds / intervalSeconds) * (long)intervalSeconds;
+            double intervals = Math.Round(ts.TotalSeconds / intervalSeconds) * intervalSeconds;
 
-            TimeSpan resultInterval = new TimeSpan(intervals * TimeSpan.TicksPerSecond);
+            TimeSpan resultInterval = new TimeSpan((long)Math.Round(intervals * TimeSpan.TicksPerSecond));
 
             return TimeZoneClass.DateTime1970 + resultInterval;
 
