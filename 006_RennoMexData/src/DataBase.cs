@@ -302,7 +302,7 @@ namespace RennoMex.Data
             {
                 ReadWatch.Continue();
                 this.rootinfo.InitRootConnection(databasesettings);
-                Table = Tables.ReadTable(this.rootinfo.RootInterface, SqlStr, TableName, -1);
+                Table = Tables.ReadTable(this.rootinfo.RootInterface, SqlStr, TableName, maxRows);
                 ReadWatch.Stop();
             }
             catch (DataBaseException)
