@@ -395,7 +395,17 @@ namespace RennoMex.Data
             else if (dataType == typeof(Int64))
             {
                 // Types not listed here, such as Char, leave the result as an empty string.
-                sqlstr = @"LONG";
+                switch (providerType)
+                {
+                    case ProviderTypeEnum.MySql_Odbc:
+                    case ProviderTypeEnum.MySql:
+                    case ProviderTypeEnum.SqlClient:
+                        sqlstr = @"BIGINT";
+                        break;
+                    default:
+                        sqlstr = @"LONG";
+                        break;
+                }
             }
             else if (dataType == typeof(decimal))
             {
@@ -493,9 +503,9 @@ namespace RennoMex.Data
 					dbDateTime = dbDateTime+@" "+datetime.Hour+@":"+datetime.Minute+@":"+datetime.Second+@"#";
 					break;
 				case ProviderTypeEnum.SqlClient:
-					// The parts are written here in year-day-month order, so 5 March 2021 gives
-					// '2021-5-3 ...'.
-					dbDateTime = "'"+datetime.Year+@"-"+datetime.Day+@"-"+datetime.Month;
+					// The parts are written here in year-month-day order, so 5 March 2021 gives
+					// '2021-3-5 ...'.
+					dbDateTime = "'"+datetime.Year+@"-"+datetime.Month+@"-"+datetime.Day;
 					dbDateTime = dbDateTime+@" "+datetime.Hour+@":"+datetime.Minute+@":"+datetime.Second+"'";
 					break;
 				case ProviderTypeEnum.MySql:
@@ -807,7 +817,7 @@ namespace RennoMex.Data
 			// only when the file does not exist yet.
 			if(dataBase.ProviderType == ProviderTypeEnum.Access)
 			{
-				if(!File.Exists(fullname))
+				if(!System.IO.File.Exists(fullname))
 				{
 					CreateDataBase(fullname, dataBase);
 				}
