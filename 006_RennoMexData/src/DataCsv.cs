@@ -81,8 +81,7 @@ namespace RennoMex.Data
                     type = typeof(short);
                     break;
 
-                // SByte maps to the unsigned byte type here, and ConvertType maps byte back to
-                // SByte, so the pair round-trips byte columns.
+                // SByte maps to the unsigned byte type here; ConvertType maps byte to Byte.
                 case DbType.SByte:
 
                     type = typeof(byte);
@@ -191,7 +190,7 @@ namespace RennoMex.Data
             }
             if (dbType == typeof(byte))
             {
-                return DbType.SByte;
+                return DbType.Byte;
             }
             if (dbType == typeof(object))
             {
