@@ -119,6 +119,7 @@ namespace RennoMex.Data
         /// </summary>
         /// <param name="sourceInfo">The source info object.</param>
         public SelectTableInfo(TableInfo sourceInfo)
+            : this()
         {
             this.CopyPars(sourceInfo);
         }
@@ -141,9 +142,13 @@ namespace RennoMex.Data
             // The base fields are copied first, then the fields specific to this class.
             this.BaseCopyPars(sourceInfo);
 
-            // This throws InvalidCastException when given a plain TableInfo, including through the
-            // TableInfo constructor.
-            SelectTableInfo sourceTable = (SelectTableInfo)sourceInfo;
+            // A plain TableInfo has only the base fields, so nothing more is copied from it.
+            SelectTableInfo sourceTable = sourceInfo as SelectTableInfo;
+            if (sourceTable == null)
+            {
+                return;
+            }
+
             this.description = sourceTable.description;
 
             this.StartDateTime = sourceTable.StartDateTime;
