@@ -48,9 +48,10 @@ namespace RennoMex.Data
                 // The table name is joined into the SQL text as it stands, so callers must pass a
                 // name the provider accepts without quoting.
                 factInt.Command.CommandText = "SELECT * FROM " + tableName;
+                bool isControledByApp = false;
                 try
                 {
-                    factInt.Connection.Open();
+                    isControledByApp = OpenConnectionIfNotOpen(factInt);
                     factInt.Command.ExecuteNonQuery();
                 }
                 catch
@@ -59,9 +60,8 @@ namespace RennoMex.Data
                 } 
                 finally
                 {
-                    // The connection is always closed here, even if the caller had it open before,
-                    // because false is passed and Open is called directly.
-                    CloseConnectionIfNotClosed(false, factInt);
+                    // The connection is closed here only if this call opened it.
+                    CloseConnectionIfNotClosed(isControledByApp, factInt);
                 }
             }
             return exists;
@@ -429,6 +429,7 @@ namespace RennoMex.Data
             // supplies the full statement, such as a DELETE.
             DataBaseException dbExeption = null;
             bool hasExeption = false;
+            bool isControledByApp = false;
 
             lock (ThreadLocker)
             {
@@ -436,9 +437,9 @@ namespace RennoMex.Data
                 
                 try
                 {
-                    // Open is called directly, so this throws if the connection is already open.
-                    // The finally always closes it.
-                    factInt.Connection.Open();
+                    // The connection is opened only if needed, and the finally closes it only if
+                    // this call opened it.
+                    isControledByApp = OpenConnectionIfNotOpen(factInt);
                     factInt.Command.ExecuteNonQuery();
                 }
                 catch (Exception ex)
@@ -449,7 +450,7 @@ namespace RennoMex.Data
                 }
                 finally
                 {
-                    CloseConnectionIfNotClosed(false, factInt);
+                    CloseConnectionIfNotClosed(isControledByApp, factInt);
                 }
             }
 
@@ -736,12 +737,19 @@ namespace RennoMex.Data
                     isControledByApp = OpenConnectionIfNotOpen(factInt);
 
                     DbDataReader r = factInt.Command.ExecuteReader();
+                    if (datatable == null)
+                    {
+                        for (int i = 0; i < r.FieldCount; i++)
+                        {
+                            resultTable.Columns.Add(r.GetName(i), r.GetFieldType(i));
+                        }
+                    }
                     while (r.Read())
                     {
                         DataRow dr = resultTable.NewRow();
                         // Values are copied by position, so the given DataTable must already have
                         // at least as many columns as the reader returns, in the same order. A new
-                        // empty table has none.
+                        // table gets its columns from the reader.
                         object[] values = new object[r.FieldCount];
                         r.GetValues(values);
                         for (int i = 0; i < values.Length; i++)
