@@ -86,11 +86,11 @@ namespace RennoMex.Data {
 			bool isNullOFF=Convert.IsDBNull (configRow[nameOFF]);
 			short eventState=0;
 
-			// A prefix of "ON" or "OF" decides the state directly. The string must hold at least
-			// two characters, or Substring throws.
-			if (eventString.Substring(0,2)=="ON") {
+			// A prefix of "ON" or "OF" decides the state directly. Shorter strings fall through to
+			// the stored-text checks.
+			if (eventString.StartsWith("ON", StringComparison.Ordinal)) {
 				eventState=1;
-			} else if (eventString.Substring(0,2)=="OF") {
+			} else if (eventString.StartsWith("OF", StringComparison.Ordinal)) {
 				eventState=0;
 			} else if (!isNullON && (configRow[nameON].ToString ()==eventString)) {
 				eventState=1;
