@@ -434,7 +434,8 @@ namespace RennoMex.Data
             //  wherestring = start & ende
             logfileSqlStr += " AND " + endtimecolumnname + " <= " + utcEndTime + ")";
 
-            logfileSqlStr += " ORDER BY ID";
+            if (!delete)
+                logfileSqlStr += " ORDER BY ID";
 
             return logfileSqlStr;
         }
@@ -508,7 +509,7 @@ namespace RennoMex.Data
             string tableName = GetTableName(factInt.Factory.ProviderType, tblInfo);
             string selString = "SELECT MIN(" + DataBaseDef.UTC + ") AS " + DataBaseDef.UTC + " FROM " + tableName;
             DataTable resultTable = Tables.ReadTable(factInt, selString, tableName,-1);
-            if (resultTable.Rows.Count == 0)
+            if (resultTable.Rows.Count == 0 || resultTable.Rows[0][DataBaseDef.UTC] == DBNull.Value)
             {
                 return TimeZoneClass.DateTime1970;
             }
@@ -522,7 +523,7 @@ namespace RennoMex.Data
             string tableName = GetTableName(factInt.Factory.ProviderType , tblInfo);
             string selString = "SELECT MAX(" + DataBaseDef.UTC + ") AS " + DataBaseDef.UTC + " FROM " + tableName;
             DataTable resultTable = Tables.ReadTable(factInt, selString, tableName , -1);
-            if (resultTable.Rows.Count == 0)
+            if (resultTable.Rows.Count == 0 || resultTable.Rows[0][DataBaseDef.UTC] == DBNull.Value)
             {
                 return TimeZoneClass.DateTime1970;
             }
@@ -792,6 +793,9 @@ namespace RennoMex.Data
                     if (newRow[3] == DBNull.Value)
                     {
                         dispUtc = dispUtc.Add(deltaView);
+                        if (datatableIndex >= resultTable.Rows.Count - 1)
+                            break;
+                        datatableIndex += 1;
                         continue;
                     }
                     powerdata = (double)newRow[3];
