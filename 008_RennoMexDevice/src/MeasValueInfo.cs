@@ -58,7 +58,9 @@ namespace RennoMex.Device
     public MeasValueInfo(MeasValueInfo OriginalInfo)
       {
       this.MeasuredQuantityType = OriginalInfo.MeasuredQuantityType;
-      this.MeasuredQuantityType = OriginalInfo.MeasuredQuantityType;
+      this.unit = OriginalInfo.unit;
+      this.subtype = OriginalInfo.subtype;
+      this.tariff = OriginalInfo.tariff;
       }
 
     public MeasValueInfo(ParameterGroupEnum ParameterType)
