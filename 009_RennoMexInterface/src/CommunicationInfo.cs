@@ -693,15 +693,14 @@ namespace RennoMex.Interface
         public void RemoveDevice(DeviceInfo devInfoToRemove)
         {
             // remove device from list
-            this.DeviceList.RemoveAt(devInfoToRemove.DeviceIndex);
+            this.DeviceList.RemoveAt(GetIndex(devInfoToRemove));
 
             // re-number the device indices
-            foreach (DeviceInfo devInfo in this.DeviceList)
+            for (int i = 0; i < Count; i++)
             {
                 // Keeps DeviceIndex equal to the list position after removal: removing index 2
                 // from 0..4 turns 3 and 4 into 2 and 3.
-                if (devInfo.DeviceIndex > devInfoToRemove.DeviceIndex)
-                    devInfo.DeviceIndex = devInfo.DeviceIndex - 1;
+                this[i].DeviceIndex = i;
             }
         }
 
