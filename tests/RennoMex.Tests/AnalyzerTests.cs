@@ -173,6 +173,16 @@ namespace RennoMex.Tests
                 new[] { deviceMenu.Items[0].Text, deviceMenu.Items[1].Text, deviceMenu.Items[2].Text });
             ToolStripItem cam = ((ToolStripMenuItem)deviceMenu.Items[1]).DropDownItems[0];
             Assert.Equal(CamId, ((DeviceTypeAndId)cam.Tag).UniqueId);
+
+            // Choosing the CAM for a meter named like another meter gives it a free name.
+            MeasNode root = Tree();
+            root.ChildNodes[2].Description = root.ChildNodes[0].Description;
+            typeof(EditMetersForm).GetField("rootnode", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(editor, root);
+            typeof(EditMetersForm).GetField("GroupTable", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(editor, MeasNode.GetTable(root));
+            typeof(EditMetersForm).GetField("CurrentNode", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(editor, new TreeNode { Tag = root.ChildNodes[2] });
+            typeof(EditMetersForm).GetMethod("uniqueIdMenu_Click", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(editor, new object[] { cam, EventArgs.Empty });
+            Assert.Equal("Meter 1_1", root.ChildNodes[2].Description);
         }
 
         [Fact]
@@ -226,6 +236,10 @@ namespace RennoMex.Tests
             DataRow row = values.Rows[1];
             Assert.Equal((DateTime)cam["UTC"], (DateTime)row["UTC"]);
             Assert.Equal(new object[] { cam["Meter1"], cam["Meter2"], 231.0 }, new[] { row["Value1"], row["Value2"], row["Value3"] });
+
+            // A range with no logged rows gives an empty min/max table.
+            Assert.Equal(0, AnalyzeMeter.ConvertMatrixToMinMaxTable(new MeasGroupSet.LoggerValuesDataTable(), null, Tree(),
+                TimeSpan.Zero, false, MeasNode.ContentType.VALUES, TimeSpan.Zero).Rows.Count);
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -67,6 +68,18 @@ namespace RennoMex.Tests
             parameters[1].NumericValue = 3;
             Assert.Equal(690, times.Calculate(parameters));
             Assert.Throws<ArgumentException>(() => EquationToken.GetNextToken(0, "#+1", parameters));
+
+            // A number keeps its decimal dot where the machine's culture writes a comma.
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal(1.5, EquationToken.GetNextToken(0, "1.5", parameters).TokenValue);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         [Fact]

@@ -112,6 +112,10 @@ namespace RennoMex.Tests
                 Assert.IsType<DeviceAplus>(Assert.Single(DeviceSystem.DeviceList));
                 Assert.Single(system.Tree.Nodes);
 
+                // A device added after a removal is the one that goes when it is removed.
+                DeviceSystem.RemoveDevice(DeviceSystem.AddNewDevice(DeviceTypeEnum.CAM));
+                Assert.IsType<DeviceAplus>(Assert.Single(DeviceSystem.DeviceList));
+
                 DeviceSystem.ClearDevicelist();
                 Assert.Empty(DeviceSystem.DeviceList);
                 Assert.Empty(system.Tree.Nodes);
