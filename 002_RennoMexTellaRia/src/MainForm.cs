@@ -903,8 +903,8 @@ namespace RennoMex.TellaRia
                 return;
             }
 
-            // The logger thread is started once, on the first tick where the shared counter is 5 or less.
-            // That happens after at least five ticks have passed since startup.
+            // The logger thread is started once, on the first tick where the shared counter is 5
+            // or less. That happens after at least five ticks have passed since startup.
             if (!loggerThreadStarted && cviCounter <= 5)
             {
                 loggerThreadStarted = true;

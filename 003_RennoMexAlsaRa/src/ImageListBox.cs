@@ -56,8 +56,8 @@ namespace RennoMex.AlsaRa
       // scrollbar width = 15 at least
       int swidth = Width-15;
       if (swidth<10) swidth = 10;
-      // The picture is squared to fit the control height (or the row height if smaller), leaving at least 15 pixels for the
-      // scrollbar; a 100x80 box gives 76x76.
+      // The picture is squared to fit the control height (or the row height if smaller),
+      // leaving at least 15 pixels for the scrollbar; a 100x80 box gives 76x76.
       if (swidth > sheight) swidth = sheight;
       Rectangle rectScrImage = new Rectangle(e.Bounds.X,e.Bounds.Y,swidth,sheight);
       e.Graphics.DrawImage(image,rectScrImage);
