@@ -95,7 +95,7 @@ namespace RennoMex.Data
 		/// This is false for no rows and for a null or DBNull UTC. MIN and MAX over an empty table
 		/// return one row with a DBNull UTC, so the DBNull check is what catches an empty table.
 		/// </summary>
-		private static bool IsFirstUtcRowValid(DataTable Table)
+		internal static bool IsFirstUtcRowValid(DataTable Table)
 		{
 			if (Table.Rows.Count == 0)
 				return false;

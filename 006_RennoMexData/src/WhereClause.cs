@@ -509,7 +509,7 @@ namespace RennoMex.Data
             string tableName = GetTableName(factInt.Factory.ProviderType, tblInfo);
             string selString = "SELECT MIN(" + DataBaseDef.UTC + ") AS " + DataBaseDef.UTC + " FROM " + tableName;
             DataTable resultTable = Tables.ReadTable(factInt, selString, tableName,-1);
-            if (resultTable.Rows.Count == 0 || resultTable.Rows[0][DataBaseDef.UTC] == DBNull.Value)
+            if (!DataBase.IsFirstUtcRowValid(resultTable))
             {
                 return TimeZoneClass.DateTime1970;
             }
@@ -523,7 +523,7 @@ namespace RennoMex.Data
             string tableName = GetTableName(factInt.Factory.ProviderType , tblInfo);
             string selString = "SELECT MAX(" + DataBaseDef.UTC + ") AS " + DataBaseDef.UTC + " FROM " + tableName;
             DataTable resultTable = Tables.ReadTable(factInt, selString, tableName , -1);
-            if (resultTable.Rows.Count == 0 || resultTable.Rows[0][DataBaseDef.UTC] == DBNull.Value)
+            if (!DataBase.IsFirstUtcRowValid(resultTable))
             {
                 return TimeZoneClass.DateTime1970;
             }
