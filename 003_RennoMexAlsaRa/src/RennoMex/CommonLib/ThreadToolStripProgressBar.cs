@@ -173,9 +173,9 @@ namespace RennoMex.CommonLib
 	    {
 	      Control c = ts.Parent;
 	      // The containing form is searched up the parent chain, so the strip may sit inside a
-	      // panel or other container.
-	      if (c != null && c.FindForm() != null)
-	        parentform = c.FindForm();
+	      // panel or other container; without one the cached form is kept.
+	      if (c != null)
+	        parentform = c.FindForm() ?? parentform;
 	  }
 	    return parentform;
 	  }
