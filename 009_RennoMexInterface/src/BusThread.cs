@@ -99,9 +99,9 @@ namespace RennoMex.Interface
         }
 
         /// <summary>
-        /// Runs on the worker thread. A driver InterfaceExeption is stored on CInfo for the caller
-        /// to rethrow rather than ending the loop. IsFinished is set before the callback, so the
-        /// callback sees the request as done.
+        /// Runs on the worker thread. A driver InterfaceExeption, or any other fault wrapped in one,
+        /// is stored on CInfo for the caller to rethrow rather than ending the loop. IsFinished is
+        /// set before the callback, so the callback sees the request as done.
         /// </summary>
         private void MakeCommunication(CommunicationInfo CInfo)
         {
@@ -110,11 +110,11 @@ namespace RennoMex.Interface
                 DebugMessage("cInfo=null");
             DebugMessage("MakeCommunication(" + CInfo.ComType.ToString() + ")...");
 
-            // Reads DeviceInfo before the switch, so requests built without a DeviceInfo depend on
-            // the CommunicationInfo constructor filling it.
-            int DevAddr = CInfo.DeviceInfo.IdAddr;
             try
             {
+                // Reads DeviceInfo before the switch, so requests built without a DeviceInfo depend
+                // on the CommunicationInfo constructor filling it.
+                int DevAddr = CInfo.DeviceInfo.IdAddr;
                 DebugMessage("try, switch...");
                 switch (CInfo.ComType)
                 {
@@ -155,6 +155,12 @@ namespace RennoMex.Interface
             catch (InterfaceExeption e)
             {
                 CInfo.CommunicationException = e;
+            }
+            catch (Exception e)
+            {
+                // Any other fault reaches the caller the same way, as a software error.
+                CInfo.CommunicationException = new InterfaceExeption(ErrorCode.ErrSoftware);
+                CInfo.CommunicationException.LowLewelException = e;
             }
             // Synchronous callers spin on this flag. It must be set on every path, including the
             // exception path, or they wait forever.
@@ -218,28 +224,31 @@ namespace RennoMex.Interface
                 }
                 catch (ThreadInterruptedException)
                 { }
+                // Only a callback can throw here, after its request has finished, so the request
+                // is popped and the worker goes on.
+                catch (Exception)
+                {
+                    Pop = true;
+                }
             }
         }
 
         /// <summary>
         /// Interrupts the worker only if it has flagged itself as sleeping, and only once per sleep:
-        /// the flag is cleared with the interrupt (Mono aborts on repeated interrupts).
+        /// the flag is cleared with the interrupt (Mono aborts on repeated interrupts). The flag is
+        /// held until the interrupt is sent, so the worker cannot wake and start a request first.
         /// </summary>
         private void WakeupIfCommunicationSleeping()
         {
             this.CheckSleepSemaphore.WaitOne();
             var sleepy = this.ThreadSleeping;
-            this.CheckSleepSemaphore.Release();
 
-            if (! sleepy)
-                return;
-
-            if (communicationthread.ThreadState == ThreadState.WaitSleepJoin)
+            if (sleepy && communicationthread.ThreadState == ThreadState.WaitSleepJoin)
             {
                 this.ThreadSleeping = false;
                 communicationthread.Interrupt();
             }
-
+            this.CheckSleepSemaphore.Release();
         }
 
         /// <summary>

@@ -132,6 +132,7 @@ namespace RennoMex.Interface
 
         public CommunicationInfo(int ParentHWND, CommunicationType CType)
         {
+            deviceinfo = new DeviceInfo();
             parenthwnd = ParentHWND;
             comtype = CType;
         }

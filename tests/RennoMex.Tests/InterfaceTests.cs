@@ -116,6 +116,15 @@ namespace RennoMex.Tests
             bus.ReadData(device, ComFunction.REGISTER, 103, ref us);
             Assert.Equal(12.5f, f);
             Assert.Equal(0xBEEF, us);
+
+            // A fault that is not the driver's own reaches the caller as a software error and the
+            // worker goes on: a logger buffer longer than the driver's debug copy, then an Open,
+            // whose request carries no device.
+            InterfaceExeption fault = Assert.Throws<InterfaceExeption>(() => bus.Busthread.ReadLogger(device, 0, 0, 0, DateTime.UtcNow, new byte[400]));
+            Assert.Equal(ErrorCode.ErrSoftware, fault.ErrorCode);
+            bus.Busthread.Open(0);
+            bus.ReadData(device, ComFunction.REGISTER, 100, ref f);
+            Assert.Equal(12.5f, f);
         }
 
         [Theory]
