@@ -265,7 +265,10 @@ namespace RennoMex.TellaRia
 
             //---------- file format ------
             if (line != "TellaRia")
+            {
+                reader.Close();
                 throw new ArgumentException("Wrong file Format");
+            }
 
             //---------- version Info -----
             line = reader.ReadLine();

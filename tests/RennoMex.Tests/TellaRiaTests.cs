@@ -599,6 +599,12 @@ static class MainFormProbe
                 Assert.False(SoftwareUpdater.NewerVersionAvailable());
                 Serve(folder, Version(high - 1, 99, revision + 1));
                 Assert.False(SoftwareUpdater.NewerVersionAvailable());
+                // a file of another format is refused, and does not keep the next check from
+                // writing the info file again
+                File.WriteAllText(Path.Combine(folder, "ProgramInfo.txt"), "Other\r\n");
+                Assert.False(SoftwareUpdater.NewerVersionAvailable());
+                Serve(folder, Version(high, low, revision + 1));
+                Assert.True(SoftwareUpdater.NewerVersionAvailable());
 
                 double percent = 0;
                 EventHandler progress = (sender, e) => percent = (double)sender;
