@@ -277,16 +277,16 @@ namespace RennoMex.Interface
         }
         public static unsafe void CopyToBuffer(IntPtr Buffer, int StartIndex, ref InterfaceDevices DevList)
         {
-            byte[] devPtr = new byte[2000];
+            byte[] devPtr = new byte[StartIndex + 4 + 3 * 1024];
 
             CopyToBuffer(ref devPtr, StartIndex, DevList.NumDevices);
             for (int i = 0; i < 256; i++)
             {
                 CopyToBuffer(ref devPtr, StartIndex + 4 + 4 * i, DevList.Addr[i]);
-                CopyToBuffer(ref devPtr, StartIndex + 256 + 4 + 4 * i, DevList.DevIDs[i]);
-                CopyToBuffer(ref devPtr, StartIndex + 512 + 4 + 4 * i, DevList.Error[i]);
+                CopyToBuffer(ref devPtr, StartIndex + 1024 + 4 + 4 * i, DevList.DevIDs[i]);
+                CopyToBuffer(ref devPtr, StartIndex + 2048 + 4 + 4 * i, DevList.Error[i]);
             }
-            Marshal.Copy(devPtr, 0, Buffer, 1028);
+            Marshal.Copy(devPtr, 0, Buffer, devPtr.Length);
         }
         public static unsafe void CopyFromBuffer(byte[] Buffer, int StartIndex, ref byte Result)
         {

@@ -147,14 +147,14 @@ namespace RennoMex.Interface
         }
 
         /// <summary>
-        /// The driver fills a local buffer only, so neither the ref Settings nor any caller object
-        /// receives the result. Only InterfaceId is returned through ref.
+        /// The driver fills the buffer, and the settings object is then rebuilt from it.
         /// </summary>
         public override void GetSettings(ref int InterfaceId, ref InterfaceSettings Settings)
         {
             byte[] psbuffer = new byte[Settings.GetBufferSize()];
 
             interfaceGetSettings(ref InterfaceId, psbuffer);
+            Settings.SetBufferToSettings(psbuffer);
         }
 
         public override void ChangeAddr(int NewAddr, int OldAddr, string deviceDescription, DeviceTypeEnum deviceType)
