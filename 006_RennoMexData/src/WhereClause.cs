@@ -945,6 +945,14 @@ namespace RennoMex.Data
                     double data;
 
                     newRow = resultTable.Rows[datatableIndex];
+                    if (newRow[3] == DBNull.Value)
+                    {
+                        // a gap: no point for this interval, go on with the next row
+                        if (datatableIndex >= resultTable.Rows.Count - 1)
+                            break;
+                        datatableIndex += 1;
+                        continue;
+                    }
                     data = (double)newRow[3];
                     double mindata = data, maxdata = data;
                     while (dispUTC >= nextUTC && nextUTC <= lastUtc)
@@ -957,6 +965,8 @@ namespace RennoMex.Data
                         dataRow = resultTable.Rows[datatableIndex];
                         newRow = resultTable.Rows[datatableIndex];
                         nextUTC = (DateTime)newRow[1];
+                        if (newRow[3] == DBNull.Value) //  fill up gaps
+                            continue;
                         data = (double)newRow[3];
                         if (data < mindata)
                             mindata = data;
