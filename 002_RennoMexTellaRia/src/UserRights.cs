@@ -119,7 +119,7 @@ namespace RennoMex.TellaRia
 				principal = new WindowsPrincipal(user);
 				usridentity = (WindowsIdentity)principal.Identity;
 				applicationdirectory = new DirectoryInfo(Application.StartupPath);
-				regkey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey("SOFTWARE", true);
+				regkey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey("SOFTWARE");
 				usersettingdirectory = new DirectoryInfo(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData));
 			}
 			catch (Exception) { }
