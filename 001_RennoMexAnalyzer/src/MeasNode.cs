@@ -2593,7 +2593,7 @@ namespace RennoMex.Analyzer
 			foreach (MeasNode node in Root.GetNextNode())
 			{
 				count = Root.GetNumOfIdenticalDescriptions(node);
-				if (count > 1)
+				if (count > 0)
 				{
 					return false;
 				}

@@ -43,19 +43,17 @@ namespace RennoMex.Analyzer
         }
 
         /// <summary>
-        /// Sets the stop time to the current local time rounded to the period, and the start time
+        /// Sets the stop time to the current time rounded to the local period, and the start time
         /// to NumberOfPeriods periods before it. For example, with a day period and 7 periods, stop
         /// is today's rounded day and start is 7 days earlier. With None or no periods, the
-        /// existing times are kept.
+        /// existing times are kept. Both times are UTC.
         /// </summary>
         private void CalcTimeHorizon()
         {
-            DateTime dateTime = DateTime.Now;
+            DateTime dateTime = DateTime.UtcNow;
             if (loggertimespan != TimeSpanType.None && numberofperiods > 0)
             {
                 DateTime loggerStop = EnhancedDateTime.RoundLocal(loggertimespan, dateTime);
-                // The value comes from RoundLocal and is not converted, so despite the Utc name it
-                // is stored as local time.
                 utcstop = loggerStop;
                 DateTime loggerStart = EnhancedDateTime.Add(loggertimespan, loggerStop, -numberofperiods);
                 utcstart = loggerStart;
