@@ -235,8 +235,9 @@ namespace RennoMex.Interface
 
         /// <summary>
         /// Interrupts the worker only if it has flagged itself as sleeping, and only once per sleep:
-        /// the flag is cleared with the interrupt (Mono aborts on repeated interrupts). The flag is
-        /// held until the interrupt is sent, so the worker cannot wake and start a request first.
+        /// the flag is cleared with the interrupt (Mono aborts on repeated interrupts). The flag's
+        /// semaphore is held until the interrupt is sent, so the worker cannot wake and start a
+        /// request first.
         /// </summary>
         private void WakeupIfCommunicationSleeping()
         {
